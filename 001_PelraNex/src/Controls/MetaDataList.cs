@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Web.UI;
+using System.ComponentModel;
+using System.Web.UI.WebControls;
+
+namespace PelraNex.Controls
+{
+    using System.Collections;
+    using System.Drawing;
+    using System.Web.UI.Design;
+
+    [ToolboxData("<{0}:MetaDataList runat=server></{0}:MetaDataList>"), ToolboxBitmap(typeof(PelraNex.Controls.MetaDataList), "Resource.List.bmp")]
+    [Designer(typeof(PelraNex.Controls.Design.DefaultDesginer)), ]
+    public class MetaDataList : WebControl, INamingContainer
+    {
+         private object dataSrc;
+
+        public object DataSource
+        {
+            get { return this.dataSrc; }
+            set { this.dataSrc = value; }
+        }
+
+        protected override HtmlTextWriterTag TagKey
+        {
+            get
+            {
+                return HtmlTextWriterTag.Div;
+            }
+        }
+
+        private IList GetSource()
+        {
+            Type dataType = this.dataSrc.GetType();
+
+            if (dataType.GetInterface("IList") != null)
+                return (System.Collections.IList)this.dataSrc;
+
+            if (dataType.GetInterface("IListSource") != null)
+            {
+                System.ComponentModel.IListSource dataSource = (System.ComponentModel.IListSource)this.dataSrc;
+
+ 
+                if (dataSource.ContainsListCollection)
+                {
+                    IList list = (IList)dataSource;
+                    if (list.Count == 0)
+                        throw new Exception("datasource is null");
+
+                    return (IList)list[0];
+                }
+                else
+                {
+                    return dataSource.GetList();
+                }
+            }
+
+            throw new Exception("not IList or IListSource");
+
+        }
+
+        public override void DataBind()
+        {
+            IList list = this.GetSource();
+            string content = "";
+            bool alert = false;
+
+            for (int i = 0; i < list .Count ; i++)
+            {
+                object obj = list[i];
+
+                string format = this.ItemFormatString;
+                if (alert)
+                {
+                    if (!string.IsNullOrEmpty(this.AlternatingItemFormatString))
+                        format = this.AlternatingItemFormatString;
+
+                    alert = false;
+                }
+                else
+                {
+                    alert = true;
+                }
+                
+                format = format.Replace("[@rowindex]", (i+1).ToString());
+
+                content = content+ PelraNex.StringFormatting.Format(obj, format);
+
+            }
+
+            this.ViewState["____htmlText"] =content;
+
+            base.DataBind();
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (!string.IsNullOrEmpty(this.BeginHtmlText))
+            {
+                writer.Write(this.BeginHtmlText);
+            }
+
+            object obj = this.ViewState["____htmlText"] ;
+
+            if (obj != null)
+            {
+                writer.Write(obj.ToString());
+            }
+
+            if (!string.IsNullOrEmpty(this.EndHtmlText))
+            {
+                writer.Write(this.EndHtmlText);
+            }
+        }
+
+
+        #region 公共属性
+
+        [MergableProperty(false), DefaultValue((string)null), PersistenceMode(PersistenceMode.InnerProperty),Category("Appearance")]
+        public string ItemFormatString
+        {
+            get
+            {
+                object obj2 = this.ViewState["ItemFormatString"];
+                if (obj2 != null)
+                {
+                    return (string)obj2;
+                }
+                return string.Empty;
+            }
+            set
+            {
+                this.ViewState["ItemFormatString"] = value;
+            }
+        }
+
+        [MergableProperty(false), DefaultValue((string)null), PersistenceMode(PersistenceMode.InnerProperty),Category("Appearance")]
+        public string AlternatingItemFormatString
+        {
+            get
+            {
+                object obj2 = this.ViewState["AlternatingItemFormatString"];
+                if (obj2 != null)
+                {
+                    return (string)obj2;
+                }
+                return string.Empty;
+            }
+            set
+            {
+                this.ViewState["AlternatingItemFormatString"] = value;
+            }
+        }
+
+        [MergableProperty(false), DefaultValue((string)null), PersistenceMode(PersistenceMode.InnerProperty), Category("Appearance")]
+        public string BeginHtmlText
+        {
+            get
+            {
+                object obj2 = this.ViewState["BeginHtmlText"];
+                if (obj2 != null)
+                {
+                    return (string)obj2;
+                }
+                return string.Empty;
+            }
+            set
+            {
+                this.ViewState["BeginHtmlText"] = value;
+            }
+        }
+
+        [DefaultValue((string)null), MergableProperty(false), PersistenceMode(PersistenceMode.InnerProperty), Category("Appearance")]
+        public string EndHtmlText
+        {
+            get
+            {
+                object obj2 = this.ViewState["EndHtmlText"];
+                if (obj2 != null)
+                {
+                    return (string)obj2;
+                }
+                return string.Empty;
+            }
+            set
+            {
+                this.ViewState["EndHtmlText"] = value;
+            }
+        }
+
+
+        #endregion
+
+    }
+
+    
+}

@@ -1,0 +1,743 @@
+using System;
+using System.ComponentModel;
+using System.Text;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Drawing;
+using System.Drawing.Design;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.Design;
+
+namespace PelraNex.Controls
+{
+		[System.Drawing.ToolboxBitmap(typeof(Pagination), "Resource.Control.bmp")]
+	[System.Web.UI.ToolboxData("<{0}:Pagination runat=server></{0}:Pagination>")]
+	public class Pagination : System.Web.UI.WebControls.WebControl
+	{
+		private int _pageCount;
+		private string _pageUrl ;
+
+
+		[Browsable(false)]
+		public virtual int PageCount
+		{
+			get
+			{
+				return _pageCount;
+			}
+		}
+
+		/// <summary>
+		/// 当前页
+		/// </summary>
+		[DefaultValue("1")]
+		[Category("Appearance")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public virtual int PageIndex
+		{
+			get 
+			{
+				return GetPageIndex();
+			}
+			set
+			{
+				ViewState["PageIndex"]=value ;
+			}
+		}
+
+		/// <summary>
+		/// 获取或设置记录总数
+		/// </summary>
+		[DefaultValue("")]
+		[Category("Appearance")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public virtual int TotalData
+		{
+			get
+			{
+				object oValue = ViewState["TotalData"];
+				if (oValue != null)
+				{
+					return (int)oValue;
+				}
+				else
+				{
+					return 0;
+				}
+			}
+			set
+			{
+				ViewState["TotalData"] = value;
+				_pageCount = (value - 1) / PageSize + 1;
+			}
+		}
+
+		/// <summary>
+		/// 获取或设置每页显示数量
+		/// </summary>
+		/// <value></value>
+		[DefaultValue("20")]
+		[Category("Appearance")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public virtual int PageSize
+		{
+			get
+			{
+				object ret = ViewState["PageSize"];
+				int size = ret == null ? 10 : (int)ret;
+				if (size >= 1)
+				{
+					return size;
+				}
+				else
+				{
+					return 10;
+				}
+			}
+			set
+			{
+				ViewState["PageSize"] = value;
+				_pageCount = (TotalData - 1) / PageSize + 1;
+			}
+		}
+
+		/// <summary>
+		/// Pager一页显示多少数字分栏
+		/// </summary>
+		/// <value></value>
+		[DefaultValue("10")]
+		[Category("Appearance")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public virtual int PageButtonCount
+		{
+			get
+			{
+				object pageCount = ViewState["PageButtonCount "];
+				if (pageCount != null)
+				{
+					return (int)pageCount;
+				}
+				else
+				{
+					return 10;
+				}
+			}
+			set
+			{
+				ViewState["PageButtonCount "] = value;
+			}
+		}
+
+		/// <summary>
+		/// 翻页链接文字
+		/// </summary>
+		/// <value></value>	
+		[Category("PageSettings")]
+		[DefaultValue("首页")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public string FirstPageText
+		{
+			get
+			{
+				object oValue = ViewState["FirstPageText"];
+				if (oValue != null)
+				{
+					return (string)oValue;
+				}
+				else
+				{
+					return "首页";
+				}
+			}
+			set
+			{
+				ViewState["FirstPageText"] = value;
+			}
+		}
+
+		[Category("PageSettings")]
+		[DefaultValue("末页")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public string LastPageText
+		{
+			get
+			{
+				object ret = ViewState["LastPageText "];
+				if (ret != null)
+				{
+					return (string)ret;
+				}
+				else
+				{
+					return "末页";
+				}
+			}
+			set
+			{
+				ViewState["LastPageText "] = value;
+			}
+		}
+
+
+		[Category("PageSettings")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		[DefaultValue("下一页")]
+		public string NextPageText
+		{
+			get
+			{
+				object ret = ViewState["NextPageText "];
+				if (ret != null)
+				{
+					return (string)ret;
+				}
+				else
+				{
+					return "下一页";
+				}
+			}
+			set
+			{
+				ViewState["NextPageText "] = value;
+			}
+		}
+
+
+		[Category("PageSettings")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		[DefaultValue("上一页")]
+		public string PreviousPageText
+		{
+			get
+			{
+				object ret = ViewState["PreviousPageText "];
+				if (ret != null)
+				{
+					return (string)ret;
+				}
+				else
+				{
+					return "上一页";
+				}
+			}
+			set
+			{
+				ViewState["PreviousPageText "] = value;
+			}
+		}
+
+		[Category("PageSettings")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		[DefaultValue("")]
+		[Editor(typeof(System.Web.UI.Design.UrlEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		public string FirstPageImageUrl
+		{
+			get
+			{
+				object ret = ViewState["FirstPageImageUrl "];
+				if (ret != null)
+				{
+					return (string)ret;
+				}
+				return string.Empty;
+			}
+			set
+			{
+				ViewState["FirstPageImageUrl "] = value;
+			}
+		}
+
+
+		[Category("PageSettings")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		[DefaultValue("")]
+		[Editor(typeof(System.Web.UI.Design.UrlEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		public string LastPageImageUrl
+		{
+			get
+			{
+				object ret = ViewState["LastPageImageUrl  "];
+				if (ret != null)
+				{
+					return (string)ret;
+				}
+				return string.Empty;
+			}
+			set
+			{
+				ViewState["LastPageImageUrl  "] = value;
+			}
+		}
+
+
+		[Category("PageSettings")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		[DefaultValue("")]
+		[Editor(typeof(System.Web.UI.Design.UrlEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		public string NextPageImageUrl
+		{
+			get
+			{
+				object ret = ViewState["NextPageImageUrl  "];
+				if (ret != null)
+				{
+					return (string)ret;
+				}
+				return string.Empty;
+			}
+			set
+			{
+				ViewState["NextPageImageUrl  "] = value;
+			}
+		}
+
+
+		[Category("PageSettings")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		[DefaultValue("")]
+		[Editor(typeof(System.Web.UI.Design.UrlEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		public string PreviousPageImageUrl
+		{
+			get
+			{
+				object ret = ViewState["PreviousPageImageUrl  "];
+				if (ret != null)
+				{
+					return (string)ret;
+				}
+				return string.Empty;
+			}
+			set
+			{
+				ViewState["PreviousPageImageUrl  "] = value;
+			}
+		}
+
+
+		/// <summary>
+		/// 数字选中的项目字体颜色
+		/// </summary>
+		/// <value></value>	
+		[Category("Appearance")]
+		[DefaultValue("")]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public Color SelectedNumberColor
+		{
+			get
+			{
+				object ret = ViewState["SelectedNumberColor"];
+				if (ret != null)
+				{
+					return (Color)ret;
+				}
+				return Color.Red;
+			}
+			set
+			{
+				ViewState["SelectedNumberColor"] = value;
+			}
+		}
+
+
+
+		/// <summary>
+		/// 显示总结的文字的格式
+		/// </summary>
+		/// <value></value>
+		[Category("Appearance")]
+		[DefaultValue(0)]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public string TotalTextFormat
+		{
+			get
+			{
+				object oValue = ViewState["TotalTextFormat"];
+				if (oValue != null)
+				{
+					return (string)oValue;
+				}
+				else
+				{
+					return "记录总数:{0}";
+				}
+			}
+			set
+			{
+				ViewState["TotalTextFormat"] = value;
+			}
+		}
+
+
+		/// <summary>
+		/// 显示分页总数文字格式
+		/// </summary>
+		/// <value></value>
+		[Category("Appearance")]
+		[DefaultValue(0)]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public string PageCountTextFormat
+		{
+			get
+			{
+				object oValue = ViewState["PageCountTextFormat"];
+				if (oValue != null)
+				{
+					return (string)oValue;
+				}
+				else
+				{
+					return "总页数:{0}";
+				}
+			}
+			set
+			{
+				ViewState["PageCountTextFormat"] = value;
+			}
+		}
+
+		/// <summary>
+		/// 显示当前页码文字格式
+		/// </summary>
+		/// <value></value>
+		[Category("Appearance")]
+		[DefaultValue(0)]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public string PageIndexTextFormat
+		{
+			get
+			{
+				object oValue = ViewState["PageIndexTextFormat"];
+				if (oValue != null)
+				{
+					return (string)oValue;
+				}
+				else
+				{
+					return "当前页:{0}";
+				}
+			}
+			set
+			{
+				ViewState["PageIndexTextFormat"] = value;
+			}
+		}
+
+		/// <summary>
+		/// 显示每页显示数的文字框的格式
+		/// </summary>
+		/// <value></value>
+		[Category("Appearance")]
+		[DefaultValue(0)]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public string PageSizeTextFormat
+		{
+			get
+			{
+				object oValue = ViewState["PageSizeTextFormat"];
+				if (oValue != null)
+				{
+					return (string)oValue;
+				}
+				else
+				{
+					return "每页:{0}";
+				}
+			}
+			set
+			{
+				ViewState["PageSizeTextFormat"] = value;
+			}
+		}
+
+		/// <summary>
+		/// 获取或设置是否显示记录信息
+		/// </summary>
+		[Category("Appearance")]
+		[DefaultValue(true)]
+		[PersistenceMode(PersistenceMode.Attribute)]
+		public bool ShowPrecis
+		{
+			get
+			{
+				object precis = ViewState["ShowPrecis"];
+				return precis == null ? true : (bool)precis;
+			}
+			set
+			{
+				ViewState["ShowPrecis"] = value;
+			}
+		}
+
+
+
+		protected override HtmlTextWriterTag TagKey
+		{
+			get
+			{
+				return HtmlTextWriterTag.Table;
+			}
+		}
+
+		/// <summary>
+		/// 获取当前页
+		/// </summary>
+		/// <returns></returns>
+		private int GetPageIndex()
+		{
+			if (this.DesignMode)
+			{
+				return 2;
+			}
+
+			object oPageIndex = ViewState["PageIndex"];
+
+			int pageIndex = oPageIndex == null ? 1 : (int)oPageIndex;
+
+			try
+			{
+				string pageString = Context.Request["page"];
+				pageIndex = (pageString == null || pageString == String.Empty) ? pageIndex : Int32.Parse(pageString);
+			}
+			catch
+			{
+				pageIndex = 1;
+			}
+
+			return pageIndex;
+		}
+
+		/// <summary>
+		/// 获取分页链接地址
+		/// </summary>
+		/// <returns></returns>
+		private string GetPageUrl()
+		{
+			if (_pageUrl == null )
+			{
+				if (Context != null)
+				{
+					string url = Context.Request.Url.ToString();
+					int iTemp = 0;
+					if ((iTemp = url.IndexOf("page=")) > 0)
+					{
+						url = url.Substring(0, iTemp - 1);
+					}
+					if (url.IndexOf("?") > 0)
+					{
+						_pageUrl = url + "&page={0}";
+					}
+					else
+					{
+						_pageUrl = url + "?page={0}";
+					}
+				}
+				else
+				{
+					_pageUrl = string.Empty;
+				}
+			}
+
+
+			return _pageUrl;
+		}
+
+		protected override void CreateChildControls()
+		{
+			Controls.Clear();
+			ClearChildViewState();
+			CreateControlHierarchy();
+			TrackViewState();
+			this.ChildControlsCreated = true;
+		}
+
+		protected virtual void CreateControlHierarchy()
+		{
+
+			TableRow row = new TableRow();
+			TableCell cell = null;
+			if (this.DesignMode)
+			{
+				TotalData = 100;
+			}
+
+			if (this.ShowPrecis || this.DesignMode)
+			{
+				cell = new TableCell();
+
+				Label labelStatistics = new Label();
+
+				StringBuilder sb = new StringBuilder();
+				if (!string.IsNullOrEmpty(TotalTextFormat))
+				{
+					sb.AppendFormat(TotalTextFormat, TotalData);
+					sb.Append("&nbsp;");
+				}
+				if (!string.IsNullOrEmpty(PageCountTextFormat))
+				{
+					sb.AppendFormat(PageCountTextFormat, PageCount);
+					sb.Append("&nbsp;");
+				}
+				if (!string.IsNullOrEmpty(PageSizeTextFormat))
+				{
+					sb.AppendFormat(PageSizeTextFormat, PageSize);
+					sb.Append("&nbsp;");
+				}
+				if (!string.IsNullOrEmpty(PageIndexTextFormat))
+				{
+					sb.AppendFormat(PageIndexTextFormat, PageIndex);
+					sb.Append("&nbsp;");
+				}
+				labelStatistics.Text = sb.ToString();
+
+				cell.Controls.Add(labelStatistics);
+
+				row.Cells.Add(cell);
+			}
+
+
+			cell = new TableCell();
+			cell.HorizontalAlign = HorizontalAlign.Right ;
+			if (PageCount > 1)
+			{
+				int startPage = 1;
+				int endPage = PageCount > PageButtonCount ? PageButtonCount + 1 : PageCount + 1;
+				int middleIndex = PageButtonCount / 2 + 1;
+				if (this.PageIndex > middleIndex)
+				{
+					endPage = this.PageIndex + middleIndex;
+					if (endPage <= PageButtonCount)
+					{
+						endPage = this.PageButtonCount + 1;
+					}
+					if (this.PageCount < endPage)
+					{
+						endPage = this.PageCount + 1;
+					}
+					startPage = endPage - this.PageButtonCount;
+					startPage = startPage < 1 ? 1 : startPage;
+				}
+
+
+				if (this.PageIndex > 1)
+				{
+					if (!String.IsNullOrEmpty(FirstPageImageUrl))
+					{
+						cell.Controls.Add(GetImage(FirstPageImageUrl, 1));
+					}
+					if (!String.IsNullOrEmpty(FirstPageText))
+					{
+						cell.Controls.Add(GetLabel(FirstPageText, 1));
+					}
+					if (!String.IsNullOrEmpty(PreviousPageImageUrl))
+					{
+						cell.Controls.Add(GetImage(PreviousPageImageUrl, this.PageIndex - 1));
+					}
+					if (!String.IsNullOrEmpty(PreviousPageText))
+					{
+						cell.Controls.Add(GetLabel(PreviousPageText, this.PageIndex - 1));
+					}
+				}
+
+				for (int i = startPage; i < endPage; i++)
+				{
+					cell.Controls.Add(GetLabel(i.ToString(), i));
+				}
+
+				if (this.PageIndex < this.PageCount)
+				{
+					if (!String.IsNullOrEmpty(NextPageImageUrl))
+					{
+						cell.Controls.Add(GetImage(NextPageImageUrl, PageIndex + 1));
+					}
+					if (!String.IsNullOrEmpty(NextPageText))
+					{
+						cell.Controls.Add(GetLabel(NextPageText, PageIndex + 1));
+					}
+					if (!String.IsNullOrEmpty(LastPageImageUrl))
+					{
+						cell.Controls.Add(GetImage(LastPageImageUrl, PageCount));
+					}
+					if (!String.IsNullOrEmpty(LastPageText))
+					{
+						cell.Controls.Add(GetLabel(LastPageText, this.PageCount));
+					}
+
+				}
+
+			}
+			row.Cells.Add(cell);
+			Controls.Add(row);
+
+		}
+
+		private System.Web.UI.Control GetImage(string url, int toPage)
+		{
+			if (String.IsNullOrEmpty(url))
+			{
+				return null;
+			}
+
+			
+			HtmlImage image = new HtmlImage();
+			image.Src = ResolveUrl(url);
+
+			if (toPage > 0 && toPage <= PageCount)
+			{
+				HtmlAnchor _anchor = new HtmlAnchor();
+				_anchor.Style.Add(HtmlTextWriterStyle.PaddingLeft, "2");
+				_anchor.Style.Add(HtmlTextWriterStyle.PaddingRight, "2");
+				_anchor.HRef = string.Format(GetPageUrl(), toPage);
+
+				_anchor.Controls.Add(image);
+
+				return _anchor;
+			}
+			return image;
+
+		}
+
+		/// <summary>
+		/// 获取Label
+		/// </summary>
+		/// <param name="text"></param>
+		/// <param name="toPage"></param>
+		/// <returns></returns>
+		private Control GetLabel(string text, int toPage)
+		{
+			if (String.IsNullOrEmpty(text))
+			{
+				return null;
+			}
+
+			Label label = new Label();
+			
+			if (toPage == this.PageIndex && this.SelectedNumberColor != Color.Empty)
+			{
+				label.ForeColor = SelectedNumberColor;
+			}
+
+			label.Text = text;
+
+			if (toPage > 0 && toPage <= PageCount)
+			{
+				HtmlAnchor _anchor = new HtmlAnchor();
+				_anchor.Style.Add(HtmlTextWriterStyle.PaddingLeft, "2");
+				_anchor.Style.Add(HtmlTextWriterStyle.PaddingRight, "2");
+				_anchor.HRef = string.Format(GetPageUrl(), toPage);
+
+				_anchor.Controls.Add(label);
+
+				return _anchor;
+			}
+			return label;
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			EnsureChildControls();
+			base.Render(writer);
+		}
+	}
+}

@@ -1,0 +1,36 @@
+namespace PelraNex
+{
+    using PelraNex.Configuration;
+    using PelraNex.Diagnostics;
+    using System;
+    using System.IO;
+    using System.Web;
+
+    public class ProtectHandler : DefaultHttpHandler
+    {
+        public override void ProcessRequest(HttpContext context)
+        {           
+            if ((context.Request.UrlReferrer != null) && !context.Request.UrlReferrer.Host.Equals(context.Request.Url.Host, StringComparison.InvariantCultureIgnoreCase))
+            {
+                Uri uri = context.Request.UrlReferrer;                
+                string fileProtect = GeneralConfig.FileProtect;
+                string extension = Path.GetExtension(uri.AbsolutePath);
+                if (Utils.InArray(extension, fileProtect.Split(new char[] { ',' }), true))
+                {
+                    context.Response.Write(GeneralConfig.SiteTitle);
+                    return;
+                }
+                string folderProtect = GeneralConfig.FolderProtect;
+                string path = context.Request.CurrentExecutionFilePath.Substring(1);                
+                Log.WriteError(path);
+                if (Utils.InArray(path.Split(new char[] { '\\', '/' }), folderProtect.Split(new char[] { ',' }), true))
+                {
+                    context.Response.Write(GeneralConfig.SiteTitle);
+                    return;
+                }
+            }
+            Log.WriteError("oooo");
+            base.ProcessRequest(context);
+        }
+    }
+}

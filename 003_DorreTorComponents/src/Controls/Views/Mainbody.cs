@@ -1,0 +1,21 @@
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using DorreTor.Components;
+using PelraNex;
+using PelraNex.Configuration;
+using PelraNex.Controls;
+using PelraNex.Controls.Template;
+
+namespace DorreTor.Components.Controls.Views
+{
+	/// <summary>
+	/// Summary description for Mainbody.
+	/// </summary>
+	public class Mainbody : BaseTemplateControl
+	{
+		
+		protected override void AttachChildControls()
+		{
+		}
+	}
+}

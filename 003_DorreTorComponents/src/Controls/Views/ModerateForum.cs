@@ -1,0 +1,107 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using PelraNex.Configuration;
+using PelraNex.Controls.Commands;
+using PelraNex.Controls.Template;
+using PelraNex;
+
+namespace DorreTor.Components.Controls.Views
+{
+	/// <summary>
+	/// Summary description for ModerateForum.
+	/// </summary>
+	public class ModerateForum : BaseTemplateControl
+	{
+		private Literal Foruminfo;
+		private DataGrid ModerateData;
+		protected override void OnInit(EventArgs e)
+		{
+			if (!AdminSettings.InAdminRoles("Moderates"))
+			{
+				ForumPermission.RedirectOrExcpetion();
+			}
+			base.OnInit (e);
+			this.DataBind();
+		}
+		protected override void AttachChildControls()
+		{
+			int  forumid=ContextData.Current.GetIntFromQueryString("forumid",-1);
+			Forum foru=Forums.GetForum(forumid);
+			Foruminfo=this.FindControl("Foruminfo") as Literal;
+			Foruminfo.Text="<b>"+foru.Name+"</B><br>"+foru.Description;
+			ModerateData=this.FindControl("ModerateData") as DataGrid;
+			ModerateData.ItemCommand+=new DataGridCommandEventHandler(ModerateData_ItemCommand);
+			Context.Items.Add("pagetitle","审核");
+		}
+		public override void DataBind()
+		{
+			base.DataBind ();
+			ModerateData.Columns.Clear();
+			HyperLinkColumn hlclm=new HyperLinkColumn();
+			hlclm.DataNavigateUrlField="postid";
+			hlclm.DataNavigateUrlFormatString=PelraNex.Globals.UrlBase+"/forum/ShowPost.aspx?postid={0}";
+			hlclm.DataTextField="Subject";
+			hlclm.HeaderText="标题";
+			ModerateData.Columns.Add(hlclm);
+			HyperLinkColumn hlclmn=new HyperLinkColumn();
+			hlclmn.DataNavigateUrlField="userid";
+			hlclmn.DataNavigateUrlFormatString="";
+			hlclmn.DataTextField="PostAuthor";
+			hlclmn.HeaderText="作者";
+			hlclmn.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
+			ModerateData.Columns.Add(hlclmn);
+			BoundColumn clen=new BoundColumn();
+			clen.HeaderText="发表时间";
+			clen.DataField="PostDate";
+			clen.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
+			ModerateData.Columns.Add(clen);
+		
+			ButtonColumn Approve=new ButtonColumn();
+			Approve.CommandName="Approve";
+			Approve.Text="批准";
+            Approve.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
+			ModerateData.Columns.Add(Approve);
+
+			ButtonColumn Edits=new ButtonColumn();
+			Edits.CommandName="Edit";
+			Edits.Text="编辑";
+			Edits.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
+			ModerateData.Columns.Add(Edits);
+
+			ButtonColumn Del=new ButtonColumn();
+			Del.CommandName="Delete";
+			Del.Text="删除";
+			Del.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
+			ModerateData.Columns.Add(Del);
+			int forumid=ContextData.Current.GetIntFromQueryString("forumid",-1);
+			ModerateData.DataSource=Posts.GetNoApprovedPosts(forumid);
+			ModerateData.DataBind();
+		
+		}
+		private void ModerateData_ItemCommand(object source, DataGridCommandEventArgs e)
+		{
+			DataTable dt=(DataTable)ModerateData.DataSource;
+			int postid=int.Parse(dt.Rows[e.Item.DataSetIndex]["postid"].ToString());
+			switch(e.CommandName)
+			{
+				case "Approve":
+					Posts.Approve(postid);
+					this.DataBind();
+					break;
+				case "Edit":
+					Page.Response.Redirect(PelraNex.Globals.UrlBase+"/admin/forums/PostAdmin.aspx?postid="+postid.ToString());
+					break;
+				case "Delete":
+					Posts.DeletePost(postid);
+					this.DataBind();
+					break;
+				default:
+					break;
+			}
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace DorreTor.Components
+{
+	/// <summary>
+	/// Summary description for ForumType.
+	/// </summary>
+	public enum ForumType
+	{
+		Forum,
+		News,
+		Custom
+	}
+    
+}

@@ -1,0 +1,9 @@
+namespace DorreTor.Components
+{
+	public enum PostMode
+	{
+		NewPost,
+		ReplyToPost,
+		EditPost
+	}
+}
