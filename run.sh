@@ -18,6 +18,8 @@ start_db() {
 	if ! su postgres -c "psql -tAc \"select 1 from pg_roles where rolname='$db_user'\"" | grep -q 1; then
 		su postgres -c "psql -qc \"create role $db_user login password '$db_password'\""
 	fi
+	# the tests create and drop a database of their own
+	su postgres -c "psql -qc \"alter role $db_user createdb\""
 	if ! su postgres -c "psql -tAc \"select 1 from pg_database where datname='$db'\"" | grep -q 1; then
 		su postgres -c "psql -qc \"create database $db owner $db_user\""
 		if [ -f "$here/003_DorreTorComponents/sql/schema.sql" ]; then
