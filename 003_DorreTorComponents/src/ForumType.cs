@@ -7,7 +7,11 @@ namespace DorreTor.Components
 	{
 		Forum,
 		News,
-		Custom
+		Custom,
+		/// <summary>
+		/// 论坛与资讯类版块的分界：大于它的是资讯类版块
+		/// </summary>
+		Information = Forum
 	}
     
 }

@@ -348,7 +348,7 @@ namespace DorreTor.Components
 					// steps returns false instead of throwing.
 					DorreTor.Components.Permissions.RemovePermission(GetRole(roleName));
 					_DataProvider.Delete("Rolename = '" + EscapeSql(roleName) + "'"); 
-					_UsersInRoles.Delete("Rolename = '" + EscapeSql(roleName) + "'"); 
+					_UsersInRoles.Delete("roleid not in (select roleid from ms_roles)"); 
    				}
 				catch
 				{

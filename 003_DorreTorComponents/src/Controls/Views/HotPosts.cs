@@ -82,7 +82,7 @@ namespace DorreTor.Components.Controls.Views
 			// PageSize is still its default here, so that default, not the 10 set below, decides
 			// how many rows are fetched and which cache key is used.
 			if(ForumId == -1)
-				hotPosts.DataSource	= Topics.GetHotTopics ((PelraNex.ForumType)this.ForumType,hotPosts.PageSize);
+				hotPosts.DataSource	= Topics.GetHotTopics ((DorreTor.Components.ForumType)this.ForumType,hotPosts.PageSize);
 			else
 				hotPosts.DataSource	= Topics.GetHotTopics (ForumId,hotPosts.PageSize);
 			hotPosts.PageSize	= 10; 

@@ -126,7 +126,7 @@ namespace DorreTor.Components.Controls.Views
 				int totalData=0;
 				// The total row count feeds the pager, while the page index comes from the list
 				// itself.
-				dt=Topics.GetTopics(out totalData,slist.PageSize,slist.PageIndex,ForumId);
+				dt=Topics.GetTopics(ref totalData,slist.PageSize,slist.PageIndex,ForumId);
 				slist.Pagination.TotalData=totalData;
 				slist.Pagination.CssClass="default";
 			}
