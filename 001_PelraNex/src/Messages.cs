@@ -87,7 +87,7 @@ namespace PelraNex
                 "\r\nurl:      ", context.Request.Url.ToString(), "\r\n\r\n", message, "\r\n\r\n"
              });
 
-            Web.Diagnostics.Log.WriteError(log);
+            Diagnostics.Log.WriteError(log);
 
             SetMessage(message, retUrl, second);
 

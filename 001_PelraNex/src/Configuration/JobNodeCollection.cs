@@ -1,5 +1,4 @@
 using System;
-using PelraNex.Data;
 
 
 namespace PelraNex.Configuration

@@ -11,25 +11,47 @@ namespace PelraNex.Configuration
 	
     public class Urls
     {
-        private static string key = "Urls";
+        private const string key = "Urls";
+
+		private NameValueCollection UrlsData;
+
+		public Urls()
+		{
+			UrlsData = ConfigurationManager.GetSection(key) as NameValueCollection;
+		}
+
+		public Urls(string section)
+		{
+			UrlsData = ConfigurationManager.GetSection(section) as NameValueCollection;
+		}
+
+		/// <summary>
+		/// The "Urls" section of web.config, or else urls.config in the config path. The instance
+		/// is cached and dropped when the file it was read from changes.
+		/// </summary>
+		public static Urls Instance()
+		{
+			Urls urls = CacheData.Get(key) as Urls;
+			if(urls == null)
+			{
+				urls = new Urls();
+				string file = MContext.Current.MapPath(AppSettings.ConfigPath + "urls.config");
+				if(urls.UrlsData == null && System.IO.File.Exists(file))
+					urls.UrlsData = LoadUrlsConfig(file);
+				else
+					file = MContext.Current.MapPath("~/web.config");
+				CacheData.Max(key, urls, new CacheDependency(file));
+			}
+			return urls;
+		}
 
         /// <summary>
-        /// Loads urls.config once and caches it with a file dependency, so editing the file causes
-        /// a reload. A null XmlResolver keeps external resources from being fetched. Every
-        /// non-comment child needs name and value attributes, or loading throws.
+        /// A null XmlResolver keeps external resources from being fetched. Every non-comment
+        /// child needs name and value attributes, or loading throws.
         /// </summary>
-        private static NameValueCollection UrlsData
+        private static NameValueCollection LoadUrlsConfig(string path)
         {
-            get
-            {
-                NameValueCollection nvc = MCache.Get(key) as NameValueCollection;
-                if (nvc == null)
-                {
-                    MContext TheContext = MContext.Current;
-                    string path = TheContext.MapPath(AppSettings.ConfigPath + "urls.config");
-                    CacheDependency dep = new CacheDependency(path);
-
-                    nvc = new NameValueCollection();
+                    NameValueCollection nvc = new NameValueCollection();
 
                     XmlDocument urlDoc = new XmlDocument();
                     urlDoc.XmlResolver = null;
@@ -44,42 +66,54 @@ namespace PelraNex.Configuration
                         nvc.Add(url.Attributes["name"].Value, url.Attributes["value"].Value);
                         }
                     }
-                    MCache.Max(key, nvc, dep);
-                }
-                return nvc;
-            }
+                    return nvc;
         }
         
-            /// <summary>
-            /// An unknown name gives "#". "^" stands for "&amp;" so values need no XML escaping,
-            /// e.g. "a.aspx?id={0}^p={1}" with (5, 2) gives "a.aspx?id=5&amp;p=2".
-            /// </summary>
-            public static string FormatUrl(string name, params object[] parameters)
-            {
-                if (UrlsData == null)
-                {
-                    return "#";
-                }
-                string value = UrlsData[name.ToLower()];
-                string url = value == null ? "#" : value;
-                url = url.Replace("^", "&");
-                return string.Format(url, parameters);
-            }
-        
+		public virtual string FormatUrl(string name, params object[] parameters)
+		{
+			if(UrlsData == null)
+				return "#";
+			else
+			{
+				// A missing section or name gives '#'. '^' becomes '&', so
+				// 'list.aspx?id={0}^p={1}' with 5 and 2 gives 'list.aspx?id=5&p=2'.
+				string temp = UrlsData[name.ToLower()];
+				temp = temp == null ? "#" : temp;
+				temp = temp.Replace("^", "&"); 
+				return string.Format(temp, parameters);
+			}
+		}
+
+		public virtual string this[string name]
+		{
+			get
+			{
+				if(UrlsData == null)
+					return "#";
+				else
+				{
+					string temp = UrlsData[name.ToLower()];
+					temp = temp == null ? "#" : temp;
+					temp = temp.Replace("^", "&"); 
+					return temp;
+				}
+			}
+		}
+
+        /// <summary>
+        /// An empty name gives "#".
+        /// </summary>
         public static string GetUrl(string name)
         {
-            if (UrlsData == null || string.IsNullOrEmpty(name))
+            if (string.IsNullOrEmpty(name))
             {
                 return "#";
             }
-            string value = UrlsData[name.ToLower()];
-			string url = value == null ? "#" : value;
-			url = url.Replace("^", "&");
-			return url;
+            return Instance()[name];
         }
 
         /// <summary>
-        /// Drops the cached copy, so the next access rereads urls.config.
+        /// Drops the cached copy, so the next access rereads the urls.
         /// </summary>
         public static void Refresh()
         {

@@ -3,9 +3,7 @@ using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Web.UI;
 
-namespace Meta
-{
-namespace Web
+namespace PelraNex
 {
 namespace Controls
 {
@@ -30,7 +28,6 @@ namespace Design
 							 };
 		}
 	}
-}
 }
 }
 }

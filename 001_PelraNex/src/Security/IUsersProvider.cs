@@ -8,7 +8,9 @@ namespace PelraNex.Security {
 		InvalidPassword, 
 		InvalidUserName, 
 		Success, 
-		UserRejected
+		UserRejected,
+		DuplicateNick,
+		Unknown
 	}
 	public interface IUsersProvider {
 		/// <summary>

@@ -1,81 +1,338 @@
+using System;
+using System.Data;
+
+using System.Configuration;
+using System.Security.Principal;
+using System.Web.Caching;
+
 namespace PelraNex.Security
 {
-    /// <summary>
-    /// a Role of a Forum or a Thread.
-    /// </summary>
-    public class Role
-    {
-        private int roleId;
-        private string roleName;
-        private string description;
+	/// <summary>
+	/// 代理Roles对象的提供者模式
+	/// </summary>
+	public class Roles
+	{
+		/// <summary>
+		/// Resolved on first access from the "Security/RolesProvider" section. Assigning Provider
+		/// overrides the configured one.
+		/// </summary>
+		private static IRolesProvider _Provider;
+		private static CustomPropertys _Propertys;
+		/// <summary>
+		///  获取或设置当前用户的角色提供者。
+		/// </summary>
+		public static IRolesProvider Provider
+		{
+			get
+			{
+				if (_Provider == null)
+				{
+					// If the section is absent the field stays null and is looked up again on the
+					// next access. Every member except Propertys calls Provider without a null
+					// check.
+					_Provider = (IRolesProvider)ConfigurationManager.GetSection("Security/RolesProvider");
+				}
+				return _Provider;
+			}
+			set
+			{
+				_Provider = value;
+			}
+		}
 
-        /// <summary>
-        /// Default Constructor
-        /// </summary>
-        public Role()
-        {
-        }
+		/// <summary>
+		/// 指定角色的操作权限
+		/// </summary>
+		/// <param name="rolename">角色名称</param>
+		/// <returns>CustomPropertys</returns>
+		public static CustomPropertys Propertys(string rolename)
+		{
+			// The set is built once, from the role named in the first call. That same object is
+			// returned for every later call whatever rolename is passed.
+			if (_Propertys == null)
+			{
+				_Propertys = new CustomPropertys();
+				// With no provider the empty set is kept and returned from then on.
+				if (Provider != null)
+				{
+					_Propertys.AppendText(Provider.Permissions(rolename));
+				}
+			}
+			return _Propertys;
+		}
 
-        /// <summary>
-        /// Constructor of a role
-        /// </summary>
-        /// <param name="id">Id of the role</param>
-        /// <param name="name">Name of role</param>
-        /// <param name="des">Discription of role</param>
-        public Role(int id, string name, string des)
-        {
-            roleId = id;
-            roleName = name;
-            description = des;
-        }
+		/// <summary>
+		/// 返回所有角色的集合
+		/// </summary>
+		public static RoleCollection GetRoleCollection()
+		{
+			return Provider.GetRoleCollection();
+		}
 
-        /// <summary>
-        /// Id of the role.
-        /// </summary>
-        public int RoleId
-        {
-            get
-            {
-                return roleId;
-            }
-            set
-            {
-                roleId = value;
-            }
-        }
+		/// <summary>
+		/// 返回所有角色列表
+		/// </summary>
+		public static DataTable GetRoles()
+		{
+			return Provider.GetRoles();
+		}
 
-        /// <summary>
-        /// Name of the role.
-        /// </summary>
-        public string RoleName
-        {
-            get
-            {
-                return roleName;
-            }
-            set
-            {
-                roleName = value;
-            }
-        }
+		/// <summary>
+		/// 根据名称返回角色
+		/// </summary>
+		/// <param name="name">名称</param>
+		/// <returns>Role</returns>
+		public static Role GetRole(string name)
+		{
+			return Provider.GetRole(name);
+		}
 
-        /// <summary>
-        /// Description of the role.
-        /// </summary>
-        public string Description
-        {
-            get
-            {
-                return description;
-            }
-            set
-            {
-                description = value;
-            }
-        }
+		/// <summary>
+		/// 根据编号返回角色
+		/// </summary>
+		/// <param name="roleId">编号</param>
+		/// <returns>Role</returns>
+		public static Role GetRole(int roleId)
+		{
+			return Provider.GetRole(roleId);
+		}
 
-    }
+		/// <param name="role">Role</param>
+		public static void UpdateRole(Role role)
+		{
+			Provider.UpdateRole(role);
+		}
+		/// <summary>
+		/// 检测用户组是否可以编辑
+		/// </summary>
+		/// <param name="roleid">role's int Id</param>
+		/// <returns>true or false</returns>
+		public static bool CanEdit(int roleid)
+		{
 
+			return Provider.CanEdit(roleid);
+		}
+
+
+		/// <summary>
+		/// 添加角色到用户
+		/// </summary>
+		/// <param name="usernames">用户名array</param>
+		/// <param name="roleName">角色名称</param>
+		public static void AddUsersToRole(string[] usernames, string roleName)
+		{
+			// The single-role and single-user wrappers build one-element arrays, so the provider
+			// only ever sees the array forms.
+			Provider.AddUsersToRoles(usernames, new string[] { roleName });
+		}
+
+		/// <summary>
+		/// 添加角色到用户
+		/// </summary>
+		/// <param name="usernames">用户名array</param>
+		/// <param name="roleNames">角色名称array</param>
+		public static void AddUsersToRoles(string[] usernames, string[] roleNames)
+		{
+			Provider.AddUsersToRoles(usernames, roleNames);
+		}
+
+		/// <summary>
+		/// 添加角色到指定用户
+		/// </summary>
+		/// <param name="username">用户名array</param>
+		/// <param name="roleName">角色名称</param>
+		public static void AddUserToRole(string username, string roleName)
+		{
+			Provider.AddUsersToRoles(new string[] { username }, new string[] { roleName });
+		}
+
+		/// <summary>
+		/// 添加角色到指定用户
+		/// </summary>
+		/// <param name="username">用户名array</param>
+		/// <param name="roleNames">角色名称array</param>
+		public static void AddUserToRoles(string username, string[] roleNames)
+		{
+			Provider.AddUsersToRoles(new string[] { username }, roleNames);
+		}
+
+		/// <summary>
+		/// 创建新角色
+		/// </summary>
+		/// <param name="roleName">角色名称</param>
+		public static void CreateRole(string roleName)
+		{
+			Provider.CreateRole(roleName);
+		}
+
+		/// <summary>
+		/// 删除角色
+		/// </summary>
+		/// <param name="roleName">角色名称</param>
+		public static void DeleteRole(string roleName)
+		{
+			Provider.DeleteRole(roleName, true);
+		}
+
+		/// <summary>
+		/// 返回所有角色名称
+		/// </summary>
+		/// <returns>所有角色名称的string array</returns>
+		public static string[] GetAllRoles()
+		{
+			// Role names are cached for ten minutes (MinuteFactor * 10). CreateRole and DeleteRole
+			// here leave this entry in place, so changes show after it expires.
+			string key = "RoleNames";
+			string[] roleList = CacheData.Get(key) as string[];
+			if (roleList == null)
+			{
+				roleList = Provider.GetAllRoles();
+				CacheData.Insert(key, roleList, CacheData.MinuteFactor * 10);
+			}
+
+			return roleList;
+
+		}
+
+		/// <summary>
+		/// 返回登录用户的角色
+		/// </summary>
+		/// <returns>用户的角色</returns>
+		public static string[] GetRolesForUser()
+		{
+			return GetRolesForUser(Users.GetLoggedOnUsername());
+		}
+
+		/// <summary>
+		/// 返回指定用户的角色列表
+		/// </summary>
+		/// <param name="username">用户名</param>
+		/// <returns>用户的角色列表</returns>
+		public static string[] GetRolesForUser(string username)
+		{
+			// Cached per user under "RolesForUser:" plus the name for ten minutes. Adding or
+			// removing the user's roles through this class leaves the entry in place.
+			string key = "RolesForUser:" + username;
+			string[] roleList = CacheData.Get(key) as string[];
+			if (roleList == null)
+			{
+				try
+				{
+					roleList = Provider.GetRolesForUser(username);
+					CacheData.Insert(key, roleList, CacheData.MinuteFactor * 10);
+				}
+				catch (Exception e)
+				{
+					// A provider failure propagates and nothing is cached.
+					throw e;
+				}
+			}
+			return roleList;
+		}
+
+		/// <summary>
+		///  转换获取特定角色下的所有用户
+		/// </summary>
+		/// <param name="roleName">角色名称</param>
+		/// <returns>账户列表</returns>
+		public static string[] GetUsersInRole(string roleName)
+		{
+			string un = Users.GetLoggedOnUsername();
+			// Cached per role for ten minutes under "UsersInRole:" plus the role name.
+			string key = "UsersInRole:" + roleName;
+			string[] roleList = CacheData.Get(key) as string[];
+			if (roleList == null)
+			{
+				try
+				{
+					roleList = Provider.GetUsersInRole(roleName);
+					CacheData.Insert(key, roleList, CacheData.MinuteFactor * 10);
+				}
+				catch (Exception e)
+				{
+					throw e;
+				}
+			}
+			return roleList;
+			
+		}
+
+		/// <summary>
+		/// 检测登录用户是否是指定角色
+		/// </summary>
+		/// <param name="roleName">角色名称</param>
+		/// <returns>是 返回true，</returns>
+		public static bool IsUserInRole( string roleName)
+		{
+			// Not cached, so every call reaches the provider.
+			return Provider.IsUserInRole(Users.GetLoggedOnUsername(), roleName);
+		}
+
+		/// <summary>
+		/// 检测指定用户是否是指定角色
+		/// </summary>
+		/// <param name="username">帐号</param>
+		/// <param name="roleName">角色名称</param>
+		/// <returns>是 返回true，</returns>
+		public static bool IsUserInRole(string username,string roleName)
+		{
+			return Provider.IsUserInRole(username, roleName);
+		}
+
+		/// <summary>
+		/// 用户退出角色
+		/// </summary>
+		/// <param name="username">用户名</param>
+		/// <param name="roleName">角色名称</param>
+		public static void RemoveUserFromRole(string username, string roleName)
+		{
+			Provider.RemoveUsersFromRoles(new string[] { username }, new string[] { roleName });
+		}
+
+		/// <summary>
+		/// 用户退出角色
+		/// </summary>
+		/// <param name="username">用户名</param>
+		/// <param name="roleNames">角色名称array</param>
+		public static void RemoveUserFromRoles(string username, string[] roleNames)
+		{
+			Provider.RemoveUsersFromRoles(new string[] { username } , roleNames);
+		}
+
+		/// <summary>
+		/// 用户退出角色
+		/// </summary>
+		/// <param name="usernames">用户名array</param>
+		/// <param name="roleName">角色名称</param>
+		public static void RemoveUsersFromRole(string[] usernames, string roleName)
+		{
+			Provider.RemoveUsersFromRoles(usernames, new string[] { roleName });
+		}
+
+		/// <summary>
+		/// 用户退出角色
+		/// </summary>
+		/// <param name="usernames">用户名array</param>
+		/// <param name="roleNames">角色名称array</param>
+		public static void RemoveUsersFromRoles(string[] usernames, string[] roleNames)
+		{
+			Provider.RemoveUsersFromRoles(usernames, roleNames);
+		}
+
+		/// <summary>
+		/// 检测角色是否存在
+		/// </summary>
+		/// <param name="roleName">角色名称</param>
+		/// <returns>true表示存在</returns>
+		public static bool RoleExists(string roleName)
+		{
+			return Provider.RoleExists(roleName);
+		}
+	}
+}
+
+namespace PelraNex.Security
+{
     /// <summary>
     /// Contains the permission of role, with allow and deny mask.
     /// </summary>

@@ -38,6 +38,14 @@ namespace PelraNex.Security
             this._email = email;
         }
 
+        public User(int id, string name, string nick, string email, DateTime creationDate, DateTime lastLoginDate, DateTime lastActivityDate)
+            : this(id, name, nick, email)
+        {
+            this.creationDate = creationDate;
+            this.lastLoginDate = lastLoginDate;
+            this.lastActivityDate = lastActivityDate;
+        }
+
         public virtual bool ChangePassword(string oldPassword, string newPassword)
         {
             string cryptPassword = Utils.MD5(this.password);
@@ -45,15 +53,15 @@ namespace PelraNex.Security
             return Users.Provider.ChangePassword(this.userName, cryptPassword, newCryptPassword);
         }
 
-        public virtual bool ChangePassword(string newPassword)
+        /// <summary>
+        /// 扩展属性（用户资料表的各列），由用户提供者填充与保存
+        /// </summary>
+        public NameValueCollection Propertys
         {
-            string nerCryptPassword = Utils.MD5(newPassword);
-            return Users.Provider.ChangePassword(this.userName, nerCryptPassword);
-        }
-
-        public virtual void ChangeProperty(string propertyName, params object[] value)
-        {
-            Users.Provider.ChangeProperty(this.userName, propertyName, value);
+            get
+            {
+                return this.customProperties;
+            }
         }
 
         public virtual string _Password

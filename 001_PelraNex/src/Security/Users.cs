@@ -1,81 +1,50 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using Meta.Data;
-using Meta.Data.Bases;
-using PelraNex.Configuration;
-using PelraNex.Security.Provider;
-using PelraNex;
-using System.Web.UI;
-using PelraNex.UI;
-namespace PelraNex.Security
-{
-	public class Users
-	{
+using System.Configuration;
 
-		public static readonly string DataProviderName = "UsersDataProvider";
-		public static readonly string AnonymousUser = "Anonymous";
+namespace PelraNex.Security {
 
-		public static int MinRequiredPasswordLength
-		{
-			get
-			{
-				int r = GeneralConfig.GetIntFromSettings("MinRequiredPasswordLength");
-				if (r >= 0)
-					return r;
-				return 6;
-			}
+	/// <summary>
+	/// Static access to the configured IUsersProvider, with per-request and shared caching of user
+	/// lookups.
+	/// </summary>
+	public class Users {
+		public const string AnonymousUser = "Anonymous";
+		private static IUsersProvider _Provider;
+
+		// Properties
+		public static int MinRequiredPasswordLength {
+			get { return Provider.MinRequiredPasswordLength; }
 		}
 
-		private static IUsersDataProvider _provider = null;
-		public static IUsersDataProvider Provider
-		{
-			get
-			{
-				if (_provider == null)
-				{
-					_provider = MCache.Get(DataProviderName) as IUsersDataProvider;
-						if (_provider == null)
-						{
-							_provider = ProviderManager.Instance(DataProviderName) as IUsersDataProvider;
-							MCache.Max(DataProviderName, _provider);
-						}
+		public static IUsersProvider Provider {            
+			get {
+
+				// Loaded on first use from the "Security/UsersProvider" section; the section must
+				// yield an IUsersProvider or the cast throws. Setting the property replaces the
+				// provider for the whole application domain.
+				if (_Provider == null) {
+                    _Provider = (IUsersProvider)ConfigurationManager.GetSection("Security/UsersProvider");
 				}
-				return _provider;
+                return _Provider;
 			}
-			set
-			{
-				_provider = value;
-			}
-		}
-
-
-		public static int UserIsOnlineTimeWindow
-		{
-			get
-			{
-				int r = GeneralConfig.GetIntFromSettings("UserIsOnlineTimeWindow");
-				if (r >= 0)
-					return r;
-				return 60;
+			set {
+				_Provider = value;
 			}
 		}
 
-		/// <summary>
-		/// 获取当前用户名
-		/// </summary>
-		/// <returns></returns>
-		public static string GetLoggedOnUsername()
-		{
-			MContext _context = MContext.Current ;
-			if (_context.UserName == string.Empty)
-			{
+		public static int UserIsOnlineTimeWindow {
+			get { return Provider.UserIsOnlineTimeWindow; }
+		}
+
+		// Methods
+		public static string GetLoggedOnUsername() {
+
+			ContextData context = ContextData.Current;
+			// An empty user name in the context means the anonymous user.
+			if (context.UserName == string.Empty)
 				return AnonymousUser;
-			}
 			else
-			{
-				return _context.UserName;
-			}
+				return context.UserName;
 		}
 
 		/// <summary>
@@ -95,198 +64,145 @@ namespace PelraNex.Security
 			}
 		}
 
-
 		public static User GetAnonymousUser()
 		{
 			return new User(-1, Users.AnonymousUser,Users.AnonymousUser,string.Empty);
 		}
 
-
-		#region User Create
-
-		/// <summary>
-		/// 用户注册，可选择是否加密密码
-		/// </summary>
-		public static User CreateUser(string username, string nickname, string password, string email, string passwordQuestion, string passwordAnswer, int groupid, bool encrypt, out UserCreateStatus status)
-		{
-
-			string md5Password = encrypt ? PelraNex.Utils.MD5(password) : password;
-
-			User userInfo = Provider.CreateUser(username, nickname, md5Password, email, passwordQuestion, passwordAnswer, groupid, out status);
-
-
-			if (status == UserCreateStatus.Success)
-			{
-				UpdateCounts(StatisticsKey.Register, 1, userInfo.UserName);
-			}
-
-			return userInfo;
+        public System.Data.DataTable GetUsers()
+         {
+            return Provider.GetUsers();
+         }
+		
+		public static User CreateUser(string username, string nickname, string password, string email, out UserCreateStatus status) {
+			return Provider.CreateUser(username, nickname, password, email, out status);
 		}
 
-		/// <summary>
-		/// 用户注册
-		/// </summary>
-		public static User CreateUser(string username, string nickname, string password, string email, string passwordQuestion, string passwordAnswer, int groupid, out UserCreateStatus status)
-		{
-
-			string md5Password = PelraNex.Utils.MD5(password);
-
-			User userInfo = Provider.CreateUser(username, nickname, md5Password, email, passwordQuestion, passwordAnswer, groupid, out status);
-
-
-			if (status == UserCreateStatus.Success)
-			{
-				UpdateCounts(StatisticsKey.Register, 1, userInfo.UserName);
-			}
-
-			return userInfo;
+		public static bool DeleteUser(string username) {
+			return Provider.DeleteUser(username, false);
 		}
 
-		#endregion
-
-		#region  Query
-
-		public static bool DeleteUser(string userName)
-		{
-			return Provider.DeleteUser(userName);
+		public static UserCollection GetAllUsers(out int count) {		    
+		    return Provider.GetAllUsers(out count);
 		}
 
-		public static bool DeleteUser(int userId)
-		{
-			return Provider.DeleteUser(userId);
-		}
-
-
-
-		public static List<User> GetAllUsers(out int count)
-		{
-			return Provider.GetAllUsers(out count);
-		}
-
-		public static List<User> GetUsers(int groupId, int pageSize, int pageIndex, out int totalCount)
-		{
-			return Provider.GetUsers(groupId, pageSize, pageIndex, out totalCount);
-		}
-
-		/// <summary>
-		/// 更新用户的指定属性
-		/// </summary>
-		/// <param name="userName"></param>
-		/// <param name="propertyName"></param>
-		/// <param name="value"></param>
-		public static void ChangeProperty(string userName, string propertyName, object value)
-		{
-			Provider.ChangeProperty(userName, propertyName, value);
-		}
-		/// <summary>
-		/// 获得在线的总人数
-		/// </summary>
-		/// <returns></returns>
-		public static int GetNumberOfUsersOnline()
-		{
+		public static int GetNumberOfUsersOnline() {
 			return Provider.GetNumberOfUsersOnline();
 		}
 
-
-		public static User GetUser()
+        public static User GetUser()
 		{
 			return GetUser(GetLoggedOnUsername());
-			
 		}
 
 		public static User GetUser(int userId)
 		{
-			if (userId < 0)
-				return GetAnonymousUser();
-			return Provider.GetUser(userId);
-		}
-
-		/// <summary>
-		/// 读取用户信息,如果不在缓存中则信缓存读取
-		/// </summary>
-		/// <param name="username"></param>
-		/// <returns></returns>
-		public static User GetUser(string username)
-		{
 			User user = null;
 
-			//获取当前用户,如果在context里存在,用context里的用户,避免重复获取
-			MContext _context = MContext.Current;
-
-			Hashtable ht = MCache.Get("UserLookupTable") as Hashtable;
-
-			if (ht == null)
+            // Negative ids mean the anonymous user.
+            if (userId < 0)
 			{
-				ht = new Hashtable();
-				MCache.Insert("UserLookupTable", ht, 3 * MCache.Minute);
+				user = GetAnonymousUser();
+				return user;
+			}
+			
+			ContextData context = ContextData.Current;                        
+			// The shared lookup table is cached for three times MinuteFactor; once evicted, a new
+			// empty table replaces it.
+			System.Collections.Hashtable cachedUsers = CacheData.Get("UserLookupTable") as System.Collections.Hashtable;
+			if (cachedUsers == null)
+			{
+				cachedUsers = new System.Collections.Hashtable();
+				CacheData.Insert("UserLookupTable", cachedUsers, (CacheData.MinuteFactor * 3));
 			}
 
-			string cachekey = "User-" + username;
-			user = _context.Items[cachekey] as User;
+			string cachedKey = "User-" + userId.ToString();
+			// Lookup order: request items, then the shared table, then the provider.
+			user = context.Items[cachedKey] as User;
 			if (user != null)
-			{
 				return user;
-			}
-			if (ht[cachekey] != null)
+																																	
+			if (cachedUsers[cachedKey] != null)
 			{
-				//缓存里已经有该用户
-				CachedUser _record = (CachedUser)ht[cachekey];
-				//如果缓存时间超过在线时间窗口,则更新
-				if (_record.Created > DateTime.Now.AddSeconds(-UserIsOnlineTimeWindow))
-				{
-					return _record.User;
-				}
-				else
-				{
-					ht[cachekey] = null;
-				}
+				CachedUser item = (CachedUser)cachedUsers[cachedKey];
+				// An entry is reused only while younger than UserIsOnlineTimeWindow seconds; with
+				// 15, one created 20 seconds ago is reloaded.
+				if (item.Created > DateTime.Now.AddSeconds(-UserIsOnlineTimeWindow))
+					return item.User;
+				
+					// Storing null keeps the key, but the non-null check above treats it as
+					// absent.
+					cachedUsers[cachedKey] = null;
 			}
-
-
-			user = Provider.GetUser(username);
+			
+			user = Provider.GetUser(userId);
+			// An unknown user yields an empty User and nothing is cached, so the provider is asked
+			// again next time.
 			if (user == null)
-			{
-				user = new User();
-				return user;
+			{				
+				return new User();
 			}
-			_context.Items[cachekey] = user;
 
+			context.Items[cachedKey] = user;
 			CachedUser cachedUser = new CachedUser();
 			cachedUser.User = user;
 			cachedUser.Created = DateTime.Now;
+			cachedUsers[cachedKey] = cachedUser;
 
-			ht[cachekey] = cachedUser;
+			return user;
+		}
+		
+		public static User GetUser(string username)
+		{
+			User user = null;
+			ContextData context = ContextData.Current;                                                
+			System.Collections.Hashtable cachedUsers = CacheData.Get("UserLookupTable") as System.Collections.Hashtable;
+			if (cachedUsers == null)
+			{
+				cachedUsers = new System.Collections.Hashtable();
+				CacheData.Insert("UserLookupTable", cachedUsers, (CacheData.MinuteFactor * 3));
+			}
+			
+			string cachedKey = "User-" + username;
+			user = context.Items[cachedKey] as User;
+			if (user != null)
+				return user;
+
+			if (cachedUsers[cachedKey] != null)
+			{
+				CachedUser item = (CachedUser)cachedUsers[cachedKey];
+				if (item.Created > DateTime.Now.AddSeconds(-UserIsOnlineTimeWindow))
+					return item.User;
+				
+					cachedUsers[cachedKey] = null;
+			}
+			
+			user = Provider.GetUser(username, true);
+			if (user == null)
+			{				                
+				return new User();
+			}
+			
+			context.Items[cachedKey] = user;
+			CachedUser cachedUser = new CachedUser();
+			cachedUser.User = user;
+			cachedUser.Created = DateTime.Now;
+			cachedUsers[cachedKey] = cachedUser;
+			
 			return user;
 		}
 
-		/// <summary>
-		/// 更新用户信息
-		/// </summary>
-		/// <param name="user"></param>
-		public static void UpdateUser(User user)
-		{
+		public static string GetUserNameByEmail(string emailToMatch) {
+			return Provider.GetUserNameByEmail(emailToMatch);
+		}
+
+		public static void UpdateUser(User user) {
 			Provider.UpdateUser(user);
 		}
 
-		public static bool ValidateUser(string username, string password)
-		{
-			string md5Password = PelraNex.Utils.MD5(password);
-			return Provider.ValidateUser(username, md5Password);
+		public static bool ValidateUser(string username, string password) {
+			return Provider.ValidateUser(username, password);
 		}
-
-
-		#endregion
-
-		/// <summary>
-		/// 统计信息更新
-		/// </summary>
-		/// <param name="key"></param>
-		/// <param name="count"></param>
-		/// <param name="value"></param>
-		public static void UpdateCounts(StatisticsKey key, int count, string value)
-		{
-			Provider.UpdateCounts(key, count, value);
-		}
-
 	}
+
 }

@@ -79,12 +79,12 @@ namespace DorreTor.Components.Controls.Views
 						}
 						else
 						{
-							if(status == UserCreateStatus.DuplicatedUserName)
+							if(status == UserCreateStatus.DuplicateUserName)
 							{
 								usernameValidator.IsValid = false;
 								usernameValidator.ErrorMessage = "用户已存在";
 							}
-							else if(status == UserCreateStatus.DuplicatedNickName)
+							else if(status == UserCreateStatus.DuplicateNick)
 							{
 								nickNameValidator.IsValid =false;
 								nickNameValidator.ErrorMessage = " 呢称已存在";
