@@ -1,7 +1,6 @@
 using System;
 using PelraNex;
 using PelraNex.Configuration;
-using PelraNex.Data;
 using PelraNex.Security;
 
 namespace DorreTor.Components

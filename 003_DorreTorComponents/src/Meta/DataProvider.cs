@@ -22,9 +22,25 @@ namespace Meta.Data
 			_TableName = tableName;
 		}
 
+		private static string _ConnectionString;
+
+		/// <summary>
+		/// 连接串，未设置时取配置 connectionStrings 中的 Default
+		/// </summary>
+		public static string ConnectionString
+		{
+			get
+			{
+				if (_ConnectionString == null)
+					_ConnectionString = ConfigurationManager.ConnectionStrings[ConnectionName].ConnectionString;
+				return _ConnectionString;
+			}
+			set { _ConnectionString = value; }
+		}
+
 		public static NpgsqlConnection CreateConnection()
 		{
-			return new NpgsqlConnection(ConfigurationManager.ConnectionStrings[ConnectionName].ConnectionString);
+			return new NpgsqlConnection(ConnectionString);
 		}
 
 		/// <summary>

@@ -2,28 +2,55 @@ using System;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using DorreTor.Components.Providers;
+using Meta.Data;
 using Npgsql;
+using PelraNex;
+using PelraNex.Security;
 using Xunit;
 
-namespace Backend.Tests.Forum
+namespace Backend.Tests
 {
     // A database of its own for one test run, made from 003's sql/schema.sql and dropped at the
-    // end. Meta.Data reads the "Default" connection string of the configuration (for the tests
-    // Backend.Tests.dll.config, from App.config); the fixture sets that entry's database to its
-    // own. Mono's configuration lets a loaded entry be set, and RefreshSection rereads nothing.
+    // end. The server and login are those of the "Default" connection string in the test
+    // assembly's config (Backend.Tests.dll.config, from App.config), read from that file: under
+    // Mono, once System.Web is loaded ConfigurationManager reads web configuration instead.
+    // Meta.Data is handed the string for the new database.
     public class ForumDatabase : IDisposable
     {
-        readonly string original = ConfigurationManager.ConnectionStrings["Default"].ConnectionString;
+        readonly string original;
         public readonly string Name = "backend_test_" + Process.GetCurrentProcess().Id;
 
         public ForumDatabase()
         {
+            ExeConfigurationFileMap map = new ExeConfigurationFileMap();
+            map.ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            original = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None)
+                .ConnectionStrings.ConnectionStrings["Default"].ConnectionString;
             Run(original, "drop database if exists " + Name);
             Run(original, "create database " + Name);
             NpgsqlConnectionStringBuilder cs = new NpgsqlConnectionStringBuilder(original);
             cs.Database = Name;
-            SetConnection(cs.ConnectionString);
+            DataProvider.ConnectionString = cs.ConnectionString;
             Run(cs.ConnectionString, File.ReadAllText(Path.Combine(WebHost.SitePath, "..", "003_DorreTorComponents", "sql", "schema.sql")));
+            Users.Provider = new UsersProvider();
+            Roles.Provider = new RolesProvider();
+        }
+
+        // A new request's ContextData (per-request items such as cached posts); outside a web host
+        // HttpRequest has no application path, so it is made from a URL.
+        public static void NewRequest()
+        {
+            ContextData.Create(new Uri("http://127.0.0.1/"), "");
+        }
+
+        public static User NewUser(string name, params string[] roles)
+        {
+            UserCreateStatus status;
+            User user = Users.CreateUser(name, name + "-nick", "pw", name + "@example.org", out status);
+            if (roles.Length > 0)
+                Roles.AddUserToRoles(name, roles);
+            return user;
         }
 
         static void Run(string connection, string sql)
@@ -36,14 +63,9 @@ namespace Backend.Tests.Forum
             }
         }
 
-        static void SetConnection(string value)
-        {
-            ConfigurationManager.ConnectionStrings["Default"].ConnectionString = value;
-        }
-
         public void Dispose()
         {
-            SetConnection(original);
+            DataProvider.ConnectionString = null;
             NpgsqlConnection.ClearAllPools();
             Run(original, "drop database if exists " + Name);
         }
