@@ -91,7 +91,7 @@ namespace DorreTor.Components
 		public static void DeleteResource(int id)
 		{
 			CommonDataProvider.DeleteResource(id);
-			CacheData.Remove("Resource");
+			CacheData.RemoveByPattern("^Resource-");
 			CacheData.Remove(string.Format("Resource-sty-{0}",id.ToString()));
 		}
 
@@ -101,9 +101,9 @@ namespace DorreTor.Components
 		/// <param name="r"></param>
 		public static Resource AddResource(Resource r)
 		{
-			// The "Resource" entry is removed before the provider call, so it is dropped even if
-			// the insert fails.
-			CacheData.Remove("Resource");
+			// The Resource- entries are removed before the provider call, so they are dropped even
+			// if the insert fails.
+			CacheData.RemoveByPattern("^Resource-");
 			return CommonDataProvider.AddResource(r);
 		}
 
@@ -116,7 +116,7 @@ namespace DorreTor.Components
 			// The provider update runs first, so the id and code entries are dropped only after
 			// the stored row has changed, and the next read reloads them.
 			CommonDataProvider.UpdateResource(r);
-			CacheData.Remove("Resource");
+			CacheData.RemoveByPattern("^Resource-");
 			CacheData.Remove(string.Format("Resource-id-{0}",r.Id.ToString()));
 			CacheData.Remove(string.Format("Resource-code-{0}",r.Code));
 		}
