@@ -22,10 +22,12 @@ start_db() {
 	su postgres -c "psql -qc \"alter role $db_user createdb\""
 	if ! su postgres -c "psql -tAc \"select 1 from pg_database where datname='$db'\"" | grep -q 1; then
 		su postgres -c "psql -qc \"create database $db owner $db_user\""
-		if [ -f "$here/003_DorreTorComponents/sql/schema.sql" ]; then
-			PGPASSWORD=$db_password psql -q -h 127.0.0.1 -U $db_user -d $db -v ON_ERROR_STOP=1 \
-				-f "$here/003_DorreTorComponents/sql/schema.sql"
-		fi
+	fi
+	# the schema goes into a database that has none yet
+	if [ -f "$here/003_DorreTorComponents/sql/schema.sql" ] && [ -z "$(PGPASSWORD=$db_password psql -h 127.0.0.1 \
+		-U $db_user -d $db -tAc "select to_regclass('ms_users')")" ]; then
+		PGPASSWORD=$db_password psql -q -h 127.0.0.1 -U $db_user -d $db -v ON_ERROR_STOP=1 \
+			-f "$here/003_DorreTorComponents/sql/schema.sql"
 	fi
 }
 
