@@ -109,7 +109,9 @@ namespace PelraNex
 				using(MemoryStream ms=new MemoryStream())
 				{
 					image.Save(ms,ImageFormat.Jpeg);
+					context.Response.ContentType="image/jpeg";
 					context.Response.BinaryWrite(ms.ToArray());
+					context.ApplicationInstance.CompleteRequest();
 				}
 			}
 			catch{}

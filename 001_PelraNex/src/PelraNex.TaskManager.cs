@@ -118,7 +118,7 @@ namespace PelraNex
                     if (item.Timing == false)
                     {
                         TimeSpan ts = DateTime.Now - item.LastEnd;
-                        if (ts.Minutes + this.Interval / 2 > item.Minutes)
+                        if (ts.TotalMinutes + this.Interval / 120000.0 > item.Minutes)
                         {
                             item.ExecuteTask();
                         }
@@ -133,7 +133,7 @@ namespace PelraNex
                             // Minutes from the set time to now: a set time of 2:30 and a current
                             // time of 3:10 give 40, and before the set time the value is negative.
                             int min=(DateTime.Now.Hour - item.Hour) * 60 + DateTime.Now.Minute - item.Minute;
-                            if (Math.Abs(min) < this.Interval)
+                            if (Math.Abs(min) < this.Interval / 60000)
                             {
                                 item.ExecuteTask();
                             }

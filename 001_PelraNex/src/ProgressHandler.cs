@@ -39,7 +39,7 @@ namespace PelraNex
 			html.Replace("${SurplusProgress}$",Convert.ToString(100-int.Parse(value)));
 			html.Replace("${BtnOK}$","disabled");
 				
-			html.Replace("${Refresh}$",@"<meta http-equiv=""Refresh"" content=""1"";URL=progress.ashx?progressKey="+HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(progressKey))+@""">");
+			html.Replace("${Refresh}$",@"<meta http-equiv=""Refresh"" content=""1;URL=progress.ashx?k="+HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(progressKey))+@""">");
 			html.Replace("${tag_status}$",@"当前状态");
 			html.Replace("${tag_BtnOK}$",@"确定");
 			html.Replace("${Script}$",@"");

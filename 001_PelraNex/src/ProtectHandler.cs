@@ -6,13 +6,22 @@ namespace PelraNex
     using System.IO;
     using System.Web;
 
-    public class ProtectHandler : DefaultHttpHandler
+    /// <summary>
+    /// A synchronous handler: the pipeline would call only BeginProcessRequest of the async
+    /// DefaultHttpHandler, so ProcessRequest serves the file itself.
+    /// </summary>
+    public class ProtectHandler : IHttpHandler
     {
-        public override void ProcessRequest(HttpContext context)
+        public bool IsReusable
+        {
+            get { return true; }
+        }
+
+        public void ProcessRequest(HttpContext context)
         {           
             if ((context.Request.UrlReferrer != null) && !context.Request.UrlReferrer.Host.Equals(context.Request.Url.Host, StringComparison.InvariantCultureIgnoreCase))
             {
-                Uri uri = context.Request.UrlReferrer;                
+                Uri uri = context.Request.Url;                
                 string fileProtect = GeneralConfig.FileProtect;
                 string extension = Path.GetExtension(uri.AbsolutePath);
                 if (Utils.InArray(extension, fileProtect.Split(new char[] { ',' }), true))
@@ -30,7 +39,8 @@ namespace PelraNex
                 }
             }
             Log.WriteError("oooo");
-            base.ProcessRequest(context);
+            context.Response.ContentType = MimeMapping.GetMimeMapping(context.Request.PhysicalPath);
+            context.Response.TransmitFile(context.Request.PhysicalPath);
         }
     }
 }

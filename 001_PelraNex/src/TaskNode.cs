@@ -110,7 +110,7 @@ namespace PelraNex
         public void Save()
         {
             string file = PelraNex.Configuration.AppSettings.ConfigPath;
-            string fileName = HttpContext.Current.Server.MapPath(file + "/tasks.config");
+            string fileName = HttpContext.Current.Server.MapPath(file + "tasks.config");
             this.Save(fileName);
         }
 

@@ -26,6 +26,7 @@ namespace PelraNex
 			ctx.Response.Expires=0;
 			ctx.Response.Cache.SetCacheability(HttpCacheability.NoCache);
 			ctx.Response.ContentEncoding = System.Text.Encoding.Default;
+			ctx.Response.ContentType = "image/jpeg";
 
 			string src=GetQueryStringSrc();
 			double width=GetQueryStringWidth();
@@ -120,7 +121,7 @@ namespace PelraNex
 			{
 				return;
 			}
-			if(src.ToLower().IndexOf("http://")==-1 || src.ToLower().IndexOf("https://")==-1)
+			if(src.ToLower().IndexOf("http://")==-1 && src.ToLower().IndexOf("https://")==-1)
 			{
 				try
 				{
