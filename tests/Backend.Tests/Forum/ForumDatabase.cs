@@ -15,7 +15,8 @@ namespace Backend.Tests
     // end. The server and login are those of the "Default" connection string in the test
     // assembly's config (Backend.Tests.dll.config, from App.config), read from that file: under
     // Mono, once System.Web is loaded ConfigurationManager reads web configuration instead.
-    // Meta.Data is handed the string for the new database.
+    // Meta.Data is handed the string for the new database. Tests that touch the database join
+    // the collection "Forum database".
     public class ForumDatabase : IDisposable
     {
         readonly string original;
