@@ -14,7 +14,7 @@ namespace Meta.Educ.Components.Controls
             // These skin image paths climb only one folder, unlike the header stylesheet's two.
             // Pages using this container must sit where "../skins" reaches the default skin.
             this._HeaderStyle.BackImageUrl = "../skins/default/images/main_bta.jpg";
-            this._HeaderStyle.LeftImageUrl = "../skins/default/images/mail_dot1.gif";
+            this._HeaderStyle.ImageUrl = "../skins/default/images/mail_dot1.gif";
             this.BorderStyle = BorderStyle.Solid;
             this.BorderWidth = Unit.Pixel(1);
             this.BorderColor = Color.PowderBlue;

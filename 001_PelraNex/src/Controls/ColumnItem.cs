@@ -39,7 +39,7 @@ namespace PelraNex.Controls
 		public override object Clone()
 		{
 			ColumnItem obj = (ColumnItem)base.Clone();
-			obj._ColumnLink = (NavigateCollection)this.Clone();
+			obj._ColumnLink = (NavigateCollection)this._ColumnLink.Clone();
 			return obj;
 		}
 
@@ -233,4 +233,9 @@ namespace PelraNex.Controls
 			((IStateManager)Link).TrackViewState();
 		}
 	} 
+
+	/// <summary>
+	/// Handler result is a bool returned to the raiser.
+	/// </summary>
+	public delegate bool ColumnItemEventHandler(object sender, EventArgs e);
 }

@@ -11,8 +11,6 @@ using System.Drawing;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PelraNex;
-using PelraNex.UI;
-using PelraNex.Services;
 
 namespace PelraNex.Controls {
 	/// <summary>

@@ -3,6 +3,6 @@ namespace PelraNex.Controls{
 		/// <summary>
 		/// None means no extra label is shown beside the item text.
 		/// </summary>
-		None,Date,Homepage,Favorite,Back,Clock
+		None,Date,Homepage,Favorite,Back,Clock,ShowGroupList,ShowForumList
 	}
 }

@@ -15,7 +15,7 @@ using System.Web.UI.WebControls;
 	]
     public class HomepageLabel : BaseLabel
     {
-        private const string function = "this.style.behavior='tempUrl(#default#homepage)';this.setHomePage('{0}');return(false);";
+        private const string function = "this.style.behavior='url(#default#homepage)';this.setHomePage('{0}');return(false);";
         private string _Text = "设为主页";
 
 

@@ -12,6 +12,7 @@ namespace PelraNex.Controls
 	using System.Drawing;
 	using System.Drawing.Design;
 	using PelraNex.Controls.Design;
+	using PelraNex.Controls.MasterPages;
 	
 	
 	

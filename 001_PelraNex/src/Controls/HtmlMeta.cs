@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
+using PelraNex.Controls.MasterPages;
 
 namespace PelraNex.Controls
 {

@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI;
 
-using PelraNex.Helpers;
 using PelraNex.Configuration;
 
 namespace PelraNex.Controls

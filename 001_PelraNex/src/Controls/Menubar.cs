@@ -20,7 +20,7 @@ namespace PelraNex.Controls {
     /// </summary>
     [Designer(typeof(PelraNex.Controls.Design.MenubarDesigner))]
 	[ToolboxBitmap(typeof(Menubar), "Resource.Menubar.bmp")]
-	public class Menubar : WebControl {
+	public partial class Menubar : BasePostBackControl {
 
 		private MenubarItemCollection _Items;
 

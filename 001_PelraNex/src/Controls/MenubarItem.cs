@@ -10,7 +10,7 @@ namespace PelraNex.Controls
     /// Menubar 中的子菜单项
     /// </summary>
 	[ToolboxItem(false), ParseChildren(true, "ChildItems")]
-	public class MenubarItem : BaseItem
+	public partial class MenubarItem : BaseItem
 	{
         /// <summary>
         /// Holds the Menubar for a root item or the parent MenubarItem for a nested one. It is set
@@ -379,129 +379,6 @@ namespace PelraNex.Controls
         }
 
         /// <summary>
-        /// 输出显示栏目
-        /// </summary>
-        /// <param name="writer"></param>
-        internal protected override void Render(HtmlTextWriter writer)
-		{
-            // In a vertical parent each item gets its own row. The matching end tag is written at
-            // the end of Render.
-            if (ParentOrientation == System.Web.UI.WebControls.Orientation.Vertical)
-                writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-
-            bool hasroot = this.IsRootMenu;
-            bool hasChild = ChildItems.Count > 0;
-            string cl = this.Menubar.MenuItemStyle.CssClass;
-            string col = this.Menubar.SubMenuItemStyle.CssClass;
-
-            // A selected item uses the selected class names for both levels. UnHover restores
-            // these names on mouse-out.
-            if (this.Selected)
-            {
-                cl = this.Menubar.MenuItemSelectedClass;
-                col = this.Menubar.SubMenuItemSelectedClass;
-            }
-
-            this.AddAttributesToRender(writer);
-
-            if (this.Menubar != null)
-            {
-                if (hasroot)
-                {
-                    // The selected class attribute is added before the style's own attributes are
-                    // added to the writer.
-                    if(this.Selected && this.Menubar.MenuItemSelectedClass != String.Empty)
-                        writer.AddAttribute(HtmlTextWriterAttribute.Class, this.Menubar.MenuItemSelectedClass);
-                    this.Menubar.MenuItemStyle.AddAttributesToRender(writer);
-                }
-                else
-                {
-                    if(this.Selected && this.Menubar.SubMenuItemSelectedClass != String.Empty)
-                        writer.AddAttribute(HtmlTextWriterAttribute.Class, this.Menubar.SubMenuItemSelectedClass);
-                    this.Menubar.SubMenuItemStyle.AddAttributesToRender(writer);
-                }
-            }
-
-            // This builds script that hides every open dropdown from the parent up to the root
-            // item. Example: for a child of "A_MenuItem0_MenuItem1", whose parent is root
-            // "A_MenuItem0", the script is
-            // "A_MenuItem0_MenuItem1_items.style.display='none';A_MenuItem0_MenuItem1_items.style.visibility='hidden';A_MenuItem0_items.style.display='none';".
-            string chiden = "";
-            if(!hasroot)
-            {
-                MenubarItem p = (MenubarItem)this.Parent;
-                while(!p.IsRootMenu)
-                {
-                    chiden += p.ID + "_items.style.display='none';" + p.ID + "_items.style.visibility='hidden';";
-                    p = (MenubarItem)p.Parent;
-                }
-                chiden += p.ID + "_items.style.display='none';";
-            }
-
-            // This flag tells Hover the layout: "0" for a horizontal parent, "1" for a vertical
-            // one.
-            string vert = (this.ParentOrientation == Orientation.Horizontal) ? "0" : "1";
-
-            // The second argument names the client element ID + "_items", or null when there are
-            // no children.
-            writer.AddAttribute("onmouseover", "Hover(this," + (hasChild ? this.ID + "_items" : "null") +
-                "," + vert + ",'" + (hasroot ? this.Menubar.MenuItemHoverClass : this.Menubar.SubMenuItemHoverClass) + "')");
-
-            writer.AddAttribute("onmouseout", "UnHover(this,"  + (hasChild ? this.ID + "_items" : "null") +
-                ",'" + (hasroot ? cl : col) + "')");
-
-            // Only leaf items get the click handler, so clicking a leaf closes the menus above it.
-            if (ChildItems.Count == 0)
-                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, chiden);
-
-            writer.RenderBeginTag(HtmlTextWriterTag.Td);
-
-            // A disabled item, or one without a URL, renders its text without a link. The image is
-            // only rendered inside the link.
-            if (this.Enabled && this.NavigateUrl != String.Empty)
-            {
-                string url = this.NavigateUrl;
-                // The pattern matches any single character in square brackets, such as "[x]". Only
-                // such URLs pass through Urls.FormatUrl.
-                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"\[.\]");
-
-                try
-                {
-                    if (regex.Match(url).Success)
-                        url = PelraNex.Configuration.Urls.FormatUrl(url);
-                    url = Utils.ResolveUrl(url);
-                }
-                catch
-                {
-                    // Any failure in formatting or resolving falls back to the raw NavigateUrl.
-                    url = this.NavigateUrl;
-                }
-                writer.AddAttribute(HtmlTextWriterAttribute.Href, url);
-                if (this.Target != String.Empty)
-                    writer.AddAttribute(HtmlTextWriterAttribute.Target, this.Target);
-                writer.RenderBeginTag(HtmlTextWriterTag.A);
-
-                if (this.ImageUrl != String.Empty)
-                    RenderImage(writer, this.ImageUrl);
-
-                writer.Write(this.Text);
-                writer.RenderEndTag();
-            }
-            else
-            {
-                writer.Write(this.Text);
-            }
-
-            if (this._Label != null)
-                this._Label.RenderControl(writer);
-
-            writer.RenderEndTag();
-
-            if (ParentOrientation == System.Web.UI.WebControls.Orientation.Vertical)
-                writer.RenderEndTag();
-        }
-
-        /// <summary>
         /// 显示图片
         /// </summary>
         /// <param name="writer"></param>
@@ -538,6 +415,12 @@ namespace PelraNex.Controls
                     break;
                 case FunctionLabel.Clock:
                     this._Label = new TimeLabel();
+                    break;
+                case FunctionLabel.ShowGroupList:
+                    this._Label = new LinkLabel("资讯", "~/showgrouplist.aspx");
+                    break;
+                case FunctionLabel.ShowForumList:
+                    this._Label = new LinkLabel("论坛", "~/forum/default.aspx");
                     break;
                 // None, and any other value, removes the label.
                 default:

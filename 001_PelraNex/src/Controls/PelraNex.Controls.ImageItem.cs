@@ -1,6 +1,5 @@
 using System;
 using PelraNex;
-using PelraNex.Html;
 using PelraNex.Controls;
 using System.ComponentModel;
 using System.Web;
@@ -8,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.Design;
-using PelraNex.WebBase;
 namespace PelraNex.Controls
 {
     /// <summary>

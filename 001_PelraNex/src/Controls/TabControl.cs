@@ -972,26 +972,3 @@ function __tabcontrolmouseover(itemArray,selectId,cssCurrent,css){
 		#endregion
 	}
 }
-
-namespace PelraNex.Configuration {
-	/// <summary>
-	/// A typed list of RewriterRule entries. The indexer casts, so an item of another type added
-	/// through the untyped IList members fails on read.
-	/// </summary>
-	[Serializable]
-	public class RewriterRuleCollection : System.Collections.CollectionBase {
-		public virtual void Add(RewriterRule rew) {
-			this.InnerList.Add(rew);
-		}
-
-		public RewriterRule this[int index] {
-			get {
-				return (RewriterRule)InnerList[index];
-			}
-			set {
-				InnerList[index] = value;
-			}
-		}
-
-	}
-}

@@ -1,6 +1,0 @@
-namespace PelraNex.Controls{
-	/// <summary>
-	/// Sender is typed as the navigate collection.
-	/// </summary>
-	public delegate void NavigateEventHandler(NavigateCollection c, NavigateEventArgs e);
-}
