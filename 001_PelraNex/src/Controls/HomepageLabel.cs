@@ -13,7 +13,7 @@ using System.Web.UI.WebControls;
 	ToolboxBitmap(typeof(PelraNex.Controls.HomepageLabel), "Resource.Control.bmp"),
 	ToolboxData("<{0}:HomepageLabel runat=server></{0}:HomepageLabel>")
 	]
-    public class HomepageLabel : BaseLabel
+    public partial class HomepageLabel : BaseLabel
     {
         private const string function = "this.style.behavior='url(#default#homepage)';this.setHomePage('{0}');return(false);";
         private string _Text = "设为主页";

@@ -85,7 +85,7 @@ namespace PelraNex.Controls
                 
                 format = format.Replace("[@rowindex]", (i+1).ToString());
 
-                content = content+ PelraNex.StringFormatting.Format(obj, format);
+                content = content+ PelraNex.Controls.StringFormatting.Format(obj, format);
 
             }
 
