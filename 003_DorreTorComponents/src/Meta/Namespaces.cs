@@ -1,4 +1,10 @@
-// 引用了而尚无类型的 Meta 命名空间
+// 引用了而尚无类型的命名空间
 namespace Meta.Data.Config { }
 namespace Meta.Data.Member { }
 namespace Meta.Common { }
+namespace PelraNex.Data { }
+namespace PelraNex.Editors { }
+namespace PelraNex.Render { }
+namespace PelraNex.Mail { }
+namespace PelraNex.Controls.CF { }
+namespace PelraNex.Controls.Commands { }

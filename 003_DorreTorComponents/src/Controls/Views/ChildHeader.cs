@@ -4,6 +4,7 @@ using System.Web.UI.WebControls;
 using PelraNex;
 using PelraNex.Controls;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 using PelraNex.Security;
 
 

@@ -4,7 +4,9 @@ using System.Data;
 using PelraNex;
 using PelraNex.Controls;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 using PelraNex.Controls.MasterPages;
+using Content = PelraNex.Controls.Content;
 
 namespace DorreTor.Components.Controls.Views
 {

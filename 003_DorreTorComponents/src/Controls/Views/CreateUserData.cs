@@ -5,6 +5,7 @@ using PelraNex;
 using PelraNex.Controls;
 using PelraNex.Controls.CF;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 using PelraNex.Security;
 
 namespace DorreTor.Components.Controls.Views

@@ -6,6 +6,7 @@ using PelraNex;
 using PelraNex.Controls;
 using PelraNex.Configuration;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 using System.ComponentModel;
 using Meta.Common;
 using System.Web.UI;

@@ -6,6 +6,7 @@ using PelraNex;
 using PelraNex.Editors;
 using PelraNex.Controls;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 using PelraNex.Configuration;
 using Meta.Common;
 using PelraNex.Security;

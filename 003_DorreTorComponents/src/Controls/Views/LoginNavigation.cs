@@ -1,8 +1,10 @@
 using System.Web;
 using System.Web.UI.WebControls;
+using PelraNex;
 using PelraNex.Controls;
 using PelraNex.Configuration;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 
 namespace DorreTor.Components.Controls.Views
 {

@@ -1,4 +1,5 @@
 using System.Web.Security;
+using PelraNex.Controls;
 using PelraNex.Controls.Template;
 
 namespace DorreTor.Components.Controls.Views

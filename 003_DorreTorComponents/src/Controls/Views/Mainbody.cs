@@ -5,6 +5,7 @@ using PelraNex;
 using PelraNex.Configuration;
 using PelraNex.Controls;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 
 namespace DorreTor.Components.Controls.Views
 {

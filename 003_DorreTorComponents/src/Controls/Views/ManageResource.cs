@@ -9,6 +9,7 @@ using System.Web.UI.WebControls;
 using PelraNex;
 using Meta.Data;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 using DorreTor.Components.Providers;
 
 using PelraNex.Configuration;

@@ -4,7 +4,9 @@ using System.Web.UI.WebControls;
 using PelraNex.Controls;
 using PelraNex.Configuration;
 using PelraNex.Controls.MasterPages;
+using Content = PelraNex.Controls.Content;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 using PelraNex;
 
 namespace DorreTor.Components.Controls.Views

@@ -1,6 +1,7 @@
 using PelraNex;
 using PelraNex.Controls;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 
 namespace DorreTor.Components.Controls.Views
 {

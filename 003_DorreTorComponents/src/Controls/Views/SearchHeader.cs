@@ -9,6 +9,7 @@ using System.Web.Security;
 using PelraNex;
 using PelraNex.Controls;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 using PelraNex.Security;
    
 using System.Security.Principal;
