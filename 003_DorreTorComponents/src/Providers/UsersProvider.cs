@@ -212,6 +212,7 @@ namespace DorreTor.Components.Providers
 
 			int id = (int)_DataProvider.Insert( username, "", nickname, password, email, DateTime.Now, DateTime.Now, DateTime.Now, 1  );
 			_Profile.Insert( id, 0, 0,0,0, "" );
+			status = UserCreateStatus.Success;
 			return GetUser( username, true );
 		}
 		

@@ -35,11 +35,11 @@ namespace DorreTor.Components.Controls.Views
             {
                 // Each subfolder of "theme" under the application root becomes one entry in the
                 // list.
-                string path = System.Web.HttpContext.Current.Request.PhysicalApplicationPath + "\\theme";
+                string path = System.IO.Path.Combine(System.Web.HttpContext.Current.Request.PhysicalApplicationPath, "theme");
                 string[] th = System.IO.Directory.GetDirectories(path, "*");
                 foreach (string t in th)
                 {
-                    themeList.Items.Add(t.Replace(path + "\\", ""));
+                    themeList.Items.Add(System.IO.Path.GetFileName(t));
                 }
                 // Strips the stored form back to the folder name, for example "theme/Blue/"
                 // becomes "blue".

@@ -35,6 +35,7 @@ namespace DorreTor.Components.Controls.Views
             AdminSettings.FileLocation = "~/SiteMap.config";
 
             ToolItemCollection coll = AdminSettings.GetTools();
+            AdminSettings.FileLocation = "~/admin.config";
 
             // Clears items declared in the template so only the generated menu is shown.
             menus.Items.Clear();

@@ -137,9 +137,7 @@ namespace DorreTor.Components.Controls.Views
                     break;
                 }
             }
-            // Sex is written inside the serialized properties, while the load step reads it from
-            // user.Propertys["sex"].
-            pro["sex"] = sex.ToString();
+            user.Propertys["sex"] = sex.ToString();
             user.Propertys["Propertys"] = pro.ValueString;
 
             PelraNex.Security.Users.UpdateUser(user);
