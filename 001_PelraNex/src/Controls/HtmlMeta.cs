@@ -40,7 +40,7 @@ namespace PelraNex.Controls
                 {
                     return (MetaType)obj2;
                 }
-                return MetaType.HttpEquiv;
+                return MetaType.Name;
             }
             set
             {

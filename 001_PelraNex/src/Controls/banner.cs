@@ -356,7 +356,7 @@ function changeTab(id,idx,len,css,hcss){
             foreach (TabItem item in Items)
             {
                 if (item.ID == String.Empty)
-                    item.ID = this.ID + "_tab" + idx.ToString();
+                    item.ID = this.ID + "_Tab" + idx.ToString();
                     item.Style.AddAttributesToRender(writer);
                     // The first tab starts selected, matching the first content pane, which is the
                     // only one left visible.
@@ -366,7 +366,7 @@ function changeTab(id,idx,len,css,hcss){
                     writer.AddAttribute("id", item.ID);
                     // Example: panel "tp", second of three tabs, classes "on" and "off" gives
                     // changeTab('tp_tab',1,3,'on','off');
-                    writer.AddAttribute("onmouseover", "changeTab('" + this.ID + "_tab'," + idx.ToString() + "," + Items.Count.ToString() + ",'" + SelectCss + "','" + HideCss + "');");
+                    writer.AddAttribute("onmouseover", "changeTab('" + this.ID + "_Tab'," + idx.ToString() + "," + Items.Count.ToString() + ",'" + SelectCss + "','" + HideCss + "');");
                     writer.RenderBeginTag(HtmlTextWriterTag.Li);
 
                     // An empty NavigateUrl leaves the anchor without an href.

@@ -1,0 +1,60 @@
+using System;
+using PelraNex.Controls;
+using Xunit;
+
+namespace Backend.Tests.Controls
+{
+    public class LabelTests
+    {
+        [Fact]
+        public void LabelsWriteTheirTextAndClientCalls()
+        {
+            DateLabel date = new DateLabel();
+            TimeLabel time = new TimeLabel();
+            time.ID = "clock";
+            BackLabel back = new BackLabel();
+            HomepageLabel home = new HomepageLabel();
+            home.SiteUrl = "http://127.0.0.1/";
+            FavoriteLabel favorite = new FavoriteLabel();
+            favorite.SiteUrl = "http://127.0.0.1/";
+            favorite.Name = "Site";
+            Helpicon help = new Helpicon();
+            help.ID = "help";
+            help.HelpText = "Some help";
+
+            string html = ControlPage.Render(date, time, back, home, favorite, help);
+
+            DateTime today = DateTime.Today;
+            Assert.Contains(today.Year + "年" + today.Month + "月" + today.Day + "日", html);
+            Assert.Contains("function showtime(id)", html);
+            Assert.Contains("showtime('clock')", html);
+            Assert.Contains("javascript:window.history.go(-1)", html);
+            Assert.Contains("返回", html);
+            Assert.Contains("behavior=&#39;url(#default#homepage)&#39;", html);
+            Assert.Contains("setHomePage(&#39;http://127.0.0.1/&#39;)", html);
+            Assert.Contains("addFavorite(&#39;http://127.0.0.1/&#39;,&#39;Site&#39;)", html);
+            Assert.Contains("return escape(&#39;Some help&#39;)", html);
+            Assert.Contains("WebResource.axd", html);
+        }
+
+        [Fact]
+        public void MenuItemsOfTheForumFunctionsLinkToTheGroupAndForumLists()
+        {
+            Menubar bar = new Menubar();
+            bar.ID = "top";
+            MenubarItem groups = new MenubarItem();
+            groups.FunctionLabel = FunctionLabel.ShowGroupList;
+            groups.Text = "";
+            MenubarItem forums = new MenubarItem();
+            forums.FunctionLabel = FunctionLabel.ShowForumList;
+            forums.Text = "";
+            bar.Items.Add(groups);
+            bar.Items.Add(forums);
+
+            string html = ControlPage.Render(bar);
+
+            Assert.Contains("href=\"/showgrouplist.aspx\"", html);
+            Assert.Contains("href=\"/forum/default.aspx\"", html);
+        }
+    }
+}

@@ -1,0 +1,136 @@
+using System.Web.UI.WebControls;
+using PelraNex.Controls;
+using Xunit;
+
+namespace Backend.Tests.Controls
+{
+    public class NavigationTests
+    {
+        [Fact]
+        public void MenubarWritesItsItemsAndAHiddenSubmenuWithTheHoverScript()
+        {
+            Menubar bar = new Menubar();
+            bar.ID = "menu";
+            MenubarItem home = new MenubarItem();
+            home.Text = "Home";
+            home.NavigateUrl = "~/default.aspx";
+            bar.Items.Add(home);
+            MenubarItem more = new MenubarItem();
+            more.Text = "More";
+            bar.Items.Add(more);
+            MenubarItem sub = new MenubarItem();
+            sub.Text = "Sub";
+            sub.NavigateUrl = "~/sub.aspx";
+            more.ChildItems.Add(sub);
+
+            string html = ControlPage.Render(bar);
+
+            Assert.Contains("function UnHover(m,o,css)", html);
+            Assert.Contains("<a href=\"/default.aspx\">Home</a>", html);
+            Assert.Contains("onmouseover=\"Hover(this,menu_MenuItem1_items,0,", html);
+            Assert.Contains("<div id=\"menu_MenuItem1_items\"", html);
+            Assert.Contains("<a href=\"/sub.aspx\">Sub</a>", html);
+        }
+
+        [Fact]
+        public void FlexMenuWritesEachItemAsATitleWithItsChildLinks()
+        {
+            FlexMenu menu = new FlexMenu();
+            menu.ID = "flex";
+            FlexItem group = new FlexItem();
+            group.Text = "Group";
+            menu.Items.Add(group);
+            FlexItem child = new FlexItem();
+            child.Text = "Child";
+            child.NavigateUrl = "child.aspx";
+            group.ChildItems.Add(child);
+
+            string html = ControlPage.Render(menu);
+
+            Assert.Contains(">Group</dt>", html);
+            Assert.Contains("child.aspx", html);
+            Assert.Contains("Child", html);
+        }
+
+        [Fact]
+        public void BreadcrumbLinksEachNodeAndLeavesTheLastPlain()
+        {
+            MapPathbar bar = new MapPathbar();
+            bar.Text = "You are at:";
+            bar.Nodes.Add("Forum", "/forum/default.aspx");
+            bar.Nodes.Add("Post", "");
+
+            string html = WebHost.Render(bar);
+
+            Assert.Contains("You are at:", html);
+            Assert.Contains("<a href=\"/forum/default.aspx\">Forum</a>", html);
+            Assert.Contains("Post", html);
+            Assert.DoesNotContain("href=\"\"", html);
+        }
+
+        [Fact]
+        public void TitleBarWritesItsImageAndText()
+        {
+            TitleBar bar = new TitleBar();
+            bar.Text = "News";
+            bar.ImageUrl = "/images/dot.gif";
+
+            string html = ControlPage.Render(bar);
+
+            Assert.Contains("News", html);
+            Assert.Contains("/images/dot.gif", html);
+        }
+
+        [Fact]
+        public void TabControlShowsTheFirstPageAndHidesTheOthers()
+        {
+            TabControl tabs = new TabControl();
+            tabs.ID = "tabs";
+            TabPage first = new TabPage();
+            first.Title = "First";
+            first.Controls.Add(new Literal { Text = "first body" });
+            TabPage second = new TabPage();
+            second.Title = "Second";
+            second.Controls.Add(new Literal { Text = "second body" });
+            tabs.TabPages.Add(first);
+            tabs.TabPages.Add(second);
+
+            string html = ControlPage.Render(tabs);
+
+            Assert.Contains("__doPostBack(&#39;tabs&#39;,&#39;Second&#39;)", html);
+            Assert.Contains("first body", html);
+            Assert.Contains("_content\" style=\"display:none;\">", html);
+        }
+
+        [Fact]
+        public void TabPanelWritesItsTabsAsLinks()
+        {
+            TabPanel panel = new TabPanel();
+            panel.ID = "panel";
+            TabItem a = new TabItem();
+            a.Text = "Forum";
+            a.NavigateUrl = "forum.aspx";
+            panel.Items.Add(a);
+
+            string html = ControlPage.Render(panel);
+
+            Assert.Contains("changeTab(&#39;panel_Tab&#39;,0,1,", html);
+            Assert.Contains("Forum</a>", html);
+            Assert.Contains("id=\"panel_Tab0_content\"", html);
+        }
+
+        [Fact]
+        public void PaginationLinksThePagesAroundTheCurrentOne()
+        {
+            Pagination pager = new Pagination();
+            pager.PageSize = 10;
+            pager.TotalData = 45;
+
+            string html = ControlPage.RenderAt("http://127.0.0.1/controls.aspx?page=2", pager);
+
+            Assert.Contains("记录总数: 45 总页数: 5 当前页: 2", html);
+            Assert.Contains("href=\"http://127.0.0.1/controls.aspx?page=5\"", html);
+            Assert.Contains(">首页</a>", html);
+        }
+    }
+}
