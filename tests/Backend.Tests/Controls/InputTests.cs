@@ -1,0 +1,169 @@
+using System;
+using System.Collections;
+using System.Web.UI;
+using PelraNex.Controls;
+using Xunit;
+
+namespace Backend.Tests.Controls
+{
+    public class InputTests
+    {
+        [Fact]
+        public void DatePickersWriteTheDateBoxesTheDayGridAndTheirScript()
+        {
+            DropDownCalendar calendar = new DropDownCalendar();
+            calendar.ID = "date";
+            calendar.Value = new DateTime(2024, 3, 9);
+            DropDownCalendarA other = new DropDownCalendarA();
+            other.ID = "date2";
+
+            string html = ControlPage.Render(calendar, other);
+
+            Assert.Contains("function showCalendar(calendar)", html);
+            Assert.Contains("id=\"date_yeartext\"", html);
+            Assert.Contains("value=\"2024\"", html);
+            Assert.Contains("id=\"date_day41\"", html);
+            Assert.Contains("date2_day41", html);
+        }
+
+        [Fact]
+        public void InputPanelWritesACaptionAndBoxPerItem()
+        {
+            InputPanel panel = new InputPanel();
+            panel.ID = "input";
+            InputTextBox name = new InputTextBox();
+            name.Caption = "Name";
+            name.InputValue = "Ann";
+            InputDropDownList kind = new InputDropDownList();
+            kind.Caption = "Kind";
+            panel.Items.Add(name);
+            panel.Items.Add(kind);
+
+            string html = ControlPage.Render(panel);
+
+            Assert.Contains("Name</td><td><input", html.Replace("\r", "").Replace("\n", "").Replace("\t", ""));
+            Assert.Contains("value=\"Ann\"", html);
+            Assert.Contains("<select", html);
+            Assert.Contains("value=\"确定\"", html);
+        }
+
+        [Fact]
+        public void EnumAndColorListsFillThemselvesOnTheFirstRequest()
+        {
+            EnumDropDownList sizes = new EnumDropDownList();
+            sizes.EnumType = typeof(SizeMode).AssemblyQualifiedName;
+            ColorDropDownList colors = new ColorDropDownList();
+
+            string html = ControlPage.Render(sizes, colors);
+
+            Assert.Contains("<option value=\"0\">Fixed</option>", html);
+            Assert.Contains("<option value=\"1\">Fill</option>", html);
+            Assert.Contains("<option value=\"\">颜色</option>", html);
+            Assert.Contains("background-color:#ff0000", html);
+        }
+
+        class Regions : ILinkageDataSource
+        {
+            public class Region
+            {
+                public string Id { get; set; }
+                public string Name { get; set; }
+            }
+
+            public object GetList(string id)
+            {
+                return new ArrayList { new Region { Id = "1", Name = "North" }, new Region { Id = "2", Name = "South" } };
+            }
+
+            public object GetChildList(string id)
+            {
+                return new ArrayList { new Region { Id = id + "1", Name = "Town" } };
+            }
+        }
+
+        [Fact]
+        public void LinkageListWritesTheFirstLevelAndItsCallbackScript()
+        {
+            LinkageList list = new LinkageList();
+            list.ID = "region";
+            list.DataValueField = "Id";
+            list.DataTextField = "Name";
+            list.DataSource = new Regions();
+
+            string html = ControlPage.Render(list);
+
+            Assert.Contains("<select id='region_List_1' onchange=\"region_sendToServer('region','region_List_1')\">", html);
+            Assert.Contains("<option value='2' >South</option>", html);
+            Assert.Contains("function region_sendToServer(pid,id)", html);
+            Assert.Contains("WebForm_DoCallback", html);
+        }
+
+        [Fact]
+        public void CompareControlHandsItsSettingsToCompareJs()
+        {
+            CompareControl box = new CompareControl();
+            box.ID = "p1";
+            box.SortId = "phones";
+            box.Name = "Phone 1";
+            box.CompareUrl = "compare.aspx";
+            box.ContentPanelId = "panel";
+
+            string html = ControlPage.Render(box);
+
+            Assert.Contains("javascript:check(&#39;phones&#39;,this.id,&#39;Phone 1&#39;);", html);
+            Assert.Contains("compareUrl='compare.aspx';", html);
+            Assert.Contains("msg_overrun='对不起，您只能选择5款同类产品比较！';", html);
+            Assert.Contains("redraw();", html);
+            Assert.Contains("WebResource.axd?d=", html);
+        }
+
+        [Fact]
+        public void ImageCheckBoxShowsTheImageOfItsState()
+        {
+            ImageCheckBox on = new ImageCheckBox();
+            on.Checked = true;
+            on.TrueImageUrl = "/images/yes.gif";
+            on.RenderTitle = true;
+            ImageCheckBox off = new ImageCheckBox();
+            off.FalseImageUrl = "/images/no.gif";
+
+            string html = ControlPage.Render(on, off);
+
+            Assert.Contains("<img src=\"/images/yes.gif\" height=\"15\" width=\"16\" alt=\"是\"", html);
+            Assert.Contains("<img src=\"/images/no.gif\" height=\"15\" width=\"16\"", html);
+        }
+
+        class Checker : Control, ICallbackEventHandler
+        {
+            public void RaiseCallbackEvent(string eventArgument)
+            {
+            }
+
+            public string GetCallbackResult()
+            {
+                return "";
+            }
+        }
+
+        [Fact]
+        public void CallbackValidatorSendsTheFieldToItsHandler()
+        {
+            Checker checker = new Checker();
+            checker.ID = "checker";
+            System.Web.UI.WebControls.TextBox name = new System.Web.UI.WebControls.TextBox();
+            name.ID = "name";
+            CallbackValidator validator = new CallbackValidator();
+            validator.ID = "check";
+            validator.ControlToValidate = "name";
+            validator.CallbackEventHandler = "checker";
+            validator.Text = "Check";
+
+            string html = ControlPage.Render(checker, name, validator);
+
+            Assert.Contains("onclick=\"check_Send()\"", html);
+            Assert.Contains(">Check</button>", html);
+            Assert.Contains("document.getElementById('name').value", html);
+            Assert.Contains("WebForm_DoCallback('checker',flag,check_Response", html);
+        }
+    }
+}
