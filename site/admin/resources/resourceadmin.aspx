@@ -1,0 +1,12 @@
+<%@ Page Language="C#" %>
+<%@ Register TagPrefix="dc" Namespace="DorreTor.Components.Controls" Assembly="DorreTor.Components" %>
+<%@ Register TagPrefix="dt" Namespace="DorreTor.Components.Controls.Views" Assembly="DorreTor.Components" %>
+<html>
+<head><dc:PageHead runat="server" /></head>
+<body>
+<form id="form1" runat="server">
+<dc:TopBar runat="server" />
+<dt:ResourceAdmin runat="server" FileUrl="~/[theme]skins/ResourceAdmin.ascx" />
+</form>
+</body>
+</html>

@@ -1,0 +1,13 @@
+<%@ Page Language="C#" %>
+<%@ Register TagPrefix="dc" Namespace="DorreTor.Components.Controls" Assembly="DorreTor.Components" %>
+<%@ Register TagPrefix="dt" Namespace="DorreTor.Components.Controls.Views" Assembly="DorreTor.Components" %>
+<html>
+<head><dc:PageHead runat="server" /></head>
+<body>
+<form id="form1" runat="server">
+<dc:TopBar runat="server" />
+<dc:MapPath runat="server" />
+<dt:ChildHeader runat="server" FileUrl="~/[theme]skins/ChildHeader.ascx" />
+</form>
+</body>
+</html>

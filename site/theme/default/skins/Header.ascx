@@ -1,0 +1,3 @@
+<%@ Control Language="C#" %>
+<%@ Register TagPrefix="pn" Namespace="PelraNex.Controls" Assembly="PelraNex" %>
+<pn:Menubar ID="menus" runat="server" />
