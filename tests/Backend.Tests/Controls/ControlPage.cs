@@ -31,7 +31,14 @@ namespace Backend.Tests.Controls
 
         public static string RenderAt(string url, params Control[] controls)
         {
-            StringWriter output = WebHost.Begin(url);
+            return Request(url, null, "", controls);
+        }
+
+        // form (name=value&...) makes the request a postback of those fields; userName ("" for
+        // anonymous) signs it in.
+        public static string Request(string url, string form, string userName, params Control[] controls)
+        {
+            StringWriter output = WebHost.Begin(url, form, userName);
             System.Uri uri = new System.Uri(url);
             // Controls a control creates while rendering resolve their urls against the request's
             // own path, as on the site.
@@ -39,6 +46,9 @@ namespace Backend.Tests.Controls
             HostPage page = new HostPage();
             page.Placed = controls;
             page.AppRelativeVirtualPath = "~" + uri.AbsolutePath;
+            // The fields are posted without the rendering round trip that would issue their
+            // event validation.
+            page.EnableEventValidation = form == null;
             ((IHttpHandler)page).ProcessRequest(HttpContext.Current);
             HttpContext.Current.Response.Flush();
             return output.ToString();
