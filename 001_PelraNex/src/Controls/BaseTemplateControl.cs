@@ -73,8 +73,14 @@ namespace PelraNex.Controls
             get { return _template; }
         }
 
+        private bool _finding;
         public override Control FindControl(string id)
         {
+            // Mono's lookup climbs to the naming container when an ID is not found below it, which
+            // leads back here from Controls[0]: a lookup already under way finds nothing here.
+            if (_finding)
+                return null;
+            _finding = true;
             Control ctrl = base.FindControl(id);
             // IDs inside the loaded user control sit in its own naming container, so the base
             // lookup misses them. This falls back to Controls[0], the control loaded from FileUrl,
@@ -83,6 +89,7 @@ namespace PelraNex.Controls
             {
                 ctrl = this.Controls[0].FindControl(id);
             }
+            _finding = false;
             return ctrl;
         }
         private Control FindControl(ControlCollection ctrls, string id)

@@ -25,7 +25,7 @@ namespace Backend.Tests
             return dt.Rows.Cast<DataRow>().Select(r => (int)r[column]).ToArray();
         }
 
-        static Post NewTopic(int forumId, string subject, User author)
+        internal static Post NewTopic(int forumId, string subject, User author)
         {
             Post p = new Post();
             p.ForumId = forumId;
@@ -37,7 +37,7 @@ namespace Backend.Tests
         }
 
         // As PostData.AddPost builds a reply.
-        static Post NewReply(Post post, User author, bool approved)
+        internal static Post NewReply(Post post, User author, bool approved)
         {
             Post p = new Post();
             p.ForumId = post.ForumId;

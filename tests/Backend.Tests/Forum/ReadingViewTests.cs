@@ -1,0 +1,199 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
+using DorreTor.Components;
+using DorreTor.Components.Controls;
+using DorreTor.Components.Controls.Views;
+using PelraNex.Controls;
+using PelraNex.Security;
+using Xunit;
+using static Backend.Tests.ViewPage;
+using static Backend.Tests.ForumDataTests;
+
+namespace Backend.Tests
+{
+    // The reading screens, each run with the site's skin over boards and posts made through the
+    // forum's own calls.
+    [Collection("Forum database")]
+    public class ReadingViewTests
+    {
+        public ReadingViewTests(ForumDatabase db)
+        {
+            ForumDatabase.NewRequest();
+        }
+
+        static int Count(string html, string text)
+        {
+            return Regex.Matches(html, Regex.Escape(text)).Count;
+        }
+
+        [Fact]
+        public void BoardTopicListIsPaged()
+        {
+            User author = ForumDatabase.NewUser("noticer");
+            int board = Forums.CreateForum("Notices", ForumType.News, -1, false);
+            for (int i = 1; i <= 11; i++)
+                NewTopic(board, "notice " + i, author);
+            TopicList list = new TopicList();
+            string html = Get("http://127.0.0.1/showlist.aspx?forumid=" + board, "", list); System.IO.File.WriteAllText("/tmp/v1.html", html);
+            Assert.Contains("Notices", html);
+            Assert.Equal(10, Count(html, "/ShowOfficialPost.aspx?postid="));
+            html = Get("http://127.0.0.1/showlist.aspx?forumid=" + board + "&page=2", "", new TopicList()); System.IO.File.WriteAllText("/tmp/v9.html", html);
+            Assert.Equal(1, Count(html, "/ShowOfficialPost.aspx?postid="));
+        }
+
+        [Fact]
+        public void ForumHomeListsGroupsAndBoardsAndAGroupItsBoards()
+        {
+            int group = Forums.CreateForum("Hobbies", ForumType.Forum, -1, true);
+            int board = Forums.CreateForum("Knitting", ForumType.Forum, group, false);
+            string html = Get("http://127.0.0.1/forum/default.aspx", "", View<ForumGroup>()); System.IO.File.WriteAllText("/tmp/v2.html", html);
+            Assert.Contains("default.aspx?parent=" + group + "\">Hobbies</a>", html);
+            Assert.DoesNotContain("Knitting", html);
+
+            html = Get("http://127.0.0.1/forum/default.aspx?parent=" + group, "", View<ForumGroup>()); System.IO.File.WriteAllText("/tmp/v10.html", html);
+            Assert.Contains("showforum.aspx?forumid=" + board + "\">Knitting</a>", html);
+            Assert.Contains("?parent=" + group + "\">Hobbies</a>", html);
+        }
+
+        [Fact]
+        public void BoardPageListsItsTopicsWithTheNewTopicLinkForMembers()
+        {
+            User author = ForumDatabase.NewUser("gardener", "Registered Users");
+            int board = Forums.CreateForum("Gardens", ForumType.Forum, -1, false);
+            Post topic = NewTopic(board, "Roses in winter", author);
+            string url = "http://127.0.0.1/forum/showforum.aspx?forumid=" + board;
+            string html = Get(url, "gardener", View<TopicView>()); System.IO.File.WriteAllText("/tmp/v3.html", html);
+            Assert.Contains("/forum/showpost.aspx?postid=" + topic.PostId + "\">Roses in winter</a>", html);
+            Assert.Contains("/user/showprofile.aspx?userid=" + author.UserId, html);
+            Assert.Contains("/forum/addpost.aspx?forumid=" + board, html);
+            Assert.Contains(">> Gardens<", html);
+            Assert.DoesNotContain("/forum/addpost.aspx", Get(url, "", View<TopicView>()));
+        }
+
+        [Fact]
+        public void HotPostsAndTheTabbedHotNewsListTheMostViewed()
+        {
+            User author = ForumDatabase.NewUser("reporter");
+            int board = Forums.CreateForum("Chess", ForumType.Forum, -1, false);
+            Post opening = NewTopic(board, "Sicilian opening", author);
+            int news = Forums.CreateForum("Local news", ForumType.News, -1, false);
+            Post story = NewTopic(news, "Bridge reopens", author);
+
+            HotPosts hot = new HotPosts();
+            hot.ForumId = board;
+            string html = Get("http://127.0.0.1/default.aspx", "", hot); System.IO.File.WriteAllText("/tmp/v4.html", html);
+            Assert.Contains("/forum/showpost.aspx?postid=" + opening.PostId + "\">Sicilian opening</a>", html);
+
+            HotPostsTab tabs = new HotPostsTab();
+            tabs.Forumtype = ForumType.News;
+            html = Get("http://127.0.0.1/default.aspx", "", tabs); System.IO.File.WriteAllText("/tmp/v11.html", html);
+            Assert.Contains("/showlist.aspx?forumid=" + news, html);
+            Assert.Contains("/ShowOfficialPost.aspx?postid=" + story.PostId + "\">Bridge reopens</a>", html);
+        }
+
+        [Fact]
+        public void FriendlyLinksAndFeaturedImagesAreListed()
+        {
+            Links.AddLink("Mono project", "http://www.mono-project.com/");
+            ImageIndex index = new ImageIndex();
+            index.PostId = 7;
+            index.ImageUrl = "7.jpg";
+            index.Subject = "Lighthouse";
+            index.Comment = "by night";
+            index.PostDate = DateTime.Now;
+            ImageIndexs.CreateIndex(index);
+            try
+            {
+                string html = Get("http://127.0.0.1/default.aspx", "", new LinkList(), new IndexList()); System.IO.File.WriteAllText("/tmp/v5.html", html);
+                Assert.Contains("href=\"http://www.mono-project.com/\" target=\"_blank\">Mono project</a>", html);
+                Assert.Contains("/Resources/images/Index/7.jpg", html);
+                Assert.Contains("/ShowOfficialPost.aspx?postid=7\">Lighthouse</a>", html);
+            }
+            finally
+            {
+                Links.DeleteLink((int)Links.GetLinks().Rows.Cast<DataRow>().First(r => (string)r[1] == "Mono project")[0]);
+                ImageIndexs.DeleteIndex(7);
+            }
+        }
+
+        [Fact]
+        public void ContentBlockIsShownOnItsPageAndInTheFooter()
+        {
+            Resource block = new Resource();
+            block.Code = "S-footer";
+            block.Title = "Imprint";
+            block.Text = "<p>made in Porto</p>";
+            block = Resources.AddResource(block);
+            try
+            {
+                Footer footer = new Footer();
+                footer.ResourceCode = "S-footer";
+                Assert.Contains("<p>made in Porto</p>", Get("http://127.0.0.1/default.aspx", "", footer));
+                string html = Get("http://127.0.0.1/showresource.aspx?id=" + block.Id, "", View<ResourceView>()); System.IO.File.WriteAllText("/tmp/v6.html", html);
+                Assert.Contains("Imprint", html);
+                Assert.Contains("<p>made in Porto</p>", html);
+            }
+            finally
+            {
+                Resources.DeleteResource(block.Id);
+            }
+        }
+
+        [Fact]
+        public void SearchFindsATopicByKeyword()
+        {
+            User author = ForumDatabase.NewUser("zoologist");
+            int board = Forums.CreateForum("Animals", ForumType.Forum, -1, false);
+            Post topic = NewTopic(board, "Zebra stripes", author);
+            string url = "http://127.0.0.1/search.aspx?sty=-1&keywords=zebra&mode=0";
+            WebHost.Begin(url);
+            string html = Get(url, "", View<SearchView>()); System.IO.File.WriteAllText("/tmp/v7.html", html);
+            Assert.Contains("结果约1条", html);
+            Assert.Contains("/forum/showpost.aspx?postid=" + topic.PostId + "\">Zebra stripes</a>", html);
+        }
+
+        [Fact]
+        public void NewsPostShowsWithItsCommentFormAndBreadcrumb()
+        {
+            User author = ForumDatabase.NewUser("columnist", "Registered Users");
+            int news = Forums.CreateForum("Columns", ForumType.News, -1, false);
+            Post post = NewTopic(news, "On bridges", author);
+            string url = "http://127.0.0.1/ShowOfficialPost.aspx?postid=" + post.PostId;
+            WebHost.Begin(url, null, "columnist");
+            ContentContainer master = new ContentContainer();
+            master.ID = "Container";
+            PelraNex.Controls.MasterPages.Content region = new PelraNex.Controls.MasterPages.Content();
+            region.ID = "MapPathRegion";
+            MapPath mapPath = new MapPath();
+            mapPath.ID = "mapPath";
+            region.Controls.Add(mapPath);
+            master.Items.Add(region);
+            OfficialPostView view = View<OfficialPostView>();
+
+            string html = Get(url, "columnist", master, view); System.IO.File.WriteAllText("/tmp/v8.html", html);
+            Assert.Contains("On bridges body", html);
+            Assert.Contains("/showcomment.aspx?postid=" + post.PostId, html);
+            Assert.Contains("value=\"Re:On bridges\"", html);
+            Assert.Contains("/showlist.aspx?forumid=" + news + "\">Columns</a>", html);
+        }
+
+        [Fact]
+        public void NewsMenusListTheSectionsAndTheSiteMapTools()
+        {
+            int world = Forums.CreateForum("World", ForumType.News, -1, true);
+            int europe = Forums.CreateForum("Europe", ForumType.News, world, false);
+            string html = Get("http://127.0.0.1/default.aspx", "", View<Header>());
+            Assert.Contains("/showgrouplist.aspx?parent=" + world, html);
+            Assert.Contains("/showlist.aspx?forumid=" + europe, html);
+            Assert.Contains("/search.aspx", html);
+            Assert.Contains("/forum/default.aspx", html);
+            Assert.Equal("~/admin.config", AdminSettings.FileLocation);
+
+            html = Get("http://127.0.0.1/showlist.aspx?forumid=" + europe, "", View<ChildHeader>());
+            Assert.Contains("World首页", html);
+            Assert.Contains("/showlist.aspx?forumid=" + europe + "\">Europe</a>", html);
+        }
+    }
+}
