@@ -31,11 +31,24 @@ namespace Backend.Tests.Controls
 
         public static string RenderAt(string url, params Control[] controls)
         {
+            return Render(url, null, controls);
+        }
+
+        // prepare runs in the new request before the page starts (to give it a session, say).
+        public static string RenderWith(System.Action prepare, params Control[] controls)
+        {
+            return Render("http://127.0.0.1/controls.aspx", prepare, controls);
+        }
+
+        static string Render(string url, System.Action prepare, Control[] controls)
+        {
             StringWriter output = WebHost.Begin(url);
             System.Uri uri = new System.Uri(url);
             // Controls a control creates while rendering resolve their urls against the request's
             // own path, as on the site.
             HttpContext.Current.RewritePath(uri.AbsolutePath, false);
+            if (prepare != null)
+                prepare();
             HostPage page = new HostPage();
             page.Placed = controls;
             page.AppRelativeVirtualPath = "~" + uri.AbsolutePath;

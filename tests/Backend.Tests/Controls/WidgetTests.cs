@@ -1,0 +1,201 @@
+using System;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using PelraNex;
+using PelraNex.Controls;
+using Xunit;
+
+namespace Backend.Tests.Controls
+{
+    public class WidgetTests
+    {
+        class Counting : IAsyncTask
+        {
+            public void Target()
+            {
+                System.Threading.Thread.Sleep(2000);
+            }
+
+            public string Progress()
+            {
+                return "half";
+            }
+        }
+
+        [Fact]
+        public void AsyncTaskInfoPollsAndReportsTheRunningTasks()
+        {
+            AsyncTaskInfo info = new AsyncTaskInfo();
+            info.ID = "tasks";
+            info.InfoStyle = AsyncTaskInfoStyle.Detailed;
+            AsyncTaskManager.Instance().RegistTask(new Counting(), "import");
+
+            string html = ControlPage.Render(info);
+            ((ICallbackEventHandler)info).RaiseCallbackEvent("");
+            string reply = ((ICallbackEventHandler)info).GetCallbackResult();
+
+            Assert.Contains("window.setInterval('___asyntask()',", html);
+            Assert.Contains("document.getElementById('tasks').innerHTML=args;", html);
+            Assert.Contains("<dd>import: half (用时", reply);
+        }
+
+        [Fact]
+        public void ProgressBarWritesTheBarAndPollsForProgress()
+        {
+            ProgressBar bar = new ProgressBar();
+            bar.ID = "progress";
+
+            string html = ControlPage.Render(bar);
+
+            Assert.Contains("<TD id='bar' bgColor='highlight' width='1px' ></TD>", html);
+            Assert.Contains("window.setInterval('getProgress()', 200);", html);
+            Assert.Contains("WebForm_DoCallback('progress',flag,update", html);
+        }
+
+        [Fact]
+        public void ModalDialogAOpensItsFormAndKeepsTheValueInAHiddenField()
+        {
+            ModalDialogA dialog = new ModalDialogA();
+            dialog.ID = "pick";
+            dialog.FormURL = "pick.aspx?";
+            dialog.DialogWidth = 300;
+            dialog.DialogHeight = 200;
+            dialog.Text = "Choose";
+
+            string html = ControlPage.Render(dialog);
+
+            Assert.Contains("function __modalsetvalue(id,val,clear)", html);
+            Assert.Contains("window.showModalDialog(", html);
+            Assert.Contains("dialogWidth=300px;dialogHeight=200px;status=No;resizable=No;scroll=No", html);
+            Assert.Contains("Choose", html);
+        }
+
+        [Fact]
+        public void MessageBoxAndErrorMessageShowTheirMessage()
+        {
+            MessageBox box = new MessageBox();
+            box.ID = "note";
+            box.MessageString = "Saved.";
+            ErrorMessage error = new ErrorMessage();
+
+            string html = ControlPage.RenderWith(delegate
+            {
+                SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer(
+                    "s1", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
+                    HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+                Messages.SetMessage("Could not save.", "/back.aspx", 0);
+            }, box, error);
+
+            Assert.Contains("id=\"note-MessageBox\"", html);
+            Assert.Contains("Saved.", html);
+            Assert.Contains("信息提示", html);
+            Assert.Contains("Could not save.", html);
+        }
+
+        [Fact]
+        public void ImageRotatorCyclesItsImagesFromAScript()
+        {
+            ImageRotator rotator = new ImageRotator();
+            rotator.ID = "rot";
+            ImageItem one = new ImageItem();
+            one.ImageUrl = "/pics/1.jpg";
+            one.NavigateUrl = "one.aspx";
+            ImageItem two = new ImageItem();
+            two.ImageUrl = "/pics/2.jpg";
+            two.NavigateUrl = "two.aspx";
+            rotator.Items.Add(one);
+            rotator.Items.Add(two);
+
+            string html = ControlPage.Render(rotator);
+
+            Assert.Contains("/pics/1.jpg", html);
+            Assert.Contains("/pics/2.jpg", html);
+            Assert.Contains("changeimg(", html);
+        }
+
+        [Fact]
+        public void ImagesAndMediaWriteTheirPicturesAndLinks()
+        {
+            Thumbnail thumb = new Thumbnail();
+            thumb.ID = "thumb";
+            thumb.ImageUrl = "~/images/photo.jpg";
+            thumb.ImageWidth = 80;
+            thumb.ImageHeight = 60;
+            ExtendImage image = new ExtendImage();
+            image.ImageUrl = "/images/logo.gif";
+            image.NavigateUrl = "/default.aspx";
+            Media media = new Media();
+            media.MediaUrl = "/images/more.gif";
+            media.NavigateUrl = "/more.aspx";
+
+            string html = ControlPage.Render(thumb, image, media);
+
+            Assert.Contains("src=/images/photo.jpg&amp;width=80&amp;height=60&amp;style=0", html);
+            Assert.Contains("<a href=\"/default.aspx\" target=\"_blank\"><img src=\"/images/logo.gif\"", html);
+            Assert.Contains("href=\"/more.aspx\"", html);
+            Assert.Contains("/images/more.gif", html);
+        }
+
+        [Fact]
+        public void FloaterFloatsAtItsPlace()
+        {
+            Floater floater = new Floater();
+            floater.ID = "ad";
+            floater.Top = Unit.Pixel(100);
+            floater.Left = Unit.Pixel(10);
+
+            string html = ControlPage.Render(floater);
+
+            Assert.Contains("id=\"ad\"", html);
+            Assert.Contains("100", html);
+        }
+
+        [Fact]
+        public void ExtendFileUploadWritesAFileInput()
+        {
+            ExtendFileUpload upload = new ExtendFileUpload();
+            upload.ID = "file";
+
+            string html = ControlPage.Render(upload);
+
+            Assert.Contains("<input type='file' name='File'>", html);
+            Assert.Contains("__addfile(", html);
+        }
+
+        [Fact]
+        public void PostTextWritesTitleTextAndFooterLinks()
+        {
+            PostText post = new PostText();
+            post.Title = "A post";
+            post.Text = "Body text";
+            post.FooterNavigates.Add("Comments", "/comments.aspx");
+
+            string html = ControlPage.Render(post);
+
+            Assert.Contains("A post", html);
+            Assert.Contains("Body text", html);
+            Assert.Contains("<a href=\"/comments.aspx\">Comments</a>", html);
+        }
+
+        public class Profile
+        {
+            public string Name { get; set; }
+            public string City { get; set; }
+        }
+
+        [Fact]
+        public void TextEditorControlWritesABoxPerProperty()
+        {
+            TextEditorControl editor = new TextEditorControl();
+            editor.ID = "edit";
+            editor.DataSource = new Profile { Name = "Ann", City = "Oslo" };
+
+            string html = ControlPage.Render(editor);
+
+            Assert.Contains("<td style=\"width:120px;\">Name</td>", html);
+            Assert.Contains("value=\"Oslo\"", html);
+        }
+    }
+}
