@@ -1,4 +1,3 @@
-using System.Data;
 using System.Web.UI.WebControls;
 using PelraNex.Controls;
 using PelraNex.Controls.MasterPages;
@@ -8,16 +7,6 @@ namespace Backend.Tests.Controls
 {
     public class ContainerTests
     {
-        static DataTable Rows(int count)
-        {
-            DataTable table = new DataTable();
-            table.Columns.Add("id", typeof(int));
-            table.Columns.Add("title", typeof(string));
-            for (int i = 1; i <= count; i++)
-                table.Rows.Add(i, "Item " + i);
-            return table;
-        }
-
         [Fact]
         public void FileContainerBoxesItsChildrenUnderTheHeader()
         {
@@ -40,13 +29,13 @@ namespace Backend.Tests.Controls
             box.ID = "box";
             SimpleList list = new SimpleList();
             list.Navigates.Add("{1}", "show.aspx?id={0}");
-            list.DataSource = Rows(2);
+            list.DataSource = ListTests.Rows(2);
             box.ListItems.Add(list);
 
             string html = ControlPage.Render(box);
 
             Assert.Contains("<!-- start: write list -->", html);
-            Assert.Contains("<a href=\"show.aspx?id=2\">Item 2</a>", html);
+            Assert.Contains("<a href=\"show.aspx?id=2\">Title 2</a>", html);
         }
 
         [Fact]

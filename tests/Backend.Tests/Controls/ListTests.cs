@@ -7,7 +7,7 @@ namespace Backend.Tests.Controls
 {
     public class ListTests
     {
-        static DataTable Rows(int count)
+        internal static DataTable Rows(int count)
         {
             DataTable table = new DataTable();
             table.Columns.Add("id", typeof(int));
