@@ -37,6 +37,7 @@
 		Navigates="{1}::controls.aspx?id={0}" />
 
 	<pn:DropDownCalendar ID="date" runat="server" />
+	<pn:Helpicon ID="help" runat="server" HelpText="Pick a date" />
 </form>
 </body>
 </html>
