@@ -31,18 +31,31 @@ namespace Backend.Tests.Controls
 
         public static string RenderAt(string url, params Control[] controls)
         {
-            return Request(url, null, "", controls);
+            return Render(url, null, "", null, controls);
+        }
+
+        // prepare runs in the new request before the page starts (to give it a session, say).
+        public static string RenderWith(System.Action prepare, params Control[] controls)
+        {
+            return Render("http://127.0.0.1/controls.aspx", null, "", prepare, controls);
         }
 
         // form (name=value&...) makes the request a postback of those fields; userName ("" for
         // anonymous) signs it in.
         public static string Request(string url, string form, string userName, params Control[] controls)
         {
+            return Render(url, form, userName, null, controls);
+        }
+
+        static string Render(string url, string form, string userName, System.Action prepare, Control[] controls)
+        {
             StringWriter output = WebHost.Begin(url, form, userName);
             System.Uri uri = new System.Uri(url);
             // Controls a control creates while rendering resolve their urls against the request's
             // own path, as on the site.
             HttpContext.Current.RewritePath(uri.AbsolutePath, false);
+            if (prepare != null)
+                prepare();
             HostPage page = new HostPage();
             page.Placed = controls;
             page.AppRelativeVirtualPath = "~" + uri.AbsolutePath;
