@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
+using PelraNex.Controls.MasterPages;
 
 namespace PelraNex.Controls
 {
@@ -39,7 +40,7 @@ namespace PelraNex.Controls
                 {
                     return (MetaType)obj2;
                 }
-                return MetaType.HttpEquiv;
+                return MetaType.Name;
             }
             set
             {
