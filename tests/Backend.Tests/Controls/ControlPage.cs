@@ -43,15 +43,12 @@ namespace Backend.Tests.Controls
         static string Render(string url, System.Action prepare, Control[] controls)
         {
             StringWriter output = WebHost.Begin(url);
-            System.Uri uri = new System.Uri(url);
-            // Controls a control creates while rendering resolve their urls against the request's
-            // own path, as on the site.
-            HttpContext.Current.RewritePath(uri.AbsolutePath, false);
             if (prepare != null)
                 prepare();
             HostPage page = new HostPage();
             page.Placed = controls;
-            page.AppRelativeVirtualPath = "~" + uri.AbsolutePath;
+            // A compiled page knows its own path; this one takes the request's.
+            page.AppRelativeVirtualPath = HttpContext.Current.Request.AppRelativeCurrentExecutionFilePath;
             ((IHttpHandler)page).ProcessRequest(HttpContext.Current);
             HttpContext.Current.Response.Flush();
             return output.ToString();
