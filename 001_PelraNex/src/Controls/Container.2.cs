@@ -24,7 +24,6 @@ namespace PelraNex.Controls {
 			base.OnPreRender (e);
 		}
 		protected override void AddAttributesToRender(HtmlTextWriter writer) {
-			writer.AddAttribute(HtmlTextWriterAttribute.Id,ID);
 			base.AddAttributesToRender (writer);
 		}
 
@@ -56,12 +55,12 @@ namespace PelraNex.Controls {
 			AddAttributesToRender(writer);
 			writer.RenderBeginTag(HtmlTextWriterTag.Div);
 			// The collapse button targets only the content div, while the close button targets the
-			// whole box by ID.
+			// whole box by the id the base writes (its ClientID).
 			if(Header.ShowCollapseButton) {
 				_Header.CollapseContentId = ID+"-content";
 			}
 			if(Header.ShowCloseButton) {
-				Header.CloseContentId = ID;
+				Header.CloseContentId = ClientID;
 			}
 			Header.RenderControl(writer);
 			writer.AddAttribute(HtmlTextWriterAttribute.Id,ID+"-content");

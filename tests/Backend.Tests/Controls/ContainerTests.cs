@@ -17,7 +17,7 @@ namespace Backend.Tests.Controls
 
             string html = ControlPage.Render(box);
 
-            Assert.Contains("<div id=\"box\"", html);
+            Assert.Contains("<div id=\"box\">", html);
             Assert.Contains("Box title", html);
             Assert.Matches("<div id=\"box-content\">\\s*inside\\s*</div>", html);
         }
