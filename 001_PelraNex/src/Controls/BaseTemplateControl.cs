@@ -73,15 +73,19 @@ namespace PelraNex.Controls
             get { return _template; }
         }
 
+        private bool _finding;
         public override Control FindControl(string id)
         {
             Control ctrl = base.FindControl(id);
             // IDs inside the loaded user control sit in its own naming container, so the base
             // lookup misses them. This falls back to Controls[0], the control loaded from FileUrl,
-            // one level deep only.
-            if (ctrl == null && this.Controls.Count > 0)
+            // one level deep only. Mono's FindControl asks the naming container (this control)
+            // again for an id it does not hold, so the fallback runs once per lookup.
+            if (ctrl == null && !_finding && this.Controls.Count > 0)
             {
+                _finding = true;
                 ctrl = this.Controls[0].FindControl(id);
+                _finding = false;
             }
             return ctrl;
         }

@@ -23,7 +23,7 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
-        public void CustomContainerWritesItsListsThenItsDataHandler()
+        public void CustomContainerWritesItsListsThenItsDataHandlersSkinFilledFromItsObject()
         {
             TemplateContainer box = new TemplateContainer();
             box.ID = "box";
@@ -31,11 +31,17 @@ namespace Backend.Tests.Controls
             list.Navigates.Add("{1}", "show.aspx?id={0}");
             list.DataSource = ListTests.Rows(2);
             box.ListItems.Add(list);
+            ObjectViewControl view = new ObjectViewControl();
+            view.DataSource = new WidgetTests.Profile { Name = "Ann", City = "Oslo" };
+            box.DataHandler = view;
+            box.SkinFileUrl = Skins.Add("ProfileView.ascx",
+                "<t:ValueBox ID=\"Name\" runat=\"server\" /> lives in <t:ValueBox ID=\"City\" runat=\"server\" />");
 
             string html = ControlPage.Render(box);
 
             Assert.Contains("<!-- start: write list -->", html);
-            Assert.Contains("<a href=\"show.aspx?id=2\">Title 2</a>", html);
+            Assert.Matches("Title 2</a>[^!]*<!-- end: write list -->\\s*<span><input type=\"text\" value=\"Ann\" [^>]*/>"
+                + " lives in <input type=\"text\" value=\"Oslo\"", html);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
@@ -183,6 +184,7 @@ namespace Backend.Tests.Controls
         {
             public string Name { get; set; }
             public string City { get; set; }
+            public int Age { get; set; }
         }
 
         [Fact]
@@ -196,6 +198,31 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("<td style=\"width:120px;\">Name</td>", html);
             Assert.Contains("value=\"Oslo\"", html);
+        }
+
+        [Fact]
+        public void ObjectEditorControlShowsItsObjectInTheSkinAndSavesThePostedValuesOnAccept()
+        {
+            Profile profile = new Profile { Name = "Ann", Age = 30 };
+            string skin = Skins.Add("ProfileEditor.ascx", "<t:ValueBox ID=\"Name\" runat=\"server\" />"
+                + "<t:ValueBox ID=\"Age\" runat=\"server\" /><asp:Button ID=\"Save\" runat=\"server\" />");
+            Func<ObjectEditorControl> editor = () =>
+                new ObjectEditorControl { ID = "edit", FileUrl = skin, AcceptButton = "Save", DataSource = profile };
+
+            string form = ControlPage.Render(editor());
+            // The form comes back (as a GET, with the page's state) with the boxes changed and Save pressed.
+            ControlPage.RenderAt("http://127.0.0.1/controls.aspx?edit%24ctl00%24Name=Bob&edit%24ctl00%24Age=42&edit%24ctl00%24Save="
+                + Hidden(form, "__VIEWSTATE") + Hidden(form, "__EVENTVALIDATION"), editor());
+
+            Assert.Contains("value=\"Ann\"", form);
+            Assert.Equal("Bob", profile.Name);
+            Assert.Equal(42, profile.Age); // the posted text, converted to the property's type
+        }
+
+        // "&name=value" of a hidden field the page wrote, to post back.
+        static string Hidden(string form, string name)
+        {
+            return "&" + name + "=" + Uri.EscapeDataString(Regex.Match(form, "id=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value);
         }
     }
 }
