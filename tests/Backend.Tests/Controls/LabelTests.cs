@@ -1,4 +1,6 @@
 using System;
+using System.Web;
+using PelraNex;
 using PelraNex.Controls;
 using Xunit;
 
@@ -55,6 +57,27 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("href=\"/showgrouplist.aspx\"", html);
             Assert.Contains("href=\"/forum/default.aspx\"", html);
+        }
+    }
+
+    // The label's language is the user's, looked up through the users provider (in the tests'
+    // own database); the anonymous user takes the site's language from general.config.
+    [Collection("Forum database")]
+    public class ResourceLabelTests
+    {
+        [Fact]
+        public void ResourceLabelShowsTheTextOfItsNameInTheUsersLanguage()
+        {
+            ResourceLabel save = new ResourceLabel();
+            save.ResourceName = "Save";
+            ResourceLabel unknown = new ResourceLabel();
+            unknown.ResourceName = "Unknown";
+
+            // Each request gets its ContextData, as the rewriter module gives it on the site.
+            string html = ControlPage.RenderWith(() => ContextData.Create(HttpContext.Current), save, unknown);
+
+            Assert.Contains("<span>保存</span>", html);
+            Assert.Contains("<span>Unknown</span>", html); // a name with no text shows itself
         }
     }
 }

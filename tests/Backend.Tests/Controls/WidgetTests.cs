@@ -201,6 +201,17 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
+        public void IncludeControlWritesTheSiteFileItNamesInTheSiteCharset()
+        {
+            IncludeControl include = new IncludeControl();
+            include.FileName = "~/languages/culture.zh-CN.resx";
+
+            string html = ControlPage.Render(include);
+
+            Assert.Contains("<value>保存</value>", html);
+        }
+
+        [Fact]
         public void ObjectEditorControlShowsItsObjectInTheSkinAndSavesThePostedValuesOnAccept()
         {
             Profile profile = new Profile { Name = "Ann", Age = 30 };
