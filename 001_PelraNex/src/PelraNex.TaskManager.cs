@@ -126,9 +126,9 @@ namespace PelraNex
                     else
                     {
                         DateTime lastTime = item.LastEnd;
-                        // Timed tasks run at most once a day, judged by comparing the day-of-month
-                        // of the last end with today's.
-                        if (lastTime.Day != DateTime.Now.Day)
+                        // Timed tasks run at most once a day, judged by comparing the date of the
+                        // last end with today's.
+                        if (lastTime.Date != DateTime.Now.Date)
                         {
                             // Minutes from the set time to now: a set time of 2:30 and a current
                             // time of 3:10 give 40, and before the set time the value is negative.
