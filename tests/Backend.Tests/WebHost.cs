@@ -6,13 +6,24 @@ using System.Web.UI;
 
 namespace Backend.Tests
 {
-    // Runs code as if inside a request of the site: the app domain knows the site folder and, marked
-    // as a hosted application, reads site/web.config and compiles skins; HttpContext.Current is a
-    // request for the given URL's path and query (on 127.0.0.1, port 80) whose paths map under
-    // site/ and whose response goes to a string.
+    // Runs code as if inside a request of the site: the app domain knows the site folder and is
+    // marked a hosted application (so web configuration is site/web.config over Mono's root
+    // web.config, and skins compile); HttpContext.Current is a request for the given URL's path
+    // and query (on 127.0.0.1, port 80) whose response goes to a string.
     public static class WebHost
     {
         public static readonly string SitePath = FindSite();
+
+        // Set before System.Web makes its first request object: from then on Mono reads
+        // configuration (ConfigurationManager too) as the hosted site's, which outside a host it
+        // finds only with the hosted mark.
+        static WebHost()
+        {
+            AppDomain.CurrentDomain.SetData(".appPath", SitePath);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appDomain", "*");
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+        }
 
         static string FindSite()
         {
@@ -24,38 +35,59 @@ namespace Backend.Tests
 
         public static StringWriter Begin(string url = "http://127.0.0.1/default.aspx")
         {
-            AppDomain.CurrentDomain.SetData(".appPath", SitePath);
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appDomain", "*");
-            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+            return Begin(url, null);
+        }
+
+        // The request is made through a worker request, as the host makes it: its paths map under
+        // site/, the referer (if any) is sent as the Referer header, and Sent() gives the bytes of
+        // the response.
+        public static StringWriter Begin(string url, string referer)
+        {
             Uri uri = new Uri(url);
             StringWriter output = new StringWriter();
-            HttpContext.Current = new HttpContext(
-                new Request(uri.AbsolutePath.TrimStart('/'), uri.Query.TrimStart('?'), output));
+            HttpContext.Current = new HttpContext(worker = new Request(uri, referer, output));
             return output;
         }
 
-        // SimpleWorkerRequest reads what follows a page's first folder as path info; here the
-        // whole path is the page's.
+        // The bytes the response has sent so far, after a flush.
+        public static byte[] Sent()
+        {
+            HttpContext.Current.Response.Flush();
+            return worker.Body.ToArray();
+        }
+
+        [ThreadStatic] static Request worker;
+
         class Request : SimpleWorkerRequest
         {
-            public Request(string page, string query, TextWriter output) : base(page, query, output)
+            readonly string referer;
+            public readonly MemoryStream Body = new MemoryStream();
+
+            readonly string path;
+
+            public Request(Uri uri, string referer, TextWriter output)
+                : base(uri.AbsolutePath.TrimStart('/'), uri.Query.TrimStart('?'), output)
             {
+                this.referer = referer;
+                path = uri.AbsolutePath;
             }
 
-            public override string GetFilePath()
+            // The whole path is the file path (SimpleWorkerRequest would take what follows the
+            // first folder as path info).
+            public override string GetUriPath() { return path; }
+            public override string GetFilePath() { return path; }
+            public override string GetFilePathTranslated() { return MapPath(path); }
+            public override string GetPathInfo() { return ""; }
+
+            public override string GetKnownRequestHeader(int index)
             {
-                return GetUriPath();
+                return index == HeaderReferer ? referer : base.GetKnownRequestHeader(index);
             }
 
-            public override string GetFilePathTranslated()
+            public override void SendResponseFromMemory(byte[] data, int length)
             {
-                return MapPath(GetUriPath());
-            }
-
-            public override string GetPathInfo()
-            {
-                return "";
+                Body.Write(data, 0, length);
+                base.SendResponseFromMemory(data, length);
             }
         }
 
