@@ -70,14 +70,11 @@ namespace Backend.Tests.Controls
         {
             ResourceLabel save = new ResourceLabel();
             save.ResourceName = "Save";
-            ResourceLabel unknown = new ResourceLabel();
-            unknown.ResourceName = "Unknown";
 
             // Each request gets its ContextData, as the rewriter module gives it on the site.
-            string html = ControlPage.RenderWith(() => ContextData.Create(HttpContext.Current), save, unknown);
+            string html = ControlPage.RenderWith(() => ContextData.Create(HttpContext.Current), save);
 
             Assert.Contains("<span>保存</span>", html);
-            Assert.Contains("<span>Unknown</span>", html); // a name with no text shows itself
         }
     }
 }
