@@ -9,29 +9,23 @@ using PelraNex;
 
 namespace Backend.Tests
 {
-    // Runs code as if inside a request of the site: the app domain knows the site folder, and
-    // HttpContext.Current is a request to the given URL whose response goes to a string.
+    // Runs code as if inside a request of the site: the app domain knows the site folder and is
+    // marked a hosted application (so web configuration is site/web.config over Mono's root
+    // web.config, and skins compile); HttpContext.Current is a request for the given URL's path
+    // and query (on 127.0.0.1, port 80) whose response goes to a string.
     public static class WebHost
     {
         public static readonly string SitePath = FindSite();
 
-        // Set before anything reads configuration, as a Mono host sets up its domain: Mono then
-        // reads the site's web.config, and Page.LoadControl compiles the skins (.ascx) under site/
-        // into a folder of this run's own.
+        // Set before System.Web makes its first request object: from then on Mono reads
+        // configuration (ConfigurationManager too) as the hosted site's, which outside a host it
+        // finds only with the hosted mark.
         static WebHost()
         {
-            AppDomain domain = AppDomain.CurrentDomain;
-            domain.SetData(".appPath", SitePath);
-            domain.SetData(".appVPath", "/");
-            domain.SetData(".appDomain", "*");
-            domain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
-            string codegen = Path.Combine(Path.GetTempPath(), "backend-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
-#pragma warning disable 618
-            domain.AppendPrivatePath(domain.BaseDirectory);
-            domain.SetDynamicBase(codegen);
-#pragma warning restore 618
-            Directory.CreateDirectory(HttpRuntime.CodegenDir);
-            domain.ProcessExit += delegate { try { Directory.Delete(codegen, true); } catch (IOException) { } };
+            AppDomain.CurrentDomain.SetData(".appPath", SitePath);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appDomain", "*");
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
         }
 
         static string FindSite()
@@ -42,16 +36,90 @@ namespace Backend.Tests
             return Path.Combine(dir, "site") + Path.DirectorySeparatorChar;
         }
 
+        public static StringWriter Begin(string url = "http://127.0.0.1/default.aspx")
+        {
+            return Begin(url, null);
+        }
+
+        // The request is made through a worker request, as the host makes it: its paths map under
+        // site/, the referer (if any) is sent as the Referer header, and Sent() gives the bytes of
+        // the response.
+        public static StringWriter Begin(string url, string referer)
+        {
+            return Begin(url, referer, null, null);
+        }
+
         // form (name=value&..., url-encoded) makes the request a POST of those fields; userName
-        // signs the request in, and ContextData is made for it, as the site's ModuleRewriter does.
-        public static StringWriter Begin(string url = "http://127.0.0.1/default.aspx", string form = null, string userName = "")
+        // ("" for anonymous) signs the request in, and ContextData is made for it, as the site's
+        // ModuleRewriter does.
+        public static StringWriter Begin(string url, string form, string userName)
+        {
+            return Begin(url, null, form, userName);
+        }
+
+        static StringWriter Begin(string url, string referer, string form, string userName)
         {
             Uri uri = new Uri(url);
             StringWriter output = new StringWriter();
-            HttpContext.Current = new HttpContext(new Request(uri, form, output));
-            HttpContext.Current.User = new GenericPrincipal(new GenericIdentity(userName, "Forms"), new string[0]);
-            ContextData.Create(HttpContext.Current).UserName = userName;
+            HttpContext.Current = new HttpContext(worker = new Request(uri, referer, form, output));
+            if (userName != null)
+            {
+                HttpContext.Current.User = new GenericPrincipal(new GenericIdentity(userName, "Forms"), new string[0]);
+                ContextData.Create(HttpContext.Current).UserName = userName;
+            }
             return output;
+        }
+
+        // The bytes the response has sent so far, after a flush.
+        public static byte[] Sent()
+        {
+            HttpContext.Current.Response.Flush();
+            return worker.Body.ToArray();
+        }
+
+        [ThreadStatic] static Request worker;
+
+        class Request : SimpleWorkerRequest
+        {
+            readonly string referer;
+            public readonly MemoryStream Body = new MemoryStream();
+
+            readonly string path;
+            readonly byte[] form;
+
+            public Request(Uri uri, string referer, string form, TextWriter output)
+                : base(uri.AbsolutePath.TrimStart('/'), uri.Query.TrimStart('?'), output)
+            {
+                this.referer = referer;
+                path = uri.AbsolutePath;
+                this.form = form == null ? null : Encoding.UTF8.GetBytes(form);
+            }
+
+            public override string GetHttpVerbName() { return form == null ? "GET" : "POST"; }
+            public override byte[] GetPreloadedEntityBody() { return form; }
+            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
+
+            // The whole path is the file path (SimpleWorkerRequest would take what follows the
+            // first folder as path info).
+            public override string GetUriPath() { return path; }
+            public override string GetFilePath() { return path; }
+            public override string GetFilePathTranslated() { return MapPath(path); }
+            public override string GetPathInfo() { return ""; }
+
+            public override string GetKnownRequestHeader(int index)
+            {
+                if (form != null && index == HeaderContentType)
+                    return "application/x-www-form-urlencoded";
+                if (form != null && index == HeaderContentLength)
+                    return form.Length.ToString();
+                return index == HeaderReferer ? referer : base.GetKnownRequestHeader(index);
+            }
+
+            public override void SendResponseFromMemory(byte[] data, int length)
+            {
+                Body.Write(data, 0, length);
+                base.SendResponseFromMemory(data, length);
+            }
         }
 
         public static string Render(Control control)
@@ -61,34 +129,6 @@ namespace Backend.Tests
             StringWriter writer = new StringWriter();
             control.RenderControl(new HtmlTextWriter(writer));
             return writer.ToString();
-        }
-
-        class Request : SimpleWorkerRequest
-        {
-            readonly Uri uri;
-            readonly byte[] body;
-
-            public Request(Uri uri, string form, TextWriter output)
-                : base(uri.AbsolutePath.TrimStart('/'), uri.Query.TrimStart('?'), output)
-            {
-                this.uri = uri;
-                body = form == null ? null : Encoding.UTF8.GetBytes(form);
-            }
-
-            public override string GetServerName() { return uri.Host; }
-            public override int GetLocalPort() { return uri.Port; }
-            public override string GetHttpVerbName() { return body == null ? "GET" : "POST"; }
-            public override byte[] GetPreloadedEntityBody() { return body; }
-            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
-
-            public override string GetKnownRequestHeader(int index)
-            {
-                if (body != null && index == HeaderContentType)
-                    return "application/x-www-form-urlencoded";
-                if (body != null && index == HeaderContentLength)
-                    return body.Length.ToString();
-                return base.GetKnownRequestHeader(index);
-            }
         }
     }
 }

@@ -17,13 +17,13 @@ namespace Backend.Tests.Controls
 
             string html = ControlPage.Render(box);
 
-            Assert.Contains("<div id=\"box\"", html);
+            Assert.Contains("<div id=\"box\">", html);
             Assert.Contains("Box title", html);
             Assert.Matches("<div id=\"box-content\">\\s*inside\\s*</div>", html);
         }
 
         [Fact]
-        public void CustomContainerWritesItsListsThenItsDataHandler()
+        public void CustomContainerWritesItsListsThenItsDataHandlersSkinFilledFromItsObject()
         {
             TemplateContainer box = new TemplateContainer();
             box.ID = "box";
@@ -31,11 +31,17 @@ namespace Backend.Tests.Controls
             list.Navigates.Add("{1}", "show.aspx?id={0}");
             list.DataSource = ListTests.Rows(2);
             box.ListItems.Add(list);
+            ObjectViewControl view = new ObjectViewControl();
+            view.DataSource = new WidgetTests.Profile { Name = "Ann", City = "Oslo" };
+            box.DataHandler = view;
+            box.SkinFileUrl = Skins.Add("ObjectView.ascx",
+                "<t:ValueBox ID=\"Name\" runat=\"server\" /> lives in <t:ValueBox ID=\"City\" runat=\"server\" />");
 
             string html = ControlPage.Render(box);
 
             Assert.Contains("<!-- start: write list -->", html);
-            Assert.Contains("<a href=\"show.aspx?id=2\">Title 2</a>", html);
+            Assert.Matches("Title 2</a>[^!]*<!-- end: write list -->\\s*<span><input type=\"text\" value=\"Ann\" [^>]*/>"
+                + " lives in <input type=\"text\" value=\"Oslo\"", html);
         }
 
         [Fact]

@@ -31,13 +31,13 @@ namespace Backend.Tests.Controls
 
         public static string RenderAt(string url, params Control[] controls)
         {
-            return Render(url, null, "", null, controls);
+            return Render(url, null, null, null, controls);
         }
 
         // prepare runs in the new request before the page starts (to give it a session, say).
         public static string RenderWith(System.Action prepare, params Control[] controls)
         {
-            return Render("http://127.0.0.1/controls.aspx", null, "", prepare, controls);
+            return Render("http://127.0.0.1/controls.aspx", null, null, prepare, controls);
         }
 
         // form (name=value&...) makes the request a postback of those fields; userName ("" for
@@ -49,16 +49,13 @@ namespace Backend.Tests.Controls
 
         static string Render(string url, string form, string userName, System.Action prepare, Control[] controls)
         {
-            StringWriter output = WebHost.Begin(url, form, userName);
-            System.Uri uri = new System.Uri(url);
-            // Controls a control creates while rendering resolve their urls against the request's
-            // own path, as on the site.
-            HttpContext.Current.RewritePath(uri.AbsolutePath, false);
+            StringWriter output = form == null && userName == null ? WebHost.Begin(url) : WebHost.Begin(url, form, userName);
             if (prepare != null)
                 prepare();
             HostPage page = new HostPage();
             page.Placed = controls;
-            page.AppRelativeVirtualPath = "~" + uri.AbsolutePath;
+            // A compiled page knows its own path; this one takes the request's.
+            page.AppRelativeVirtualPath = HttpContext.Current.Request.AppRelativeCurrentExecutionFilePath;
             // The fields are posted without the rendering round trip that would issue their
             // event validation.
             page.EnableEventValidation = form == null;

@@ -148,7 +148,7 @@ namespace Backend.Tests
             int board = Forums.CreateForum("Animals", ForumType.Forum, -1, false);
             Post topic = NewTopic(board, "Zebra stripes", author);
             string url = "http://127.0.0.1/search.aspx?sty=-1&keywords=zebra&mode=0";
-            WebHost.Begin(url);
+            WebHost.Begin(url, null, "");
             string html = Get(url, "", View<SearchView>()); System.IO.File.WriteAllText("/tmp/v7.html", html);
             Assert.Contains("结果约1条", html);
             Assert.Contains("/forum/showpost.aspx?postid=" + topic.PostId + "\">Zebra stripes</a>", html);
