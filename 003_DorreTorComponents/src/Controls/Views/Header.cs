@@ -6,6 +6,7 @@ using PelraNex;
 using PelraNex.Editors;
 using PelraNex.Controls;
 using PelraNex.Controls.Template;
+using BaseTemplateControl = PelraNex.Controls.Template.BaseTemplateControl;
 using PelraNex.Configuration;
 using Meta.Common;
 using PelraNex.Security;
@@ -34,6 +35,7 @@ namespace DorreTor.Components.Controls.Views
             AdminSettings.FileLocation = "~/SiteMap.config";
 
             ToolItemCollection coll = AdminSettings.GetTools();
+            AdminSettings.FileLocation = "~/admin.config";
 
             // Clears items declared in the template so only the generated menu is shown.
             menus.Items.Clear();
