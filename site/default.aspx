@@ -4,12 +4,12 @@
 <html>
 <head><dc:PageHead runat="server" /></head>
 <body>
-<dt:SearchHeader runat="server" FileUrl="~/[theme]skins/SearchHeader.ascx" />
+<dt:SearchHeader runat="server" FileUrl="skins/SearchHeader.ascx" />
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
 <dt:LinkImage runat="server" ImageUrl="~/theme/default/images/logo.gif" NavigateUrl="forum" />
-<dt:Header runat="server" FileUrl="~/[theme]skins/Header.ascx" />
-<dt:Login runat="server" SkinFileUrl="~/[theme]skins/LoginData.ascx" IsLoginSink="~/[theme]skins/LoginNavigation.ascx" />
+<dt:Header runat="server" FileUrl="skins/Header.ascx" />
+<dt:Login runat="server" SkinFileUrl="skins/LoginData.ascx" IsLoginSink="skins/LoginNavigation.ascx" />
 <dt:HotPosts runat="server" />
 <dt:HotPostsTab runat="server" Forumtype="News" />
 <dt:IndexList runat="server" />

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:Login runat="server" SkinFileUrl="~/[theme]skins/LoginData.ascx" IsLoginSink="~/[theme]skins/LoginNavigation.ascx" LoginPage="true" />
+<dt:Login runat="server" SkinFileUrl="skins/LoginData.ascx" IsLoginSink="skins/LoginNavigation.ascx" LoginPage="true" />
 </form>
 </body>
 </html>

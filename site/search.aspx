@@ -4,10 +4,10 @@
 <html>
 <head><dc:PageHead runat="server" /></head>
 <body>
-<dt:SearchHeader runat="server" FileUrl="~/[theme]skins/SearchHeader.ascx" />
+<dt:SearchHeader runat="server" FileUrl="skins/SearchHeader.ascx" />
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:SearchView runat="server" FileUrl="~/[theme]skins/SearchView.ascx" />
+<dt:SearchView runat="server" FileUrl="skins/SearchView.ascx" />
 </form>
 </body>
 </html>

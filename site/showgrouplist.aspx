@@ -7,7 +7,7 @@
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
 <dc:MapPath runat="server" />
-<dt:ChildHeader runat="server" FileUrl="~/[theme]skins/ChildHeader.ascx" />
+<dt:ChildHeader runat="server" FileUrl="skins/ChildHeader.ascx" />
 </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ResourceView runat="server" FileUrl="~/[theme]skins/ResourceView.ascx" />
+<dt:ResourceView runat="server" FileUrl="skins/ResourceView.ascx" />
 </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ForumGroup runat="server" FileUrl="~/[theme]skins/ForumGroup.ascx" />
+<dt:ForumGroup runat="server" FileUrl="skins/ForumGroup.ascx" />
 </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:TopicView runat="server" FileUrl="~/[theme]skins/TopicView.ascx" />
+<dt:TopicView runat="server" FileUrl="skins/TopicView.ascx" />
 </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:Profile runat="server" FileUrl="~/[theme]skins/Profile.ascx" />
+<dt:Profile runat="server" FileUrl="skins/Profile.ascx" />
 </form>
 </body>
 </html>

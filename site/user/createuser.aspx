@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:CreateUserData runat="server" FileUrl="~/[theme]skins/CreateUserData.ascx" />
+<dt:CreateUserData runat="server" FileUrl="skins/CreateUserData.ascx" />
 </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ProfileView runat="server" FileUrl="~/[theme]skins/ProfileView.ascx" />
+<dt:ProfileView runat="server" FileUrl="skins/ProfileView.ascx" />
 </form>
 </body>
 </html>

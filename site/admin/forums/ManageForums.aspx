@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ManageForums runat="server" FileUrl="~/[theme]skins/ManageForums.ascx" />
+<dt:ManageForums runat="server" FileUrl="skins/ManageForums.ascx" />
 </form>
 </body>
 </html>

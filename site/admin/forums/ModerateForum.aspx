@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ModerateForum runat="server" FileUrl="~/[theme]skins/ModerateForum.ascx" />
+<dt:ModerateForum runat="server" FileUrl="skins/ModerateForum.ascx" />
 </form>
 </body>
 </html>

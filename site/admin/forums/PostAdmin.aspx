@@ -7,7 +7,7 @@
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
 <dc:MapPath ID="mapPath" runat="server" TopNode="1" />
-<dt:PostEditer runat="server" SkinFileUrl="~/[theme]skins/PostData.ascx" Mode="EditPost" />
+<dt:PostEditer runat="server" SkinFileUrl="skins/PostData.ascx" Mode="EditPost" />
 </form>
 </body>
 </html>

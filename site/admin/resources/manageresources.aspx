@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ManageResource runat="server" FileUrl="~/[theme]skins/ManageResource.ascx" />
+<dt:ManageResource runat="server" FileUrl="skins/ManageResource.ascx" />
 </form>
 </body>
 </html>

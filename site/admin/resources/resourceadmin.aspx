@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ResourceAdmin runat="server" FileUrl="~/[theme]skins/ResourceAdmin.ascx" />
+<dt:ResourceAdmin runat="server" FileUrl="skins/ResourceAdmin.ascx" />
 </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ManageRoles runat="server" FileUrl="~/[theme]skins/ManageRoles.ascx" />
+<dt:ManageRoles runat="server" FileUrl="skins/ManageRoles.ascx" />
 </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:RoleAdmin runat="server" FileUrl="~/[theme]skins/RoleAdmin.ascx" />
+<dt:RoleAdmin runat="server" FileUrl="skins/RoleAdmin.ascx" />
 </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:UserRolesAdmin runat="server" FileUrl="~/[theme]skins/UserRolesAdmin.ascx" />
+<dt:UserRolesAdmin runat="server" FileUrl="skins/UserRolesAdmin.ascx" />
 </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ChangePassword runat="server" FileUrl="~/[theme]skins/ChangePassword.ascx" />
+<dt:ChangePassword runat="server" FileUrl="skins/ChangePassword.ascx" />
 </form>
 </body>
 </html>

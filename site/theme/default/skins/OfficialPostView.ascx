@@ -3,4 +3,4 @@
 <%@ Register TagPrefix="dt" Namespace="DorreTor.Components.Controls.Views" Assembly="DorreTor.Components" %>
 <pn:PostText ID="postText" runat="server" />
 <asp:Literal ID="comment" runat="server" />
-<dt:PostData ID="RPost" runat="server" FileUrl="~/[theme]skins/PostData.ascx" />
+<dt:PostData ID="RPost" runat="server" FileUrl="skins/PostData.ascx" />
