@@ -17,7 +17,7 @@
 		Context.Items.Add("pagetitle", forum.Name);
 		if (!IsPostBack)
 		{
-			RoleList.DataSource = Roles.GetRoles();
+			RoleList.DataSource = PelraNex.Security.Roles.GetRoles();
 			RoleList.DataBind();
 		}
 	}
