@@ -1,4 +1,4 @@
-<%@ Page Language="C#" %>
+<%@ Page Language="C#" ValidateRequest="false" %>
 <%@ Register TagPrefix="dc" Namespace="DorreTor.Components.Controls" Assembly="DorreTor.Components" %>
 <%@ Register TagPrefix="dt" Namespace="DorreTor.Components.Controls.Views" Assembly="DorreTor.Components" %>
 <html>
@@ -6,7 +6,7 @@
 <body>
 <form id="form1" runat="server">
 <dc:TopBar runat="server" />
-<dt:ResourceAdmin runat="server" FileUrl="~/[theme]skins/ResourceAdmin.ascx" />
+<dt:ResourceAdmin runat="server" FileUrl="skins/ResourceAdmin.ascx" />
 </form>
 </body>
 </html>
