@@ -51,8 +51,8 @@ namespace Backend.Tests
             WebHost.Begin("http://127.0.0.1/default.aspx", null, "sitter");
             TopBar bar = new TopBar();
             Login box = new Login();
-            box.SkinFileUrl = "~/[theme]skins/LoginData.ascx";
-            box.IsLoginSink = "~/[theme]skins/LoginNavigation.ascx";
+            box.SkinFileUrl = "skins/LoginData.ascx";
+            box.IsLoginSink = "skins/LoginNavigation.ascx";
 
             string html = Get("http://127.0.0.1/default.aspx", "sitter", bar, box);
             Assert.Contains("sitter-nick,您好", html);

@@ -23,6 +23,20 @@ namespace Backend.Tests
             ForumDatabase.NewRequest();
         }
 
+        // The page's master control with the breadcrumb region that the post views add to.
+        static ContentContainer Master()
+        {
+            ContentContainer master = new ContentContainer();
+            master.ID = "Container";
+            PelraNex.Controls.MasterPages.Content region = new PelraNex.Controls.MasterPages.Content();
+            region.ID = "MapPathRegion";
+            MapPath mapPath = new MapPath();
+            mapPath.ID = "mapPath";
+            region.Controls.Add(mapPath);
+            master.Items.Add(region);
+            return master;
+        }
+
         static int Count(string html, string text)
         {
             return Regex.Matches(html, Regex.Escape(text)).Count;
@@ -162,17 +176,7 @@ namespace Backend.Tests
             Post post = NewTopic(news, "On bridges", author);
             string url = "http://127.0.0.1/ShowOfficialPost.aspx?postid=" + post.PostId;
             WebHost.Begin(url, null, "columnist");
-            ContentContainer master = new ContentContainer();
-            master.ID = "Container";
-            PelraNex.Controls.MasterPages.Content region = new PelraNex.Controls.MasterPages.Content();
-            region.ID = "MapPathRegion";
-            MapPath mapPath = new MapPath();
-            mapPath.ID = "mapPath";
-            region.Controls.Add(mapPath);
-            master.Items.Add(region);
-            OfficialPostView view = View<OfficialPostView>();
-
-            string html = Get(url, "columnist", master, view); System.IO.File.WriteAllText("/tmp/v8.html", html);
+            string html = Get(url, "columnist", Master(), View<OfficialPostView>()); System.IO.File.WriteAllText("/tmp/v8.html", html);
             Assert.Contains("On bridges body", html);
             Assert.Contains("/showcomment.aspx?postid=" + post.PostId, html);
             Assert.Contains("value=\"Re:On bridges\"", html);
@@ -194,6 +198,20 @@ namespace Backend.Tests
             html = Get("http://127.0.0.1/showlist.aspx?forumid=" + europe, "", View<ChildHeader>());
             Assert.Contains("World首页", html);
             Assert.Contains("/showlist.aspx?forumid=" + europe + "\">Europe</a>", html);
+        }
+
+        [Fact]
+        public void ForumPostShowsWithItsReplies()
+        {
+            User author = ForumDatabase.NewUser("debater", "Registered Users");
+            int board = Forums.CreateForum("Debates", ForumType.Forum, -1, false);
+            Post topic = NewTopic(board, "Tabs or spaces", author);
+            NewReply(topic, author, true);
+            string html = Get("http://127.0.0.1/showcomment.aspx?postid=" + topic.PostId, "debater", Master(), View<CommentView>());
+            Assert.Contains("共1条评论", html);
+            Assert.Contains("Re:Tabs or spaces：reply", html);
+            Assert.Contains("value=\"Re:Tabs or spaces\"", html);
+            Assert.Contains("/showlist.aspx?forumid=" + board + "\">Debates</a>", html);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Backend.Tests
         {
             T view = new T();
             view.ID = "v";
-            view.FileUrl = "~/[theme]skins/" + typeof(T).Name + ".ascx";
+            view.FileUrl = "skins/" + typeof(T).Name + ".ascx";
             return view;
         }
 
