@@ -20,9 +20,15 @@ namespace Backend.Tests
         // The fields name, value, ... of view v's skin, as its form posts them.
         public static string Form(params string[] fields)
         {
+            return FormOf("v$ctl00$", fields);
+        }
+
+        // The fields name, value, ... of the controls whose names start with prefix.
+        public static string FormOf(string prefix, params string[] fields)
+        {
             StringBuilder form = new StringBuilder("__VIEWSTATE=");
             for (int i = 0; i < fields.Length; i += 2)
-                form.Append("&").Append(HttpUtility.UrlEncode("v$ctl00$" + fields[i])).Append("=").Append(HttpUtility.UrlEncode(fields[i + 1]));
+                form.Append("&").Append(HttpUtility.UrlEncode(prefix + fields[i])).Append("=").Append(HttpUtility.UrlEncode(fields[i + 1]));
             return form.ToString();
         }
 

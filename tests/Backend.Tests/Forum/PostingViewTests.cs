@@ -1,0 +1,126 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Web;
+using DorreTor.Components;
+using DorreTor.Components.Controls;
+using DorreTor.Components.Controls.Views;
+using PelraNex.Security;
+using Xunit;
+using static Backend.Tests.ViewPage;
+using static Backend.Tests.ForumDataTests;
+
+namespace Backend.Tests
+{
+    // The posting screens with the site's skins: new topic, reply and edit through the post
+    // editor, deleting a post, and approving posts on the moderation screen.
+    [Collection("Forum database")]
+    public class PostingViewTests
+    {
+        public PostingViewTests(ForumDatabase db)
+        {
+            ForumDatabase.NewRequest();
+        }
+
+        // The post editor of a page at url, as the user building it sees it.
+        static PostEditer Editor(string url, string userName)
+        {
+            WebHost.Begin(url, null, userName);
+            PostEditer editor = new PostEditer();
+            editor.ID = "v";
+            editor.SkinFileUrl = "skins/PostData.ascx";
+            return editor;
+        }
+
+        // The breadcrumb the editor's page holds, which the editor adds to.
+        static MapPath Breadcrumb()
+        {
+            MapPath mapPath = new MapPath();
+            mapPath.ID = "mapPath";
+            mapPath.TopNode = 1;
+            return mapPath;
+        }
+
+        // The editor's fields: subject, body and the send button.
+        static string Fields(string subject, string body)
+        {
+            return FormOf("ctl00$ctl00$", "PostSubject", subject, "PostBody", body, "cmdEidt", "发表");
+        }
+
+        [Fact]
+        public void TopicIsPostedAndRepliedToAndAnonymousIsRefused()
+        {
+            ForumDatabase.NewUser("scribe", "Registered Users");
+            int board = Forums.CreateForum("Letters", ForumType.Forum, -1, false);
+            string url = "http://127.0.0.1/forum/addpost.aspx?forumid=" + board;
+            Post(url, Fields("Dear editor", "a letter"), "scribe", Breadcrumb(), Editor(url, "scribe"));
+            Assert.Equal("http://127.0.0.1//forum/showforum.aspx?forumid=" + board, Redirect);
+            int total = 0;
+            DataRow topic = Topics.GetTopics(ref total, 10, 1, board).Rows[0];
+            Assert.Equal("Dear editor", topic["Subject"]);
+
+            int topicId = (int)topic["PostId"];
+            url = "http://127.0.0.1/forum/addpost.aspx?postid=" + topicId;
+            Post(url, Fields("Re:Dear editor", "answer"), "scribe", Breadcrumb(), Editor(url, "scribe"));
+            Assert.Equal("http://127.0.0.1//forum/showpost.aspx?postid=" + topicId, Redirect);
+            Assert.Equal("answer", Posts.GetPosts(topicId).Rows[1]["Body"]);
+
+            url = "http://127.0.0.1/forum/addpost.aspx?forumid=" + board;
+            HttpUnhandledException refused = Assert.Throws<HttpUnhandledException>(() => Get(url, "", Breadcrumb(), Editor(url, "")));
+            Assert.IsType<UnauthorizedAccessException>(refused.InnerException);
+        }
+
+        [Fact]
+        public void PostIsEditedByItsAuthor()
+        {
+            User author = ForumDatabase.NewUser("redrafter", "Registered Users");
+            int board = Forums.CreateForum("Drafts", ForumType.Forum, -1, false);
+            Post topic = NewTopic(board, "First draft", author);
+            string url = "http://127.0.0.1/admin/forums/PostAdmin.aspx?postid=" + topic.PostId;
+            PostEditer editor = Editor(url, "redrafter");
+            editor.Mode = PostMode.EditPost;
+            Post(url, Fields("Final draft", "final"), "redrafter", Breadcrumb(), editor);
+            Assert.Equal("http://127.0.0.1//forum/showpost.aspx?postid=" + topic.PostId, Redirect);
+            ForumDatabase.NewRequest();
+            Assert.Equal("Final draft", Posts.GetPost(topic.PostId).Subject);
+        }
+
+        [Fact]
+        public void PostIsDeletedByAnAdministratorOnly()
+        {
+            User author = ForumDatabase.NewUser("litterer", "Registered Users");
+            ForumDatabase.NewUser("sweeper", "ForumAdministrator");
+            int board = Forums.CreateForum("Junk", ForumType.Forum, -1, false);
+            Post topic = NewTopic(board, "Spam", author);
+            string url = "http://127.0.0.1/forum/deletepost.aspx?postid=" + topic.PostId;
+            WebHost.Begin(url, null, "litterer");
+            Assert.Throws<UnauthorizedAccessException>(() => new DeletePost());
+
+            WebHost.Begin(url, null, "sweeper");
+            new DeletePost();
+            Assert.Equal("http://127.0.0.1//forum/showforum.aspx?forumid=" + board, Redirect);
+            int total = 0;
+            Assert.Equal(0, Topics.GetTopics(ref total, 10, 1, board).Rows.Count);
+        }
+
+        [Fact]
+        public void ModeratorApprovesAWaitingPostAndOthersAreRefused()
+        {
+            User author = ForumDatabase.NewUser("newbie", "Registered Users");
+            ForumDatabase.NewUser("moderator", "ForumAdministrator");
+            int board = Forums.CreateForum("Vetted", ForumType.Forum, -1, false);
+            Post waiting = NewReply(NewTopic(board, "Hello", author), author, false);
+            string url = "http://127.0.0.1/admin/forums/ModerateForum.aspx?forumid=" + board;
+            string html = Get(url, "moderator", View<ModerateForum>());
+            Assert.Contains(">Re:Hello</a>", html);
+
+            string approve = Regex.Match(html, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\">批准").Groups[1].Value;
+            Post(url, "__VIEWSTATE=&__EVENTTARGET=" + HttpUtility.UrlEncode(approve) + "&__EVENTARGUMENT=", "moderator", View<ModerateForum>());
+            Assert.Empty(Posts.GetNoApprovedPosts(board).Rows);
+
+            HttpUnhandledException refused = Assert.Throws<HttpUnhandledException>(() => Get(url, "newbie", View<ModerateForum>()));
+            Assert.IsType<UnauthorizedAccessException>(refused.InnerException);
+        }
+    }
+}
