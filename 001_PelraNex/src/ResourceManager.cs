@@ -55,7 +55,10 @@ namespace PelraNex
                         }
                      }
                 }
-                SetCultureStringResource(control.Controls);
+                // Only children already made: asking for Controls would make a data-bound control
+                // build its items before its view state is loaded, so a postback finds none.
+                if (control.HasControls())
+                    SetCultureStringResource(control.Controls);
             }
         }
          

@@ -21,12 +21,12 @@ namespace Backend.Tests
         public void RegisteringMakesARegisteredUserAndATakenNameIsRefused()
         {
             string form = Form("UserName", "newcomer", "NickName", "Newcomer", "Password", "secret", "Email", "n@example.org", "ctl00", "注册");
-            Post("http://127.0.0.1/user/createuser.aspx", form, "", View<CreateUserData>());
+            Post("http://127.0.0.1/user/createuser.aspx", form, "", View<CreateUserData>);
             Assert.Equal("/default.aspx", Redirect);
             Assert.True(Roles.Provider.IsUserInRole("newcomer", "Registered Users"));
 
             form = Form("UserName", "newcomer", "NickName", "Another", "Password", "secret", "Email", "", "ctl00", "注册");
-            string html = Post("http://127.0.0.1/user/createuser.aspx", form, "", View<CreateUserData>());
+            string html = Post("http://127.0.0.1/user/createuser.aspx", form, "", View<CreateUserData>);
             Assert.Null(Redirect);
             Assert.Contains("用户已存在", html);
         }
@@ -35,11 +35,11 @@ namespace Backend.Tests
         public void SigningInSetsTheCookieAndAWrongPasswordIsRefused()
         {
             ForumDatabase.NewUser("walker");
-            Post("http://127.0.0.1/login.aspx", Form("UserId", "walker", "Password", "pw", "ctl00", "登录"), "", View<LoginData>());
+            Post("http://127.0.0.1/login.aspx", Form("UserId", "walker", "Password", "pw", "ctl00", "登录"), "", View<LoginData>);
             Assert.Equal("http://127.0.0.1/", Redirect);
             Assert.Equal("walker", System.Web.Security.FormsAuthentication.Decrypt(HttpContext.Current.Response.Cookies[System.Web.Security.FormsAuthentication.FormsCookieName].Value).Name);
 
-            string html = Post("http://127.0.0.1/login.aspx", Form("UserId", "walker", "Password", "wrong", "ctl00", "登录"), "", View<LoginData>());
+            string html = Post("http://127.0.0.1/login.aspx", Form("UserId", "walker", "Password", "wrong", "ctl00", "登录"), "", View<LoginData>);
             Assert.Null(Redirect);
             Assert.Contains("登录信息错误", html);
         }
@@ -48,13 +48,13 @@ namespace Backend.Tests
         public void SignedInUserGetsTheGreetingBoxAndTheAccountMenu()
         {
             User user = ForumDatabase.NewUser("sitter", "Registered Users");
-            WebHost.Begin("http://127.0.0.1/default.aspx", null, "sitter");
-            TopBar bar = new TopBar();
-            Login box = new Login();
-            box.SkinFileUrl = "skins/LoginData.ascx";
-            box.IsLoginSink = "skins/LoginNavigation.ascx";
-
-            string html = Get("http://127.0.0.1/default.aspx", "sitter", bar, box);
+            string html = Get("http://127.0.0.1/default.aspx", "sitter", () => new TopBar(), () =>
+            {
+                Login box = new Login();
+                box.SkinFileUrl = "skins/LoginData.ascx";
+                box.IsLoginSink = "skins/LoginNavigation.ascx";
+                return box;
+            });
             Assert.Contains("sitter-nick,您好", html);
             Assert.Contains("/admin/security/password.aspx?userid=" + user.UserId, html);
             Assert.Contains("/logout.aspx", html);
@@ -75,12 +75,12 @@ namespace Backend.Tests
         {
             User user = ForumDatabase.NewUser("writer");
             string form = Form("txtEmail", "w@example.net", "txtZone", "Lisbon", "txtQQ", "12345", "listSex", "女", "btOK", "保存");
-            Post("http://127.0.0.1/user/EditProfile.aspx", form, "writer", View<Profile>());
+            Post("http://127.0.0.1/user/EditProfile.aspx", form, "writer", View<Profile>);
             User read = Users.Provider.GetUser(user.UserId);
             Assert.Equal("w@example.net", read.Email);
             Assert.Equal("2", read.Propertys["sex"]);
 
-            string html = Get("http://127.0.0.1/user/showprofile.aspx?userid=" + user.UserId, "", View<ProfileView>());
+            string html = Get("http://127.0.0.1/user/showprofile.aspx?userid=" + user.UserId, "", View<ProfileView>);
             Assert.Contains("writer-nick", html);
             Assert.Contains("Lisbon", html);
             Assert.Contains("12345", html);
@@ -91,11 +91,11 @@ namespace Backend.Tests
         {
             User user = ForumDatabase.NewUser("keeper");
             string url = "http://127.0.0.1/admin/security/password.aspx?userid=" + user.UserId;
-            string html = Post(url, Form("txtOld", "wrong", "txtNew", "fresh", "txtRnew", "fresh", "btOk", "更改"), "keeper", View<ChangePassword>());
+            string html = Post(url, Form("txtOld", "wrong", "txtNew", "fresh", "txtRnew", "fresh", "btOk", "更改"), "keeper", View<ChangePassword>);
             Assert.Contains("旧密码输入不正确", html);
             Assert.False(Users.ValidateUser("keeper", "fresh"));
 
-            Post(url, Form("txtOld", "pw", "txtNew", "fresh", "txtRnew", "fresh", "btOk", "更改"), "keeper", View<ChangePassword>());
+            Post(url, Form("txtOld", "pw", "txtNew", "fresh", "txtRnew", "fresh", "btOk", "更改"), "keeper", View<ChangePassword>);
             Assert.True(Users.ValidateUser("keeper", "fresh"));
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Web;
 using DorreTor.Components;
 using DorreTor.Components.Controls;
@@ -23,10 +22,9 @@ namespace Backend.Tests
             ForumDatabase.NewRequest();
         }
 
-        // The post editor of a page at url, as the user building it sees it.
-        static PostEditer Editor(string url, string userName)
+        // The post editor as the page places it.
+        static PostEditer Editor()
         {
-            WebHost.Begin(url, null, userName);
             PostEditer editor = new PostEditer();
             editor.ID = "v";
             editor.SkinFileUrl = "skins/PostData.ascx";
@@ -54,7 +52,7 @@ namespace Backend.Tests
             ForumDatabase.NewUser("scribe", "Registered Users");
             int board = Forums.CreateForum("Letters", ForumType.Forum, -1, false);
             string url = "http://127.0.0.1/forum/addpost.aspx?forumid=" + board;
-            Post(url, Fields("Dear editor", "a letter"), "scribe", Breadcrumb(), Editor(url, "scribe"));
+            Post(url, Fields("Dear editor", "a letter"), "scribe", Breadcrumb, Editor);
             Assert.Equal("http://127.0.0.1//forum/showforum.aspx?forumid=" + board, Redirect);
             int total = 0;
             DataRow topic = Topics.GetTopics(ref total, 10, 1, board).Rows[0];
@@ -62,12 +60,12 @@ namespace Backend.Tests
 
             int topicId = (int)topic["PostId"];
             url = "http://127.0.0.1/forum/addpost.aspx?postid=" + topicId;
-            Post(url, Fields("Re:Dear editor", "answer"), "scribe", Breadcrumb(), Editor(url, "scribe"));
+            Post(url, Fields("Re:Dear editor", "answer"), "scribe", Breadcrumb, Editor);
             Assert.Equal("http://127.0.0.1//forum/showpost.aspx?postid=" + topicId, Redirect);
             Assert.Equal("answer", Posts.GetPosts(topicId).Rows[1]["Body"]);
 
             url = "http://127.0.0.1/forum/addpost.aspx?forumid=" + board;
-            HttpUnhandledException refused = Assert.Throws<HttpUnhandledException>(() => Get(url, "", Breadcrumb(), Editor(url, "")));
+            HttpUnhandledException refused = Assert.Throws<HttpUnhandledException>(() => Get(url, "", Breadcrumb, Editor));
             Assert.IsType<UnauthorizedAccessException>(refused.InnerException);
         }
 
@@ -78,9 +76,12 @@ namespace Backend.Tests
             int board = Forums.CreateForum("Drafts", ForumType.Forum, -1, false);
             Post topic = NewTopic(board, "First draft", author);
             string url = "http://127.0.0.1/admin/forums/PostAdmin.aspx?postid=" + topic.PostId;
-            PostEditer editor = Editor(url, "redrafter");
-            editor.Mode = PostMode.EditPost;
-            Post(url, Fields("Final draft", "final"), "redrafter", Breadcrumb(), editor);
+            Post(url, Fields("Final draft", "final"), "redrafter", Breadcrumb, () =>
+            {
+                PostEditer editor = Editor();
+                editor.Mode = PostMode.EditPost;
+                return editor;
+            });
             Assert.Equal("http://127.0.0.1//forum/showpost.aspx?postid=" + topic.PostId, Redirect);
             ForumDatabase.NewRequest();
             Assert.Equal("Final draft", Posts.GetPost(topic.PostId).Subject);
@@ -112,14 +113,13 @@ namespace Backend.Tests
             int board = Forums.CreateForum("Vetted", ForumType.Forum, -1, false);
             Post waiting = NewReply(NewTopic(board, "Hello", author), author, false);
             string url = "http://127.0.0.1/admin/forums/ModerateForum.aspx?forumid=" + board;
-            string html = Get(url, "moderator", View<ModerateForum>());
+            string html = Get(url, "moderator", View<ModerateForum>);
             Assert.Contains(">Re:Hello</a>", html);
 
-            string approve = Regex.Match(html, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\">批准").Groups[1].Value;
-            Post(url, "__VIEWSTATE=&__EVENTTARGET=" + HttpUtility.UrlEncode(approve) + "&__EVENTARGUMENT=", "moderator", View<ModerateForum>());
+            Post(url, Target(html, ">Re:Hello</a>"), "moderator", View<ModerateForum>);
             Assert.Empty(Posts.GetNoApprovedPosts(board).Rows);
 
-            HttpUnhandledException refused = Assert.Throws<HttpUnhandledException>(() => Get(url, "newbie", View<ModerateForum>()));
+            HttpUnhandledException refused = Assert.Throws<HttpUnhandledException>(() => Get(url, "newbie", View<ModerateForum>));
             Assert.IsType<UnauthorizedAccessException>(refused.InnerException);
         }
     }

@@ -49,11 +49,10 @@ namespace Backend.Tests
             int board = Forums.CreateForum("Notices", ForumType.News, -1, false);
             for (int i = 1; i <= 11; i++)
                 NewTopic(board, "notice " + i, author);
-            TopicList list = new TopicList();
-            string html = Get("http://127.0.0.1/showlist.aspx?forumid=" + board, "", list); System.IO.File.WriteAllText("/tmp/v1.html", html);
+            string html = Get("http://127.0.0.1/showlist.aspx?forumid=" + board, "", () => new TopicList());
             Assert.Contains("Notices", html);
             Assert.Equal(10, Count(html, "/ShowOfficialPost.aspx?postid="));
-            html = Get("http://127.0.0.1/showlist.aspx?forumid=" + board + "&page=2", "", new TopicList()); System.IO.File.WriteAllText("/tmp/v9.html", html);
+            html = Get("http://127.0.0.1/showlist.aspx?forumid=" + board + "&page=2", "", () => new TopicList());
             Assert.Equal(1, Count(html, "/ShowOfficialPost.aspx?postid="));
         }
 
@@ -62,11 +61,11 @@ namespace Backend.Tests
         {
             int group = Forums.CreateForum("Hobbies", ForumType.Forum, -1, true);
             int board = Forums.CreateForum("Knitting", ForumType.Forum, group, false);
-            string html = Get("http://127.0.0.1/forum/default.aspx", "", View<ForumGroup>()); System.IO.File.WriteAllText("/tmp/v2.html", html);
+            string html = Get("http://127.0.0.1/forum/default.aspx", "", View<ForumGroup>);
             Assert.Contains("default.aspx?parent=" + group + "\">Hobbies</a>", html);
             Assert.DoesNotContain("Knitting", html);
 
-            html = Get("http://127.0.0.1/forum/default.aspx?parent=" + group, "", View<ForumGroup>()); System.IO.File.WriteAllText("/tmp/v10.html", html);
+            html = Get("http://127.0.0.1/forum/default.aspx?parent=" + group, "", View<ForumGroup>);
             Assert.Contains("showforum.aspx?forumid=" + board + "\">Knitting</a>", html);
             Assert.Contains("?parent=" + group + "\">Hobbies</a>", html);
         }
@@ -78,12 +77,12 @@ namespace Backend.Tests
             int board = Forums.CreateForum("Gardens", ForumType.Forum, -1, false);
             Post topic = NewTopic(board, "Roses in winter", author);
             string url = "http://127.0.0.1/forum/showforum.aspx?forumid=" + board;
-            string html = Get(url, "gardener", View<TopicView>()); System.IO.File.WriteAllText("/tmp/v3.html", html);
+            string html = Get(url, "gardener", View<TopicView>);
             Assert.Contains("/forum/showpost.aspx?postid=" + topic.PostId + "\">Roses in winter</a>", html);
             Assert.Contains("/user/showprofile.aspx?userid=" + author.UserId, html);
             Assert.Contains("/forum/addpost.aspx?forumid=" + board, html);
             Assert.Contains(">> Gardens<", html);
-            Assert.DoesNotContain("/forum/addpost.aspx", Get(url, "", View<TopicView>()));
+            Assert.DoesNotContain("/forum/addpost.aspx", Get(url, "", View<TopicView>));
         }
 
         [Fact]
@@ -95,14 +94,10 @@ namespace Backend.Tests
             int news = Forums.CreateForum("Local news", ForumType.News, -1, false);
             Post story = NewTopic(news, "Bridge reopens", author);
 
-            HotPosts hot = new HotPosts();
-            hot.ForumId = board;
-            string html = Get("http://127.0.0.1/default.aspx", "", hot); System.IO.File.WriteAllText("/tmp/v4.html", html);
+            string html = Get("http://127.0.0.1/default.aspx", "", () => new HotPosts { ForumId = board });
             Assert.Contains("/forum/showpost.aspx?postid=" + opening.PostId + "\">Sicilian opening</a>", html);
 
-            HotPostsTab tabs = new HotPostsTab();
-            tabs.Forumtype = ForumType.News;
-            html = Get("http://127.0.0.1/default.aspx", "", tabs); System.IO.File.WriteAllText("/tmp/v11.html", html);
+            html = Get("http://127.0.0.1/default.aspx", "", () => new HotPostsTab { Forumtype = ForumType.News });
             Assert.Contains("/showlist.aspx?forumid=" + news, html);
             Assert.Contains("/ShowOfficialPost.aspx?postid=" + story.PostId + "\">Bridge reopens</a>", html);
         }
@@ -120,7 +115,7 @@ namespace Backend.Tests
             ImageIndexs.CreateIndex(index);
             try
             {
-                string html = Get("http://127.0.0.1/default.aspx", "", new LinkList(), new IndexList()); System.IO.File.WriteAllText("/tmp/v5.html", html);
+                string html = Get("http://127.0.0.1/default.aspx", "", () => new LinkList(), () => new IndexList());
                 Assert.Contains("href=\"http://www.mono-project.com/\" target=\"_blank\">Mono project</a>", html);
                 Assert.Contains("/Resources/images/Index/7.jpg", html);
                 Assert.Contains("/ShowOfficialPost.aspx?postid=7\">Lighthouse</a>", html);
@@ -142,10 +137,8 @@ namespace Backend.Tests
             block = Resources.AddResource(block);
             try
             {
-                Footer footer = new Footer();
-                footer.ResourceCode = "S-footer";
-                Assert.Contains("<p>made in Porto</p>", Get("http://127.0.0.1/default.aspx", "", footer));
-                string html = Get("http://127.0.0.1/showresource.aspx?id=" + block.Id, "", View<ResourceView>()); System.IO.File.WriteAllText("/tmp/v6.html", html);
+                Assert.Contains("<p>made in Porto</p>", Get("http://127.0.0.1/default.aspx", "", () => new Footer { ResourceCode = "S-footer" }));
+                string html = Get("http://127.0.0.1/showresource.aspx?id=" + block.Id, "", View<ResourceView>);
                 Assert.Contains("Imprint", html);
                 Assert.Contains("<p>made in Porto</p>", html);
             }
@@ -162,8 +155,7 @@ namespace Backend.Tests
             int board = Forums.CreateForum("Animals", ForumType.Forum, -1, false);
             Post topic = NewTopic(board, "Zebra stripes", author);
             string url = "http://127.0.0.1/search.aspx?sty=-1&keywords=zebra&mode=0";
-            WebHost.Begin(url, null, "");
-            string html = Get(url, "", View<SearchView>()); System.IO.File.WriteAllText("/tmp/v7.html", html);
+            string html = Get(url, "", View<SearchView>);
             Assert.Contains("结果约1条", html);
             Assert.Contains("/forum/showpost.aspx?postid=" + topic.PostId + "\">Zebra stripes</a>", html);
         }
@@ -175,8 +167,7 @@ namespace Backend.Tests
             int news = Forums.CreateForum("Columns", ForumType.News, -1, false);
             Post post = NewTopic(news, "On bridges", author);
             string url = "http://127.0.0.1/ShowOfficialPost.aspx?postid=" + post.PostId;
-            WebHost.Begin(url, null, "columnist");
-            string html = Get(url, "columnist", Master(), View<OfficialPostView>()); System.IO.File.WriteAllText("/tmp/v8.html", html);
+            string html = Get(url, "columnist", Master, View<OfficialPostView>);
             Assert.Contains("On bridges body", html);
             Assert.Contains("/showcomment.aspx?postid=" + post.PostId, html);
             Assert.Contains("value=\"Re:On bridges\"", html);
@@ -188,14 +179,14 @@ namespace Backend.Tests
         {
             int world = Forums.CreateForum("World", ForumType.News, -1, true);
             int europe = Forums.CreateForum("Europe", ForumType.News, world, false);
-            string html = Get("http://127.0.0.1/default.aspx", "", View<Header>());
+            string html = Get("http://127.0.0.1/default.aspx", "", View<Header>);
             Assert.Contains("/showgrouplist.aspx?parent=" + world, html);
             Assert.Contains("/showlist.aspx?forumid=" + europe, html);
             Assert.Contains("/search.aspx", html);
             Assert.Contains("/forum/default.aspx", html);
             Assert.Equal("~/admin.config", AdminSettings.FileLocation);
 
-            html = Get("http://127.0.0.1/showlist.aspx?forumid=" + europe, "", View<ChildHeader>());
+            html = Get("http://127.0.0.1/showlist.aspx?forumid=" + europe, "", View<ChildHeader>);
             Assert.Contains("World首页", html);
             Assert.Contains("/showlist.aspx?forumid=" + europe + "\">Europe</a>", html);
         }
@@ -207,7 +198,7 @@ namespace Backend.Tests
             int board = Forums.CreateForum("Debates", ForumType.Forum, -1, false);
             Post topic = NewTopic(board, "Tabs or spaces", author);
             NewReply(topic, author, true);
-            string html = Get("http://127.0.0.1/showcomment.aspx?postid=" + topic.PostId, "debater", Master(), View<CommentView>());
+            string html = Get("http://127.0.0.1/showcomment.aspx?postid=" + topic.PostId, "debater", Master, View<CommentView>);
             Assert.Contains("共1条评论", html);
             Assert.Contains("Re:Tabs or spaces：reply", html);
             Assert.Contains("value=\"Re:Tabs or spaces\"", html);

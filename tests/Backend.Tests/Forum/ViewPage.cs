@@ -1,4 +1,6 @@
+using System;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.UI;
 using Backend.Tests.Controls;
@@ -32,14 +34,29 @@ namespace Backend.Tests
             return form.ToString();
         }
 
-        public static string Get(string url, string userName, params Control[] controls)
+        // form posted back from the page html, with that page's view state.
+        public static string Back(string html, string form)
         {
-            return ControlPage.Request(url, null, userName, controls);
+            string state = Regex.Match(html, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            return "__VIEWSTATE=" + HttpUtility.UrlEncode(state) + form.Substring("__VIEWSTATE=".Length);
         }
 
-        public static string Post(string url, string form, string userName, params Control[] controls)
+        // The postback of the first link in html after text, as the page's script sends it.
+        public static string Target(string html, string text)
         {
-            return ControlPage.Request(url, form, userName, controls);
+            string target = Regex.Match(html.Substring(html.IndexOf(text)), "__doPostBack\\(&#39;([^&]*)&#39;").Groups[1].Value;
+            return "__VIEWSTATE=&__EVENTTARGET=" + HttpUtility.UrlEncode(target) + "&__EVENTARGUMENT=";
+        }
+
+        // Each view is made once the request has begun, as the page makes it on the site.
+        public static string Get(string url, string userName, params Func<Control>[] views)
+        {
+            return Post(url, null, userName, views);
+        }
+
+        public static string Post(string url, string form, string userName, params Func<Control>[] views)
+        {
+            return ControlPage.Request(url, form, userName, () => Array.ConvertAll(views, view => view()));
         }
 
         public static string Redirect
