@@ -71,6 +71,9 @@ namespace PelraNex.Configuration
             config.Save();
             // Drops the cached copy so the next cache lookup reads the new file.
             MCache.Remove("AppSettings");
+            // Mono does not restart the application for a save made through the configuration
+            // API; restarting here lets every setting cached from the file be read anew.
+            HttpRuntime.UnloadAppDomain();
         }
 
         public static string ConfigPath
