@@ -65,7 +65,7 @@ namespace PelraNex
 			string requestPath=context.Request.Path.ToLower();
 			string fileExt=System.IO.Path.GetExtension(requestPath).ToLower();
 			if(fileExt!=".aspx") return;
-			if(File.Exists(context.Server.MapPath(requestPath))) return;
+			if(File.Exists(context.Server.MapPath(context.Request.Path))) return;
 			if(requestPath.StartsWith(path) && requestPath.Substring(path.Length).IndexOf("/")==-1)
 			{
 				string rewritePath=GeneralConfig.GetValue("rewritepath");

@@ -32,6 +32,10 @@ namespace Backend.Tests.Core
             SiteModule.Raise(SiteModule.Start(new MetaHttpModule()), "BeginRequestEvent");
             Assert.Equal("/forum/showforum.aspx", HttpContext.Current.Request.Path);
             Assert.Equal("3", HttpContext.Current.Request.QueryString["forumid"]);
+
+            WebHost.Begin("http://127.0.0.1/ShowOfficialPost.aspx?postid=5", "http://127.0.0.1/default.aspx");
+            SiteModule.Raise(SiteModule.Start(new MetaHttpModule()), "BeginRequestEvent");
+            Assert.Equal("/ShowOfficialPost.aspx", HttpContext.Current.Request.Path);
         }
 
         [Fact]
