@@ -114,7 +114,7 @@ namespace Backend.Tests
             Post waiting = NewReply(NewTopic(board, "Hello", author), author, false);
             string url = "http://127.0.0.1/admin/forums/ModerateForum.aspx?forumid=" + board;
             string html = Get(url, "moderator", View<ModerateForum>);
-            Assert.Contains(">Re:Hello</a>", html);
+            Assert.Contains("/forum/showpost.aspx?postid=" + waiting.PostId + "\">Re:Hello</a>", html);
 
             Post(url, Target(html, ">Re:Hello</a>"), "moderator", View<ModerateForum>);
             Assert.Empty(Posts.GetNoApprovedPosts(board).Rows);

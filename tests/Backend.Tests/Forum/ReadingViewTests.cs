@@ -170,6 +170,7 @@ namespace Backend.Tests
             string html = Get(url, "columnist", Master, View<OfficialPostView>);
             Assert.Contains("On bridges body", html);
             Assert.Contains("/showcomment.aspx?postid=" + post.PostId, html);
+            Assert.Contains("/admin/forums/PostAdmin.aspx?postid=" + post.PostId, html);
             Assert.Contains("value=\"Re:On bridges\"", html);
             Assert.Contains("/showlist.aspx?forumid=" + news + "\">Columns</a>", html);
         }

@@ -43,7 +43,7 @@ namespace DorreTor.Components.Controls.Views
 			ModerateData.Columns.Clear();
 			HyperLinkColumn hlclm=new HyperLinkColumn();
 			hlclm.DataNavigateUrlField="postid";
-			hlclm.DataNavigateUrlFormatString=PelraNex.Globals.UrlBase+"/forum/ShowPost.aspx?postid={0}";
+			hlclm.DataNavigateUrlFormatString=PelraNex.Globals.UrlBase+"/forum/showpost.aspx?postid={0}";
 			hlclm.DataTextField="Subject";
 			hlclm.HeaderText="标题";
 			ModerateData.Columns.Add(hlclm);

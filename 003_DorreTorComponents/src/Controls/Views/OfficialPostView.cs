@@ -50,7 +50,7 @@ namespace DorreTor.Components.Controls.Views
 				if (p.Administer || context.User.UserId==post.User.UserId)
 				{
 					if (p.Edit)
-						postText.HeaderNavigates.Add("<img src=\""+PelraNex.Globals.UrlBase+"/"+Settings.Theme+ "images/edit.gif\" border=0 width=\"16\" height=\"16\" hspace=\"1\" align=\"absmiddle\"/>编辑",PelraNex.Globals.UrlBase+"/admin/Forums/PostAdmin.aspx?postid="+post.PostId.ToString());
+						postText.HeaderNavigates.Add("<img src=\""+PelraNex.Globals.UrlBase+"/"+Settings.Theme+ "images/edit.gif\" border=0 width=\"16\" height=\"16\" hspace=\"1\" align=\"absmiddle\"/>编辑",PelraNex.Globals.UrlBase+"/admin/forums/PostAdmin.aspx?postid="+post.PostId.ToString());
 					if (p.Delete)
 						postText.HeaderNavigates.Add("<img src=\""+PelraNex.Globals.UrlBase+"/"+Settings.Theme+ "images/del.gif\" border=0 width=\"16\" height=\"16\" hspace=\"1\" align=\"absmiddle\"/>删除",PelraNex.Globals.UrlBase+"/forum/deletepost.aspx?postid="+post.PostId.ToString());
 				}
