@@ -15,8 +15,10 @@ namespace DorreTor.Components.Controls
 		public PertmissionSet()
 		{
 			// Builds the list in the constructor so that the Allow and AccessControlEntry setters
-			// can reach CheckList before any page event runs.
+			// can reach CheckList before any page event runs; marked created, so that the page does
+			// not build it again (and lose what was set) before it renders.
 			CreateChildControls();
+			ChildControlsCreated=true;
 		}
 
 		protected override void CreateChildControls()
@@ -67,6 +69,7 @@ namespace DorreTor.Components.Controls
 			}
 			set
 			{
+				CheckList.ClearSelection();
 				switch(value)
 				{
 					case AccessControlEntry.Allow:

@@ -1,10 +1,14 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Web;
+using System.Web.SessionState;
 using System.Web.UI;
 using DorreTor.Components;
+using DorreTor.Components.Controls;
 using DorreTor.Components.Controls.Views;
+using Backend.Tests.Controls;
 using PelraNex.Security;
 using Xunit;
 using static Backend.Tests.ViewPage;
@@ -114,6 +118,18 @@ namespace Backend.Tests
             Assert.Contains("Opening hours&nbsp;编码:hours", html);
             Post(url, Back(html, Target(html, "Opening hours&nbsp;编码:hours")), root, View<ManageResource>);
             Assert.Null(Resources.GetResource(block.Id));
+        }
+
+        // forumadmin.aspx sets each picker to the role's stored entry when its list is bound.
+        [Fact]
+        public void BoardPermissionPickerShowsTheEntrySetOnIt()
+        {
+            PertmissionSet view = new PertmissionSet { ID = "View" };
+            view.AccessControlEntry = DorreTor.Components.AccessControlEntry.Allow;
+            PertmissionSet post = new PertmissionSet { ID = "Post" };
+            post.AccessControlEntry = DorreTor.Components.AccessControlEntry.NotSet;
+            string html = ControlPage.Render(view, post);
+            Assert.Equal(new[] { "View_ctl00_0", "Post_ctl00_2" }, Regex.Matches(html, "id=\"(\\w+)\"[^>]*checked").Cast<Match>().Select(m => m.Groups[1].Value));
         }
 
         [Fact]
