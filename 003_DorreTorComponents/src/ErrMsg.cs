@@ -5,8 +5,9 @@ using PelraNex;
 namespace DorreTor.Components
 {
 	/// <summary>
-	/// Stores an error message in the session under "LastErr" and redirects to the page named by
-	/// the "errpage" app setting.
+	/// Stores an error message in the session under "LastErr" and shows it through
+	/// Messages.RedirectErrorPage: the page named by the "errorpage" app setting, or the message
+	/// page when that is empty.
 	/// </summary>
 	public class ErrMsg
 	{
@@ -19,9 +20,8 @@ namespace DorreTor.Components
 		{
 			ContextData context=ContextData.Current;
 			context.Context.Session[key]=msg;
-			// Response.Redirect ends the current request, so the message must be stored before the
-			// redirect.
-			context.Context.Response.Redirect(ConfigurationManager.AppSettings.Get("errpage"));
+			// RedirectErrorPage ends the current request, so the message must be stored before it.
+			Messages.RedirectErrorPage(msg);
 		}
 
 	}

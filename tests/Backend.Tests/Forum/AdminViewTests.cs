@@ -151,5 +151,20 @@ namespace Backend.Tests
                 Assert.IsType<UnauthorizedAccessException>(refused.InnerException ?? refused);
             }
         }
+
+        // With the site's session the refusal answers with the message page (appSettings
+        // errorpage is empty).
+        [Fact]
+        public void RefusedVisitorGetsTheMessagePage()
+        {
+            string html = ControlPage.RenderWith(delegate
+            {
+                PelraNex.ContextData.Create(HttpContext.Current);
+                SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer(
+                    "s1", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
+                    HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            }, View<Admin>());
+            Assert.Contains("<p>没有访问权限</p>", html);
+        }
     }
 }
