@@ -127,3 +127,10 @@ insert into ms_roles (rolename, description) values
 insert into ms_permissions (forumid, roleid, allowmask, denymask)
 	select -1, roleid, case rolename when 'Everyone' then 3 when 'Registered Users' then 31 else 127 end, 0
 	from ms_roles;
+
+-- 站点页面所需的行：首页资讯框的第一个版块（default.aspx 的 TopicList ForumId="1"，取用默认权限）
+-- 与系统资料页脚（Footer ResourceCode="S-Footer"）
+insert into forums (name, forumtype) values ('新闻', 1);
+insert into ms_permissions (forumid, roleid, allowmask, denymask)
+	select f.forumid, p.roleid, p.allowmask, p.denymask from forums f, ms_permissions p where p.forumid = -1;
+insert into resources (code, title, data, style) values ('S-Footer', '页脚', 'DorreTor', 1);

@@ -56,6 +56,16 @@ namespace Backend.Tests
             Assert.Equal(1, Count(html, "/ShowOfficialPost.aspx?postid="));
         }
 
+        // The board and footer that site/default.aspx names, as a new database holds them.
+        [Fact]
+        public void HomePageBoxesShowTheFirstBoardAndTheFooter()
+        {
+            string html = Get("http://127.0.0.1/default.aspx", "", () => new TopicList { ForumId = 1, AllowPaging = false }, () => new Footer { ResourceCode = "S-Footer" });
+            Assert.Contains("/theme/default/images/folder.gif'>&nbsp;新闻", html);
+            Assert.Contains("/showlist.aspx?forumid=1", html);
+            Assert.Contains("DorreTor", html);
+        }
+
         [Fact]
         public void ForumHomeListsGroupsAndBoardsAndAGroupItsBoards()
         {

@@ -52,22 +52,23 @@ namespace Backend.Tests
             contact.Text = "<p>mail us</p>";
             Resources.AddResource(contact);
 
+            // The new database holds the site's footer, S-Footer, first.
             int count = 0;
-            DataTable page = Resources.GetResources(ref count, 1, 1);
-            Assert.Equal(2, count);
+            DataTable page = Resources.GetResources(ref count, 1, 2);
+            Assert.Equal(3, count);
             Assert.Equal(new[] { "S-about" }, Column(page, page.Columns["code"].Ordinal));
             Assert.Equal("<p>about us</p>", Resources.GetResource("S-about").Text);
-            Assert.Equal(new[] { "About" }, Column(Resources.GetResources(1), page.Columns["title"].Ordinal));
+            Assert.Equal(new[] { "页脚", "About" }, Column(Resources.GetResources(1), page.Columns["title"].Ordinal));
 
             about.Text = "<p>all about us</p>";
             about.SortOrder = 5;
             Resources.UpdateResource(about);
             Assert.Equal("<p>all about us</p>", Resources.GetResource(about.Id).Text);
-            Assert.Equal(new[] { "contact" }, Column(Resources.GetResources(ref count, 1, 1), page.Columns["code"].Ordinal));
+            Assert.Equal(new[] { "contact" }, Column(Resources.GetResources(ref count, 1, 2), page.Columns["code"].Ordinal));
 
             Resources.DeleteResource(about.Id);
             Assert.Null(Resources.GetResource(about.Id));
-            Assert.Equal(new[] { "contact" }, Column(Resources.GetResources(ref count, 10, 1), page.Columns["code"].Ordinal));
+            Assert.Equal(new[] { "S-Footer", "contact" }, Column(Resources.GetResources(ref count, 10, 1), page.Columns["code"].Ordinal));
         }
 
         [Fact]

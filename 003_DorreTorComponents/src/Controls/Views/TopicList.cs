@@ -95,7 +95,7 @@ namespace DorreTor.Components.Controls.Views
 			if(forum.IsGroup)
 				fn+="<img align='absmiddle' src='"+Globals.UrlBase+"/[theme]images/cate.gif'>";
 			fn+="&nbsp;"+forum.Name;
-			Header.Text=fn;
+			Header.Text=fn.Replace("[theme]",PelraNex.Configuration.Settings.Theme);
 			// The unpaged view is a short summary, so it gets a "more" link to the full forum or
 			// group list.
 			if(!AllowPaging)
