@@ -77,7 +77,7 @@ namespace Backend.Tests
 
             html = Get("http://127.0.0.1/forum/default.aspx?parent=" + group, "", View<ForumGroup>);
             Assert.Contains("showforum.aspx?forumid=" + board + "\">Knitting</a>", html);
-            Assert.Contains("?parent=" + group + "\">Hobbies</a>", html);
+            Assert.Contains("href=\"default.aspx?parent=" + group + "\">Hobbies</a>", html);
         }
 
         [Fact]

@@ -37,13 +37,13 @@ namespace DorreTor.Components.Controls.Views
 				Forum forum=Forums.GetForum(parent);
 				Context.Items.Add("pagetitle",forum.Name);
 				NameValueCollection nvc=new NameValueCollection();
-				nvc.Add(forum.Name,"forum/default.aspx?parent="+forum.ForumId);
+				nvc.Add(forum.Name,"default.aspx?parent="+forum.ForumId);
 				// Walks up the ParentId chain from the current forum to the root, so the
 				// collection holds the nodes nearest-first.
 				while(forum.ParentId>-1)
 				{
 					forum=Forums.GetForum(forum.ParentId);
-					nvc.Add(forum.Name,"forum/default.aspx?parent="+forum.ForumId);
+					nvc.Add(forum.Name,"default.aspx?parent="+forum.ForumId);
 				}
 				// Adds the nodes in reverse so the trail reads root-first; for forum 7 under group
 				// 3 it gives 论坛 > group 3 > forum 7.
