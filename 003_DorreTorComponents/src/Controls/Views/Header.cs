@@ -107,12 +107,12 @@ namespace DorreTor.Components.Controls.Views
                 if (item.HasRoles)
                 {
                     string[] roles = item.Roles.Split(',');
+                    b = false;
                     foreach (string r in roles)
                     {
-                        if (Roles.IsUserInRole(r))
+                        if (b = Roles.IsUserInRole(r))
                             break;
                     }
-                    b = false;
                 }
                 if (!b)
                     continue;
