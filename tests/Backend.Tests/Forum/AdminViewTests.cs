@@ -1,10 +1,14 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Web;
+using System.Web.SessionState;
 using System.Web.UI;
 using DorreTor.Components;
+using DorreTor.Components.Controls;
 using DorreTor.Components.Controls.Views;
+using Backend.Tests.Controls;
 using PelraNex.Security;
 using Xunit;
 using static Backend.Tests.ViewPage;
@@ -116,6 +120,18 @@ namespace Backend.Tests
             Assert.Null(Resources.GetResource(block.Id));
         }
 
+        // forumadmin.aspx sets each picker to the role's stored entry when its list is bound.
+        [Fact]
+        public void BoardPermissionPickerShowsTheEntrySetOnIt()
+        {
+            PertmissionSet view = new PertmissionSet { ID = "View" };
+            view.AccessControlEntry = DorreTor.Components.AccessControlEntry.Allow;
+            PertmissionSet post = new PertmissionSet { ID = "Post" };
+            post.AccessControlEntry = DorreTor.Components.AccessControlEntry.NotSet;
+            string html = ControlPage.Render(view, post);
+            Assert.Equal(new[] { "View_ctl00_0", "Post_ctl00_2" }, Regex.Matches(html, "id=\"(\\w+)\"[^>]*checked").Cast<Match>().Select(m => m.Groups[1].Value));
+        }
+
         [Fact]
         public void SiteAdminListsTheThemeFolders()
         {
@@ -134,6 +150,21 @@ namespace Backend.Tests
                 Exception refused = Record.Exception(() => Get("http://127.0.0.1/admin/default.aspx?roleid=1&userid=" + member.UserId, "intruder", page));
                 Assert.IsType<UnauthorizedAccessException>(refused.InnerException ?? refused);
             }
+        }
+
+        // With the site's session the refusal answers with the message page (appSettings
+        // errorpage is empty).
+        [Fact]
+        public void RefusedVisitorGetsTheMessagePage()
+        {
+            string html = ControlPage.RenderWith(delegate
+            {
+                PelraNex.ContextData.Create(HttpContext.Current);
+                SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer(
+                    "s1", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
+                    HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            }, View<Admin>());
+            Assert.Contains("<p>没有访问权限</p>", html);
         }
     }
 }

@@ -56,6 +56,16 @@ namespace Backend.Tests
             Assert.Equal(1, Count(html, "/ShowOfficialPost.aspx?postid="));
         }
 
+        // The board and footer that site/default.aspx names, as a new database holds them.
+        [Fact]
+        public void HomePageBoxesShowTheFirstBoardAndTheFooter()
+        {
+            string html = Get("http://127.0.0.1/default.aspx", "", () => new TopicList { ForumId = 1, AllowPaging = false }, () => new Footer { ResourceCode = "S-Footer" });
+            Assert.Contains("/theme/default/images/folder.gif'>&nbsp;新闻", html);
+            Assert.Contains("/showlist.aspx?forumid=1", html);
+            Assert.Contains("DorreTor", html);
+        }
+
         [Fact]
         public void ForumHomeListsGroupsAndBoardsAndAGroupItsBoards()
         {
@@ -67,7 +77,7 @@ namespace Backend.Tests
 
             html = Get("http://127.0.0.1/forum/default.aspx?parent=" + group, "", View<ForumGroup>);
             Assert.Contains("showforum.aspx?forumid=" + board + "\">Knitting</a>", html);
-            Assert.Contains("?parent=" + group + "\">Hobbies</a>", html);
+            Assert.Contains("href=\"default.aspx?parent=" + group + "\">Hobbies</a>", html);
         }
 
         [Fact]
@@ -170,6 +180,7 @@ namespace Backend.Tests
             string html = Get(url, "columnist", Master, View<OfficialPostView>);
             Assert.Contains("On bridges body", html);
             Assert.Contains("/showcomment.aspx?postid=" + post.PostId, html);
+            Assert.Contains("/admin/forums/PostAdmin.aspx?postid=" + post.PostId, html);
             Assert.Contains("value=\"Re:On bridges\"", html);
             Assert.Contains("/showlist.aspx?forumid=" + news + "\">Columns</a>", html);
         }
