@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using PelraNex;
 using PelraNex.Security;
 using DorreTor.Components.Controls;
+using DorreTor.Components.Controls.Views;
 using DorreTor.Components.Providers;
 using System.Data;
 

@@ -1,6 +1,7 @@
 using System;
 using PelraNex;
 using PelraNex.Configuration;
+using PelraNex.Data;
 using PelraNex.Security;
 
 namespace DorreTor.Components
