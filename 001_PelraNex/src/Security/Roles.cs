@@ -144,6 +144,7 @@ namespace PelraNex.Security
 		public static void AddUserToRole(string username, string roleName)
 		{
 			Provider.AddUsersToRoles(new string[] { username }, new string[] { roleName });
+			CacheData.Remove("RolesForUser:" + username);
 		}
 
 		/// <summary>
@@ -154,6 +155,7 @@ namespace PelraNex.Security
 		public static void AddUserToRoles(string username, string[] roleNames)
 		{
 			Provider.AddUsersToRoles(new string[] { username }, roleNames);
+			CacheData.Remove("RolesForUser:" + username);
 		}
 
 		/// <summary>
@@ -211,7 +213,7 @@ namespace PelraNex.Security
 		public static string[] GetRolesForUser(string username)
 		{
 			// Cached per user under "RolesForUser:" plus the name for ten minutes. Adding or
-			// removing the user's roles through this class leaves the entry in place.
+			// removing one user's roles through this class drops the entry.
 			string key = "RolesForUser:" + username;
 			string[] roleList = CacheData.Get(key) as string[];
 			if (roleList == null)
@@ -287,6 +289,7 @@ namespace PelraNex.Security
 		public static void RemoveUserFromRole(string username, string roleName)
 		{
 			Provider.RemoveUsersFromRoles(new string[] { username }, new string[] { roleName });
+			CacheData.Remove("RolesForUser:" + username);
 		}
 
 		/// <summary>
@@ -297,6 +300,7 @@ namespace PelraNex.Security
 		public static void RemoveUserFromRoles(string username, string[] roleNames)
 		{
 			Provider.RemoveUsersFromRoles(new string[] { username } , roleNames);
+			CacheData.Remove("RolesForUser:" + username);
 		}
 
 		/// <summary>

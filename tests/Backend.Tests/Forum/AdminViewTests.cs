@@ -69,14 +69,14 @@ namespace Backend.Tests
             html = Post(url, Back(html, Form("RoleList", "ForumAdministrator", "CmdAdd", "加入 >>")), root, View<UserRolesAdmin>);
             Post(url, Back(html, Form("CmdUpdate", "保存")), root, View<UserRolesAdmin>);
             Assert.Equal("http://127.0.0.1//admin/security/ManageUser.aspx", Redirect);
-            Assert.True(Roles.Provider.IsUserInRole("climber", "ForumAdministrator"));
+            Assert.Contains("ForumAdministrator", Roles.GetRolesForUser("climber"));
 
             User other = ForumDatabase.NewUser("faller", "Registered Users", "ForumAdministrator");
             url = "http://127.0.0.1/admin/security/UserRolesAdmin.aspx?userid=" + other.UserId;
             html = Get(url, root, View<UserRolesAdmin>);
             html = Post(url, Back(html, Form("InUserList", "ForumAdministrator", "CmdRem", "<< 移出")), root, View<UserRolesAdmin>);
             Post(url, Back(html, Form("CmdUpdate", "保存")), root, View<UserRolesAdmin>);
-            Assert.Equal(new[] { "Registered Users" }, Roles.Provider.GetRolesForUser("faller"));
+            Assert.Equal(new[] { "Registered Users" }, Roles.GetRolesForUser("faller"));
         }
 
         [Fact]
