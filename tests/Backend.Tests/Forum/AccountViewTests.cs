@@ -95,7 +95,8 @@ namespace Backend.Tests
             Assert.Contains("旧密码输入不正确", html);
             Assert.False(Users.ValidateUser("keeper", "fresh"));
 
-            Post(url, Form("txtOld", "pw", "txtNew", "fresh", "txtRnew", "fresh", "btOk", "更改"), "keeper", View<ChangePassword>);
+            html = Post(url, Form("txtOld", "pw", "txtNew", "fresh", "txtRnew", "fresh", "btOk", "更改"), "keeper", View<ChangePassword>);
+            Assert.DoesNotContain("旧密码输入不正确", html);
             Assert.True(Users.ValidateUser("keeper", "fresh"));
         }
     }

@@ -85,7 +85,7 @@ namespace DorreTor.Components.Controls.Views
 		        Valinewpass.IsValid=false;
 		        Valinewpass.ErrorMessage="密码长度必须大于"+Users.MinRequiredPasswordLength.ToString();
 		    }
-		    if (Valiold.IsValid && Valinewpass.IsValid)
+		    if (source==Valinewpass && Valiold.IsValid && Valinewpass.IsValid)
 		    {
 		        DorreTor.Components.Providers.UsersProvider.Updatepassword(context.GetIntFromQueryString("userid",-1),txtNew.Text);
 		    }
