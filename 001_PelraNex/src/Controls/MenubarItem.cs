@@ -417,7 +417,8 @@ namespace PelraNex.Controls
                     this._Label = new TimeLabel();
                     break;
                 case FunctionLabel.ShowGroupList:
-                    this._Label = new LinkLabel("资讯", "~/showgrouplist.aspx");
+                    // The news groups are listed by the home page's Header; showgrouplist.aspx shows one group (parent=).
+                    this._Label = new LinkLabel("资讯", "~/default.aspx");
                     break;
                 case FunctionLabel.ShowForumList:
                     this._Label = new LinkLabel("论坛", "~/forum/default.aspx");

@@ -55,7 +55,7 @@ namespace Backend.Tests.Controls
 
             string html = ControlPage.Render(bar);
 
-            Assert.Contains("href=\"/showgrouplist.aspx\"", html);
+            Assert.Contains("href=\"/default.aspx\"", html);
             Assert.Contains("href=\"/forum/default.aspx\"", html);
         }
     }
