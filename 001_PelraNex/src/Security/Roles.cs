@@ -165,6 +165,7 @@ namespace PelraNex.Security
 		public static void CreateRole(string roleName)
 		{
 			Provider.CreateRole(roleName);
+			CacheData.Remove("RoleNames");
 		}
 
 		/// <summary>
@@ -174,6 +175,7 @@ namespace PelraNex.Security
 		public static void DeleteRole(string roleName)
 		{
 			Provider.DeleteRole(roleName, true);
+			CacheData.Remove("RoleNames");
 		}
 
 		/// <summary>
@@ -182,8 +184,8 @@ namespace PelraNex.Security
 		/// <returns>所有角色名称的string array</returns>
 		public static string[] GetAllRoles()
 		{
-			// Role names are cached for ten minutes (MinuteFactor * 10). CreateRole and DeleteRole
-			// here leave this entry in place, so changes show after it expires.
+			// Role names are cached for ten minutes (MinuteFactor * 10); CreateRole and DeleteRole
+			// here drop the entry.
 			string key = "RoleNames";
 			string[] roleList = CacheData.Get(key) as string[];
 			if (roleList == null)

@@ -37,9 +37,10 @@ namespace Backend.Tests
             string root = Admin("rolemaker");
             string url = "http://127.0.0.1/admin/security/ManageRoles.aspx";
             string html = Get(url, root, View<ManageRoles>);
+            Roles.GetAllRoles();
             string create = Back(html, Form("RolesRepeater$ctl00$RoleName", "Curators", "RolesRepeater$ctl00$Create", "创建角色"));
             html = Post(url, create, root, View<ManageRoles>);
-            Assert.True(Roles.Provider.RoleExists("Curators"));
+            Assert.Contains("Curators", Roles.GetAllRoles());
             Assert.Contains(">Curators</a>", html);
             Assert.Throws<HttpUnhandledException>(() => Post(url, create, root, View<ManageRoles>));
         }
