@@ -53,7 +53,11 @@ namespace DorreTor.Components
 		}
 		public static void DeletePost(int postid)
 		{
+			Post post = GetPost(postid);
 			CommonDataProvider.DeletePost(postid);
+
+			CacheData.RemoveByPattern ( string.Format( "Forum-Topics-{0}", post.ForumId ) );
+			CacheData.RemoveByPattern ( string.Format( "Forum-Posts-{0}", post.ParentId ) );
 		}
 		public static Post AddPost(Post post)
 		{

@@ -98,6 +98,12 @@ namespace Backend.Tests
             WebHost.Begin(url, null, "litterer");
             Assert.Throws<UnauthorizedAccessException>(() => new DeletePost());
 
+            Post reply = NewReply(topic, author, true);
+            Assert.Equal(2, Posts.GetPosts(topic.PostId).Rows.Count);
+            WebHost.Begin("http://127.0.0.1/forum/deletepost.aspx?postid=" + reply.PostId, null, "sweeper");
+            new DeletePost();
+            Assert.Equal(1, Posts.GetPosts(topic.PostId).Rows.Count);
+
             WebHost.Begin(url, null, "sweeper");
             new DeletePost();
             Assert.Equal("http://127.0.0.1//forum/showforum.aspx?forumid=" + board, Redirect);
