@@ -208,10 +208,13 @@ namespace Backend.Tests
             User author = ForumDatabase.NewUser("debater", "Registered Users");
             int board = Forums.CreateForum("Debates", ForumType.Forum, -1, false);
             Post topic = NewTopic(board, "Tabs or spaces", author);
-            NewReply(topic, author, true);
+            Post reply = NewReply(topic, author, true);
+            reply.Body = "one&nbsp;tab<br>two";
+            Posts.UpdatePost(reply);
             string html = Get("http://127.0.0.1/showcomment.aspx?postid=" + topic.PostId, "debater", Master, View<CommentView>);
-            Assert.Contains("共1条评论", html);
-            Assert.Contains("Re:Tabs or spaces：reply", html);
+            Assert.Contains("debater&nbsp;", html);
+            Assert.InRange(html.IndexOf("Tabs or spaces body"), 0, html.IndexOf("共1条评论"));
+            Assert.Contains("Re:Tabs or spaces：one&nbsp;tab<br>two</li>", html);
             Assert.Contains("value=\"Re:Tabs or spaces\"", html);
             Assert.Contains("/showlist.aspx?forumid=" + board + "\">Debates</a>", html);
         }

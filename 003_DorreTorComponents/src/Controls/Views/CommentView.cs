@@ -22,6 +22,7 @@ namespace DorreTor.Components.Controls.Views
 		Post post;
 		PostData hander=null;
 		System.Web.UI.WebControls.Literal comment;
+		PostText postText;
 		protected override void AttachChildControls()
 		{
 			context=ContextData.Current;
@@ -34,6 +35,10 @@ namespace DorreTor.Components.Controls.Views
 			ForumPermission fp=post.Forum.ResolvePermission(context.User);
 			hander=(PostData)FindControl("RPost");
 			comment=(System.Web.UI.WebControls.Literal)FindControl("comment");
+			postText=(PostText)FindControl("postText");
+			postText.Title=HttpUtility.HtmlEncode(post.Subject);
+			postText.Text=post.Body;
+			postText.HeaderNavigates.Add(HttpUtility.HtmlEncode(post.Author)+"&nbsp;"+post.PostDate,"");
 			comment.Text="<HR width=\"100%\" SIZE=\"1\">";
 			comment.Text+="<B>发表关于\""+HttpUtility.HtmlEncode(post.Subject)+"\"的评论<B>";
 			comment.Text+="<HR width=\"100%\" SIZE=\"1\">";
@@ -52,6 +57,7 @@ namespace DorreTor.Components.Controls.Views
 			// list.
 			newDT.Rows[0].Delete();
 			subContainer.ListItems[0].DataSource=newDT;
+			subContainer.ListItems[0].ListBinding+=new ListBindingHander(ShowComment);
 			subContainer.Header.Text="共"+post.Topic.TotalPosts.ToString()+"条评论";
 			/////操作mappath
 			ContentContainer content=(ContentContainer)this.Page.FindControl("Container");
@@ -72,6 +78,18 @@ namespace DorreTor.Components.Controls.Views
 				mp.Nodes.Add(post.Subject,Globals.UrlBase+"/ShowOfficialPost.aspx?postid="+post.PostId.ToString());
 				mp.Nodes.Add("评论","");
 			}
+		}
+
+		/// <summary>
+		/// The list HTML-encodes the values it formats, but a comment's body is stored as HTML
+		/// (InnerText), so each row is written whole into the row's tag: author, date and subject
+		/// encoded, then the body as it is.
+		/// </summary>
+		private bool ShowComment(object sender,ListBindingEventArgs e)
+		{
+			object[] row=(object[])e.Data;
+			((ListView)sender).RowTag=HttpUtility.HtmlEncode(row[9]+" "+row[10]+" "+row[7]+"：")+row[8];
+			return true;
 		}
 	}
 }
