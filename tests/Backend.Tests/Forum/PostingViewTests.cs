@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Web;
+using System.Web.UI;
 using DorreTor.Components;
 using DorreTor.Components.Controls;
 using DorreTor.Components.Controls.Views;
@@ -75,16 +76,22 @@ namespace Backend.Tests
             User author = ForumDatabase.NewUser("redrafter", "Registered Users");
             int board = Forums.CreateForum("Drafts", ForumType.Forum, -1, false);
             Post topic = NewTopic(board, "First draft", author);
+            topic.Body = "first&nbsp;draft<br>end";
+            topic.IsLocked = true;
+            Posts.UpdatePost(topic);
             string url = "http://127.0.0.1/admin/forums/PostAdmin.aspx?postid=" + topic.PostId;
-            Post(url, Fields("Final draft", "final"), "redrafter", Breadcrumb, () =>
+            Func<Control> edit = () =>
             {
                 PostEditer editor = Editor();
                 editor.Mode = PostMode.EditPost;
                 return editor;
-            });
+            };
+            Assert.Contains("first draft\r\nend</textarea>", Get(url, "redrafter", Breadcrumb, edit));
+            Post(url, Fields("Final draft", "final"), "redrafter", Breadcrumb, edit);
             Assert.Equal("http://127.0.0.1//forum/showpost.aspx?postid=" + topic.PostId, Redirect);
             ForumDatabase.NewRequest();
             Assert.Equal("Final draft", Posts.GetPost(topic.PostId).Subject);
+            Assert.True(Posts.GetPost(topic.PostId).IsLocked);
         }
 
         [Fact]

@@ -95,7 +95,8 @@ namespace DorreTor.Components.Controls.Views
 			{
 				Permissions.AccessCheck(post.Forum, Permission.Edit, context.User, post);
 				PostSubject.Text = post.Subject;
-				PostBody.Text = post.Body;
+				PostBody.Text = HttpUtility.HtmlDecode(post.Body.Replace("<br>", "\r\n").Replace("&nbsp;", " "));	//存的是InnerText的HTML，还原为输入的文本
+				IsLock.Checked = post.IsLocked;
 			}
 			else if (Mode == PostMode.NewPost)
 			{
