@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Specialized;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Web;
 using System.Web.UI;
 using DorreTor.Components;
@@ -92,6 +94,26 @@ namespace Backend.Tests
             ForumDatabase.NewRequest();
             Assert.Equal("Final draft", Posts.GetPost(topic.PostId).Subject);
             Assert.True(Posts.GetPost(topic.PostId).IsLocked);
+        }
+
+        // System/Approve at 1 (in place of the section SiteSettings has read) makes a new topic wait.
+        [Fact]
+        public void PostWaitsForApprovalWhenTheSiteSaysSo()
+        {
+            ForumDatabase.NewUser("applicant", "Registered Users");
+            int board = Forums.CreateForum("Applications", ForumType.Forum, -1, false);
+            FieldInfo settings = typeof(SiteSettings).GetField("settings", BindingFlags.NonPublic | BindingFlags.Static);
+            object shipped = settings.GetValue(null);
+            settings.SetValue(null, new NameValueCollection { { "Approve", "1" } });
+            try
+            {
+                Post("http://127.0.0.1/forum/addpost.aspx?forumid=" + board, Fields("Let me in", "please"), "applicant", Breadcrumb, Editor);
+            }
+            finally
+            {
+                settings.SetValue(null, shipped);
+            }
+            Assert.Equal("Let me in", Posts.GetNoApprovedPosts(board).Rows[0]["Subject"]);
         }
 
         [Fact]

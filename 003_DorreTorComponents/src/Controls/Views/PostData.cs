@@ -154,7 +154,7 @@ namespace DorreTor.Components.Controls.Views
 					p.PostLevel = 1;		//一定是从发表新文章处添加，所以第一定为1(若离开发表页面也将由于cookie被清除后无法取消)
 					p.TotalViews = 0;		//同上
 					p.SortOrder = 0;		//!=null
-					p.IsApproved = ! p.Forum.IsActive;
+					p.IsApproved = ! (p.Forum.IsActive || SiteSettings.Approve);
 					
 					result = Posts.AddPost( p );
 					break;
@@ -166,7 +166,7 @@ namespace DorreTor.Components.Controls.Views
 					p.PostLevel = post.PostLevel + 1;		//postlevel		= 评论的文章的level + 1
 					p.TopicId = post.TopicId;
 					p.SortOrder = p.Topic.TotalPosts+1;		//sortorder		= TopicPost表中讨论主题中的文章总数
-					p.IsApproved = ! post.Forum.IsActive;
+					p.IsApproved = ! (post.Forum.IsActive || SiteSettings.Approve);
 					
 					result = Posts.AddPost( p );
 					break;
