@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Specialized;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Web;
+using System.Web.UI;
 using DorreTor.Components;
 using DorreTor.Components.Controls;
 using DorreTor.Components.Controls.Views;
@@ -75,16 +78,42 @@ namespace Backend.Tests
             User author = ForumDatabase.NewUser("redrafter", "Registered Users");
             int board = Forums.CreateForum("Drafts", ForumType.Forum, -1, false);
             Post topic = NewTopic(board, "First draft", author);
+            topic.Body = "first&nbsp;draft<br>end";
+            topic.IsLocked = true;
+            Posts.UpdatePost(topic);
             string url = "http://127.0.0.1/admin/forums/PostAdmin.aspx?postid=" + topic.PostId;
-            Post(url, Fields("Final draft", "final"), "redrafter", Breadcrumb, () =>
+            Func<Control> edit = () =>
             {
                 PostEditer editor = Editor();
                 editor.Mode = PostMode.EditPost;
                 return editor;
-            });
+            };
+            Assert.Contains("first draft\r\nend</textarea>", Get(url, "redrafter", Breadcrumb, edit));
+            Post(url, Fields("Final draft", "final"), "redrafter", Breadcrumb, edit);
             Assert.Equal("http://127.0.0.1//forum/showpost.aspx?postid=" + topic.PostId, Redirect);
             ForumDatabase.NewRequest();
             Assert.Equal("Final draft", Posts.GetPost(topic.PostId).Subject);
+            Assert.True(Posts.GetPost(topic.PostId).IsLocked);
+        }
+
+        // System/Approve at 1 (in place of the section SiteSettings has read) makes a new topic wait.
+        [Fact]
+        public void PostWaitsForApprovalWhenTheSiteSaysSo()
+        {
+            ForumDatabase.NewUser("applicant", "Registered Users");
+            int board = Forums.CreateForum("Applications", ForumType.Forum, -1, false);
+            FieldInfo settings = typeof(SiteSettings).GetField("settings", BindingFlags.NonPublic | BindingFlags.Static);
+            object shipped = settings.GetValue(null);
+            settings.SetValue(null, new NameValueCollection { { "Approve", "1" } });
+            try
+            {
+                Post("http://127.0.0.1/forum/addpost.aspx?forumid=" + board, Fields("Let me in", "please"), "applicant", Breadcrumb, Editor);
+            }
+            finally
+            {
+                settings.SetValue(null, shipped);
+            }
+            Assert.Equal("Let me in", Posts.GetNoApprovedPosts(board).Rows[0]["Subject"]);
         }
 
         [Fact]
