@@ -54,7 +54,11 @@ namespace PelraNex.Controls
 				content._templateSourceDirectory = TemplateSourceDirectory;
 				Control region = template == null ? null : template.FindControl(content.ID);
 				if (region != null)
+				{
+					// The region gives its ID up to the content: the template holds one control of that ID.
+					region.ID = null;
 					region.Controls.Add(content);
+				}
 				else
 					Controls.Add(content);
 			}

@@ -62,6 +62,25 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
+        public void ContentContainerPutsEachContentIntoTheTemplatesControlOfItsId()
+        {
+            ContentContainer master = new ContentContainer();
+            master.TemplateFile = Skins.Add("Master.ascx",
+                "<b><asp:PlaceHolder ID=\"Top\" runat=\"server\" /></b><i><asp:PlaceHolder ID=\"Bottom\" runat=\"server\" /></i>");
+            foreach (string id in new[] { "Top", "Bottom" })
+            {
+                PelraNex.Controls.MasterPages.Content region = new PelraNex.Controls.MasterPages.Content();
+                region.ID = id;
+                region.Controls.Add(new Literal { Text = id + " text" });
+                master.Items.Add(region);
+            }
+
+            string html = ControlPage.Render(master);
+
+            Assert.Contains("<b>Top text</b><i>Bottom text</i>", html);
+        }
+
+        [Fact]
         public void HtmlHeaderWritesTitleMetaStyleAndScriptInThatOrder()
         {
             PelraNex.Controls.HtmlHeader head = new PelraNex.Controls.HtmlHeader();
