@@ -56,8 +56,8 @@ namespace PelraNex.Controls {
             for (int index = beginIndex; index < endIndex; index++) {
                 // Adding ColumnsCount does not change the remainder. m is the 1-based position in
                 // the row, with 0 for the last cell. Example: with 3 columns, items 0, 1 and 2
-                // give m = 1, 2, 0. Rows are counted from the absolute item index.
-                int cur = index + 1 + ColumnsCount;
+                // give m = 1, 2, 0. Rows are counted from the item's index within the page.
+                int cur = index - beginIndex + 1 + ColumnsCount;
                 // Keeps the modulus from dividing by a ColumnsCount of 0.
                 int m = ColumnsCount == 0 ? 0 : Math.Abs(cur % ColumnsCount);
                 // With one column m is always 0, so that case is tested on its own to open and

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Data;
+using System.Text.RegularExpressions;
 using PelraNex.Controls;
 using Xunit;
 
@@ -67,17 +68,23 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
-        public void PictureListLaysItsImagesOutInRows()
+        public void PictureListLaysThePagesImagesOutInRows()
         {
             PictureList list = new PictureList();
             list.ColumnsCount = 2;
+            list.AllowPaging = true;
+            list.AutoPaging = true;
+            list.PageSize = 3;
             list.ImageUrlFormat = "/pics/{0}.jpg";
             list.LinkUrlFormat = "show.aspx?id={0}";
-            list.DataSource = Rows(3);
+            list.DataSource = Rows(7);
 
-            string html = ControlPage.Render(list);
+            string html = ControlPage.RenderAt("http://127.0.0.1/list.aspx?page=2", list);
 
-            Assert.Contains("<a href=\"show.aspx?id=3\"><img src=\"/pics/3.jpg\"", html);
+            // Page 2 holds items 4 to 6: 4 opens the first row, 6 the second.
+            string rows = Regex.Replace(html, ">\\s+<", "><");
+            Assert.Matches("<tr><td[^>]*><table><tr><td[^>]*><a href=\"show.aspx\\?id=4\"><img src=\"/pics/4.jpg\"", rows);
+            Assert.Matches("</td></tr><tr><td[^>]*><table><tr><td[^>]*><a href=\"show.aspx\\?id=6\"", rows);
         }
 
         [Fact]
