@@ -116,7 +116,7 @@ namespace PelraNex.Controls
             writer.WriteAttribute("width", "16");
             // The alt text is written only when RenderTitle is true.
             if (RenderTitle) writer.WriteAttribute("alt", Checked ? "是" : "否");
-            writer.WriteEndTag("img");
+            writer.Write(HtmlTextWriter.SelfClosingTagEnd);
         }
 
         private static PelraNex.Configuration.Settings ControlSet;

@@ -129,8 +129,8 @@ namespace Backend.Tests.Controls
 
             string html = ControlPage.Render(on, off);
 
-            Assert.Contains("<img src=\"/images/yes.gif\" height=\"15\" width=\"16\" alt=\"是\"", html);
-            Assert.Contains("<img src=\"/images/no.gif\" height=\"15\" width=\"16\"", html);
+            Assert.Contains("<img src=\"/images/yes.gif\" height=\"15\" width=\"16\" alt=\"是\" />", html);
+            Assert.Contains("<img src=\"/images/no.gif\" height=\"15\" width=\"16\" />", html);
         }
 
         class Checker : Control, ICallbackEventHandler
