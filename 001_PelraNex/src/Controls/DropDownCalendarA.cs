@@ -120,10 +120,10 @@ function validate(calendar)
         oyear.value = y;
     }    
     if ( isNaN(m)|| m > 12 || m< 1){
-        m = today.getMonth();
-        omonth.value = m + 1;
+        m = today.getMonth() + 1;
+        omonth.value = m;
     }
-    if ( isNaN(d) || d < 1 || d > daysInMonth(m,y)){
+    if ( isNaN(d) || d < 1 || d > daysInMonth(m-1,y)){
         d = 10;
         oday.value = d;
     }

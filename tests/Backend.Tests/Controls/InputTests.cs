@@ -27,6 +27,20 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
+        public void DatePickersValidateTheDayAgainstTheMonthTyped()
+        {
+            // The two register their script under one key, so each gets a page of its own.
+            foreach (Control calendar in new Control[] { new DropDownCalendar(), new DropDownCalendarA() })
+            {
+                string html = ControlPage.Render(calendar);
+
+                // The month box holds 1 to 12; daysInMonth counts months from 0.
+                Assert.Contains("m = today.getMonth() + 1;", html);
+                Assert.Contains("d > daysInMonth(m-1,y)", html);
+            }
+        }
+
+        [Fact]
         public void InputPanelWritesACaptionAndBoxPerItem()
         {
             InputPanel panel = new InputPanel();
