@@ -59,7 +59,7 @@ function showtime(id)
   var s = now.getSeconds();
   var dn = 'AM';
   if (h<=9) h='0'+h;   
-  if (h==0 || h>12)   dn = 'PM';    
+  if (h>=12)   dn = 'PM';    
   if (m<=9) m='0'+m;   
   if (s<=9) s='0'+s;    
   t = h+':'+m+':'+s+' '+dn;         
@@ -81,7 +81,7 @@ function showtime(id)
             strSecond = s.ToString();
             strDN = "AM";
             if (h <= 9) strTime = '0' + h.ToString();
-            if (h == 0 || h > 12) strDN = "PM";
+            if (h >= 12) strDN = "PM";
             if (m <= 9) strMinute = '0' + m.ToString();
             if (s <= 9) strSecond = '0' + s.ToString();
             

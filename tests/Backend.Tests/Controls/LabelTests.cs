@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Web;
 using PelraNex;
 using PelraNex.Controls;
@@ -37,6 +38,17 @@ namespace Backend.Tests.Controls
             Assert.Contains("addFavorite(&#39;http://127.0.0.1/&#39;,&#39;Site&#39;)", html);
             Assert.Contains("return escape(&#39;Some help&#39;)", html);
             Assert.Contains("WebResource.axd", html);
+        }
+
+        [Fact]
+        public void TimeLabelShowsTheHoursFromNoonOnAsPm()
+        {
+            string html = ControlPage.Render(new TimeLabel());
+
+            // The server writes the time now; the client's showtime() ticks on from it.
+            Match shown = Regex.Match(html, "<span>(\\d\\d):\\d\\d:\\d\\d  ([AP]M)</span>");
+            Assert.Equal(int.Parse(shown.Groups[1].Value) >= 12 ? "PM" : "AM", shown.Groups[2].Value);
+            Assert.Contains("if (h>=12)   dn = 'PM';", html);
         }
 
         [Fact]
