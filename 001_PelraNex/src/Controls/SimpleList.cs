@@ -42,6 +42,8 @@ namespace PelraNex.Controls {
 			if(RowTag != string.Empty) writer.Write(RowTag);
 			_navigates.RenderFormat(writer, src, this.MaxLenght);
 			writer.RenderEndTag();
+			// The base writes the Separator after each item.
+			base.RenderItem(writer, src);
 		}
 		#endregion
 

@@ -37,6 +37,19 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
+        public void SimpleListWritesItsSeparatorAfterEachItem()
+        {
+            SimpleList list = new SimpleList();
+            list.Separator = "<hr />";
+            list.Navigates.Add("{1}", "show.aspx?id={0}");
+            list.DataSource = Rows(2);
+
+            string html = ControlPage.Render(list);
+
+            Assert.Contains("Title 1</a></li><hr /><li>", html);
+        }
+
+        [Fact]
         public void SpecialListWritesImageTitleAndText()
         {
             SpecialList list = new SpecialList();
