@@ -37,7 +37,7 @@ namespace PelraNex.Controls
             if (obj2 != null)
             {
                 string formatString = this.FormatString;
-                this.ViewState["____htmlText"] = StringFormatting.Format(obj2, formatString);
+                this.ViewState["____htmlText"] = StringFormatting.Format(obj2, formatString, this.DateTimeFormat);
             }
             base.DataBind();
         }

@@ -93,7 +93,7 @@ namespace PelraNex.Controls
 			return result;
 		}
 
-		public static string Format(object obj,string format)
+		public static string Format(object obj,string format,string dateTimeFormat = "")
 		{
 			Type dataType = obj.GetType();
 			
@@ -125,7 +125,8 @@ namespace PelraNex.Controls
 						System.Collections.IList dataList;
 						if(proValue.GetType() == typeof(DateTime))
 						{
-							proValue = ((DateTime)proValue).ToString(field.GetString("t"));
+							// A date without a "t" option takes dateTimeFormat.
+							proValue = ((DateTime)proValue).ToString(field.GetString("t") != "" ? field.GetString("t") : dateTimeFormat);
 						}
 						else if(IsList(proValue,out dataList))
 						{

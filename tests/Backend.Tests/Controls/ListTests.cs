@@ -159,5 +159,19 @@ namespace Backend.Tests.Controls
             Assert.Contains("<ol><li>1 A</li><li class=\"alt\">2 B</li></ol>", html);
             Assert.Contains("C has 30 pages", html);
         }
+
+        [Fact]
+        public void MetaDataViewWritesDatesInItsDateTimeFormat()
+        {
+            MetaDataView view = new MetaDataView();
+            view.FormatString = "{Name} came out {Printed}";
+            view.DateTimeFormat = "yyyy-MM-dd";
+            view.DataSource = new { Name = "C", Printed = new System.DateTime(2024, 3, 9, 14, 5, 0) };
+            view.DataBind();
+
+            string html = ControlPage.Render(view);
+
+            Assert.Contains("C came out 2024-03-09", html);
+        }
     }
 }
