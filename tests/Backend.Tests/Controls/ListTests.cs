@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Data;
+using System.Text.RegularExpressions;
 using PelraNex.Controls;
 using Xunit;
 
@@ -36,6 +37,19 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
+        public void SimpleListWritesItsSeparatorAfterEachItem()
+        {
+            SimpleList list = new SimpleList();
+            list.Separator = "<hr />";
+            list.Navigates.Add("{1}", "show.aspx?id={0}");
+            list.DataSource = Rows(2);
+
+            string html = ControlPage.Render(list);
+
+            Assert.Contains("Title 1</a></li><hr /><li>", html);
+        }
+
+        [Fact]
         public void SpecialListWritesImageTitleAndText()
         {
             SpecialList list = new SpecialList();
@@ -67,17 +81,23 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
-        public void PictureListLaysItsImagesOutInRows()
+        public void PictureListLaysThePagesImagesOutInRows()
         {
             PictureList list = new PictureList();
             list.ColumnsCount = 2;
+            list.AllowPaging = true;
+            list.AutoPaging = true;
+            list.PageSize = 3;
             list.ImageUrlFormat = "/pics/{0}.jpg";
             list.LinkUrlFormat = "show.aspx?id={0}";
-            list.DataSource = Rows(3);
+            list.DataSource = Rows(7);
 
-            string html = ControlPage.Render(list);
+            string html = ControlPage.RenderAt("http://127.0.0.1/list.aspx?page=2", list);
 
-            Assert.Contains("<a href=\"show.aspx?id=3\"><img src=\"/pics/3.jpg\"", html);
+            // Page 2 holds items 4 to 6: 4 opens the first row, 6 the second.
+            string rows = Regex.Replace(html, ">\\s+<", "><");
+            Assert.Matches("<tr><td[^>]*><table><tr><td[^>]*><a href=\"show.aspx\\?id=4\"><img src=\"/pics/4.jpg\"", rows);
+            Assert.Matches("</td></tr><tr><td[^>]*><table><tr><td[^>]*><a href=\"show.aspx\\?id=6\"", rows);
         }
 
         [Fact]
@@ -138,6 +158,20 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("<ol><li>1 A</li><li class=\"alt\">2 B</li></ol>", html);
             Assert.Contains("C has 30 pages", html);
+        }
+
+        [Fact]
+        public void MetaDataViewWritesDatesInItsDateTimeFormat()
+        {
+            MetaDataView view = new MetaDataView();
+            view.FormatString = "{Name} came out {Printed}";
+            view.DateTimeFormat = "yyyy-MM-dd";
+            view.DataSource = new { Name = "C", Printed = new System.DateTime(2024, 3, 9, 14, 5, 0) };
+            view.DataBind();
+
+            string html = ControlPage.Render(view);
+
+            Assert.Contains("C came out 2024-03-09", html);
         }
     }
 }
