@@ -94,8 +94,8 @@ namespace PelraNex.Controls
             writer.AddAttribute(HtmlTextWriterAttribute.Valign, "middle");
             writer.AddAttribute(HtmlTextWriterAttribute.Align, "left");
             writer.RenderBeginTag(HtmlTextWriterTag.Td);
-            const string format = "记录总数: {0} 总页数: {1} 当前页: {2}";
-            writer.Write(string.Format(format, TotalData, PageCount, PageIndex));
+            if (ShowPrecis)
+                writer.Write(string.Format(TotalTextFormat, TotalData) + " " + string.Format(PageCountTextFormat, PageCount) + " " + string.Format(PageIndexTextFormat, PageIndex));
             writer.RenderEndTag();
 
             writer.AddAttribute(HtmlTextWriterAttribute.Width, "30");

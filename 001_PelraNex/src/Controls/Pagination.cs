@@ -16,7 +16,6 @@ namespace PelraNex.Controls
 	[System.Web.UI.ToolboxData("<{0}:Pagination runat=server></{0}:Pagination>")]
 	public partial class Pagination : System.Web.UI.WebControls.WebControl
 	{
-		private int _pageCount;
 		private string _pageUrl ;
 
 
@@ -25,7 +24,7 @@ namespace PelraNex.Controls
 		{
 			get
 			{
-				return _pageCount;
+				return (TotalData - 1) / PageSize + 1;
 			}
 		}
 
@@ -70,7 +69,6 @@ namespace PelraNex.Controls
 			set
 			{
 				ViewState["TotalData"] = value;
-				_pageCount = (value - 1) / PageSize + 1;
 			}
 		}
 
@@ -99,7 +97,6 @@ namespace PelraNex.Controls
 			set
 			{
 				ViewState["PageSize"] = value;
-				_pageCount = (TotalData - 1) / PageSize + 1;
 			}
 		}
 

@@ -32,7 +32,7 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("<li><a href=\"show.aspx?id=21\">Title 21</a></li>", html);
             Assert.DoesNotContain("id=20\"", html);
-            Assert.Contains("记录总数: 25 总页数: 3 当前页: 3", html);
+            Assert.Contains("记录总数:25 总页数:3 当前页:3", html);
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using PelraNex.Controls;
 using Xunit;
@@ -128,9 +130,36 @@ namespace Backend.Tests.Controls
 
             string html = ControlPage.RenderAt("http://127.0.0.1/controls.aspx?page=2", pager);
 
-            Assert.Contains("记录总数: 45 总页数: 5 当前页: 2", html);
+            Assert.Contains("记录总数:45 总页数:5 当前页:2", html);
             Assert.Contains("href=\"http://127.0.0.1/controls.aspx?page=5\"", html);
             Assert.Contains(">首页</a>", html);
+        }
+
+        [Fact]
+        public void PaginationWritesItsSummaryInItsOwnFormatsWhenShown()
+        {
+            Pagination pager = new Pagination { TotalData = 45, TotalTextFormat = "共 {0} 条" };
+            Pagination quiet = new Pagination { TotalData = 45, ShowPrecis = false };
+
+            string html = ControlPage.Render(pager, quiet);
+
+            Assert.Contains("共 45 条 总页数:5 当前页:1", html);
+            Assert.Single(Regex.Matches(html, "总页数"));
+        }
+
+        [Fact]
+        public void PaginationKeepsItsPagesAfterAPostback()
+        {
+            Pagination first = new Pagination { ID = "pager" };
+            // Set on the first request, as a page does in Page_Load.
+            first.Load += delegate { first.TotalData = 57; first.PageSize = 7; };
+            string form = ControlPage.Render(first);
+
+            string html = ControlPage.Request("http://127.0.0.1/controls.aspx", ViewPage.Back(form, ViewPage.FormOf("")), null,
+                () => new Control[] { new Pagination { ID = "pager" } });
+
+            Assert.Contains("记录总数:57 总页数:9", html);
+            Assert.Contains("?page=9\"", html);
         }
     }
 }
