@@ -120,6 +120,7 @@ namespace PelraNex.Controls {
 
             //添加Button
             writer.AddAttribute(HtmlTextWriterAttribute.Type, "submit");
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
             writer.AddAttribute(HtmlTextWriterAttribute.Value, "确定");
             writer.AddAttribute(HtmlTextWriterAttribute.Width, "72px");
             writer.RenderBeginTag(HtmlTextWriterTag.Input);

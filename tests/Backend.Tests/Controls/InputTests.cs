@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text.RegularExpressions;
 using System.Web.UI;
 using PelraNex.Controls;
 using Xunit;
@@ -45,6 +46,24 @@ namespace Backend.Tests.Controls
             Assert.Contains("value=\"Ann\"", html);
             Assert.Contains("<select", html);
             Assert.Contains("value=\"确定\"", html);
+        }
+
+        [Fact]
+        public void InputPanelRaisesItsClickWhenItsButtonIsPressed()
+        {
+            int clicks = 0;
+            Func<Control[]> build = () =>
+            {
+                InputPanel panel = new InputPanel { ID = "input" };
+                panel.InputPanelClick += delegate { clicks++; };
+                return new Control[] { panel };
+            };
+
+            string html = ControlPage.Render(build());
+            string button = Regex.Match(html, "name=\"([^\"]*)\" value=\"确定\"").Groups[1].Value;
+            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&" + button + "=" + Uri.EscapeDataString("确定"), null, build);
+
+            Assert.Equal(1, clicks);
         }
 
         [Fact]
