@@ -58,6 +58,9 @@ namespace PelraNex.Controls{
 					parentItem = (MenubarItem)parentItem.Parent;
 				}
 				expendStatement += parentItem.ID + "_items.style.display='none';";
+			}else if(this.Menubar.AutoPostBack && Enabled){
+				// With AutoPostBack a root leaf posts back its index, which the Menubar raises as Click.
+				expendStatement = this.Menubar.Page.ClientScript.GetPostBackEventReference(this.Menubar, this.Menubar.Items.IndexOf(this).ToString());
 			}
 
 			// Tells the client Hover script which way to open the submenu: 0 below a horizontal

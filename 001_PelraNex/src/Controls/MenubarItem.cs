@@ -135,6 +135,23 @@ namespace PelraNex.Controls
                 pid = item.ID;
             }
             this.ID = pid + "_MenuItem" + count.ToString();
+            // Items declared in markup get their children before they are added themselves: those
+            // children's IDs were made while this ID was still empty, so it is put in front now.
+            this.PrefixChildIDs(this.ID);
+        }
+
+        /// <summary>
+        /// 为子菜单项生成的ID加上父菜单项ID的前缀
+        /// </summary>
+        /// <param name="pid"></param>
+        private void PrefixChildIDs(string pid)
+        {
+            foreach (MenubarItem child in this.ChildItems)
+            {
+                if (child.ID.StartsWith("_MenuItem"))
+                    child.ID = pid + child.ID;
+                child.PrefixChildIDs(pid);
+            }
         }
 
         /// <summary>

@@ -35,6 +35,48 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
+        public void MenubarItemsBuiltBeforeTheirParentTakeItsIdAsPrefix()
+        {
+            Menubar bar = new Menubar();
+            bar.ID = "menu";
+            // As the page parser builds items declared in markup: an item gets its children first.
+            foreach (string text in new[] { "Files", "Help" })
+            {
+                MenubarItem sub = new MenubarItem { Text = text + " more" };
+                sub.ChildItems.Add(new MenubarItem { Text = "Leaf", NavigateUrl = "~/leaf.aspx" });
+                MenubarItem top = new MenubarItem { Text = text };
+                top.ChildItems.Add(sub);
+                bar.Items.Add(top);
+            }
+
+            string html = ControlPage.Render(bar);
+
+            Assert.Contains("<div id=\"menu_MenuItem0_MenuItem0_items\"", html);
+            Assert.Contains("<div id=\"menu_MenuItem1_MenuItem0_items\"", html);
+        }
+
+        [Fact]
+        public void MenubarWithAutoPostBackRaisesClickForTheItemClicked()
+        {
+            string clicked = null;
+            System.Func<Control[]> build = () =>
+            {
+                Menubar bar = new Menubar { ID = "menu", AutoPostBack = true };
+                bar.Items.Add(new MenubarItem { Text = "Save" });
+                bar.Items.Add(new MenubarItem { Text = "Print" });
+                bar.Click += (sender, e) => clicked = ((MenubarItem)sender).Text;
+                return new Control[] { bar };
+            };
+
+            string html = ControlPage.Render(build());
+            Match click = Regex.Match(html, "id=\"menu_MenuItem1\"[^>]*onclick=\"__doPostBack\\(&#39;(\\w*)&#39;,&#39;(\\w*)&#39;\\)");
+            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&__EVENTTARGET=" + click.Groups[1].Value
+                + "&__EVENTARGUMENT=" + click.Groups[2].Value, null, build);
+
+            Assert.Equal("Print", clicked);
+        }
+
+        [Fact]
         public void FlexMenuWritesEachItemAsATitleWithItsChildLinks()
         {
             FlexMenu menu = new FlexMenu();
