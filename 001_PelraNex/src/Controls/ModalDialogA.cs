@@ -276,15 +276,18 @@ function __getFileName(e)
         protected override void CreateChildControls()
         {
             base.CreateChildControls();
+            CreateControl();
+        }
+
+        protected override void OnInit(System.EventArgs e)
+        {
+            base.OnInit(e);
+            // The hidden field and the button must be there when the postback is read.
+            EnsureChildControls();
         }
 
         protected override void OnPreRender(System.EventArgs e)
         {
-            if (Function == Function.Client)
-            {
-                CreateControl();
-            }
-
             string reg = "3E035110-4A64-4704-A9D8-1B5593E46538";
             if (!Page.ClientScript.IsClientScriptBlockRegistered(reg))
             {
@@ -324,7 +327,7 @@ function __getFileName(e)
                 string formUrl = ResolveUrl(FormURL);
                 string url = formUrl;
                 string[] temp = url.Split('?');
-                if (temp.Length == 2)
+                if (temp.Length == 1)
                     formUrl += "?";
                 else if (temp.Length == 3)
                     formUrl += "|";

@@ -60,7 +60,7 @@ namespace Backend.Tests.Controls
         {
             ModalDialogA dialog = new ModalDialogA();
             dialog.ID = "pick";
-            dialog.FormURL = "pick.aspx?";
+            dialog.FormURL = "~/pick.aspx";
             dialog.DialogWidth = 300;
             dialog.DialogHeight = 200;
             dialog.Text = "Choose";
@@ -68,9 +68,37 @@ namespace Backend.Tests.Controls
             string html = ControlPage.Render(dialog);
 
             Assert.Contains("function __modalsetvalue(id,val,clear)", html);
-            Assert.Contains("window.showModalDialog(", html);
+            Assert.Contains("window.showModalDialog(&#39;/pick.aspx?fn=&#39;", html);
             Assert.Contains("dialogWidth=300px;dialogHeight=200px;status=No;resizable=No;scroll=No", html);
             Assert.Contains("Choose", html);
+        }
+
+        [Fact]
+        public void ModalDialogAGivesTheValuePostedInItsHiddenField()
+        {
+            ModalDialogA dialog = null;
+
+            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&____META_CONTROL_RETURNVALUE=blue", null,
+                () => new Control[] { dialog = new ModalDialogA { ID = "pick" } });
+
+            Assert.Equal("blue", dialog.GetValue());
+        }
+
+        [Fact]
+        public void ModalDialogAInServerModeRunsClosingWhenItsButtonIsPressed()
+        {
+            Func<Control[]> build = () =>
+            {
+                ModalDialogA dialog = new ModalDialogA { ID = "done", Function = Function.Server, Text = "Done" };
+                dialog.Closing += () => "red";
+                return new Control[] { dialog };
+            };
+
+            string html = ControlPage.Render(build());
+            string button = Regex.Match(html, "name=\"([^\"]*)\" value=\"Done\"").Groups[1].Value;
+            string answer = ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&" + button + "=Done", null, build);
+
+            Assert.Contains("javascript:window.returnValue='red';window.close();", answer);
         }
 
         [Fact]
