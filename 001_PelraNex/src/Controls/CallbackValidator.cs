@@ -128,6 +128,8 @@ namespace PelraNex.Controls
 		{
 			if(!string.IsNullOrEmpty(Type))
 				writer.AddAttribute(HtmlTextWriterAttribute.Type,Type);
+			else if(this.Tag==HtmlTextWriterTag.Button)
+				writer.AddAttribute(HtmlTextWriterAttribute.Type,"button");
 			// An input carries its text in the value attribute. Other tags render it as content
 			// instead.
 			if(this.Tag==HtmlTextWriterTag.Input)

@@ -108,7 +108,7 @@ namespace PelraNex.Controls
             sb.Append("<ul id='" + this.ClientID + "_files' style='list-style-type: decimal;'>");
             sb.Append("<li><input type='file' name='File'></li>");
             sb.Append("</ul>");
-            sb.Append("<p style='text-align:center'><button id='add' onclick='__addfile(\"" + this.ClientID + "_files\")'>增加</button>&nbsp;");
+            sb.Append("<p style='text-align:center'><button type='button' id='add' onclick='__addfile(\"" + this.ClientID + "_files\")'>增加</button>&nbsp;");
             writer.Write(sb.ToString());
             base.RenderContents(writer);
             writer.Write("</p>");

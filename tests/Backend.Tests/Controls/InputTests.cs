@@ -181,6 +181,7 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("onclick=\"check_Send()\"", html);
             Assert.Contains(">Check</button>", html);
+            Assert.Contains("<button type=\"button\" onclick=\"check_Send()\"", html);
             Assert.Contains("document.getElementById('name').value", html);
             Assert.Contains("WebForm_DoCallback('checker',flag,check_Response", html);
         }

@@ -191,6 +191,7 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("<input type='file' name='File'>", html);
             Assert.Contains("__addfile(", html);
+            Assert.Contains("<button type='button' id='add'", html);
         }
 
         [Fact]
