@@ -222,6 +222,7 @@ namespace PelraNex.Controls
 
         protected virtual void ResetCommand(object sender, EventArgs e)
         {
+            Controls.Clear();
             LoadData();
         }
 
@@ -256,7 +257,6 @@ namespace PelraNex.Controls
             Type type = o.GetType();
             // Includes read-only properties. They get a text box but are skipped by SaveData.
             System.Reflection.PropertyInfo[] list = type.GetProperties();
-            bool IsPostBack = this.Page.IsPostBack;
             foreach (System.Reflection.PropertyInfo info in list)
             {
                 TableRow row = new TableRow();
@@ -270,12 +270,9 @@ namespace PelraNex.Controls
                 // The box ID is the property name. SaveData finds the box by this ID, so the two
                 // must stay in step.
                 box.ID = info.Name;
-                // On postback the text is left empty so the posted value fills it.
-                if (!IsPostBack)
-                {
-                    object value = info.GetValue(o, null);
-                    box.Text = value != null ? value.ToString() : "";
-                }
+                // On postback the posted value, read after Load, replaces this one.
+                object value = info.GetValue(o, null);
+                box.Text = value != null ? value.ToString() : "";
                 cell.Controls.Add(box);
                 row.Cells.Add(cell);
                 Controls.Add(row);
@@ -303,9 +300,9 @@ namespace PelraNex.Controls
                     {
                         try
                         {
-                        // The value is always passed as a string. Non-string properties make
-                        // SetValue throw, and that property is then skipped.
-                        info.SetValue(o,box.Text,null);
+                        // The text is converted to the property's type; text that does not
+                        // convert makes that property skipped.
+                        info.SetValue(o,Convert.ChangeType(box.Text,info.PropertyType),null);
                         }
                         catch
                         { 

@@ -230,6 +230,27 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
+        public void TextEditorControlSavesThePostedValuesInTheirPropertiesTypes()
+        {
+            Profile profile = new Profile { Name = "Ann", Age = 30 };
+
+            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&Name=Bob&Age=42&save=Save", null, () => new Control[] {
+                new TextEditorControl { ID = "edit", AcceptButton = "save", DataSource = profile }, new Button { ID = "save" } });
+
+            Assert.Equal(42, profile.Age);
+        }
+
+        [Fact]
+        public void TextEditorControlResetShowsTheObjectOnce()
+        {
+            string html = ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&Name=Bob&reset=Reset", null, () => new Control[] {
+                new TextEditorControl { ID = "edit", ResetButton = "reset", DataSource = new Profile { Name = "Ann" } }, new Button { ID = "reset" } });
+
+            Assert.Single(Regex.Matches(html, ">Name</td>"));
+            Assert.Contains("value=\"Ann\"", html);
+        }
+
+        [Fact]
         public void IncludeControlWritesTheSiteFileItNamesInTheSiteCharset()
         {
             IncludeControl include = new IncludeControl();
