@@ -81,6 +81,10 @@ namespace PelraNex.Controls
             {
                 if (!Page.IsPostBack)
                     this.DataBind();
+                else // 回发时列表项由视图状态恢复，其颜色样式需重新设置
+                    foreach (ListItem li in this.Items)
+                        if (li.Value.Length > 0)
+                            li.Attributes.CssStyle.Add("background-color", li.Value);
             }
         }
          

@@ -81,6 +81,17 @@ namespace Backend.Tests.Controls
             Assert.Contains("background-color:#ff0000", html);
         }
 
+        [Fact]
+        public void ColorListKeepsItsColoursAfterAPostback()
+        {
+            string form = ControlPage.Render(new ColorDropDownList { ID = "colors" });
+
+            string html = ControlPage.Request("http://127.0.0.1/controls.aspx", ViewPage.Back(form, ViewPage.FormOf("", "colors", "#ff0000")),
+                null, () => new Control[] { new ColorDropDownList { ID = "colors" } });
+
+            Assert.Contains("<option value=\"#00ff00\" style=\"background-color:#00ff00;\">", html);
+        }
+
         class Regions : ILinkageDataSource
         {
             public class Region
