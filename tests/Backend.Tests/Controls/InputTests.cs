@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text.RegularExpressions;
 using System.Web.UI;
 using PelraNex.Controls;
 using Xunit;
@@ -62,6 +63,24 @@ namespace Backend.Tests.Controls
         }
 
         [Fact]
+        public void InputPanelRaisesItsClickWhenItsButtonIsPressed()
+        {
+            int clicks = 0;
+            Func<Control[]> build = () =>
+            {
+                InputPanel panel = new InputPanel { ID = "input" };
+                panel.InputPanelClick += delegate { clicks++; };
+                return new Control[] { panel };
+            };
+
+            string html = ControlPage.Render(build());
+            string button = Regex.Match(html, "name=\"([^\"]*)\" value=\"确定\"").Groups[1].Value;
+            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&" + button + "=" + Uri.EscapeDataString("确定"), null, build);
+
+            Assert.Equal(1, clicks);
+        }
+
+        [Fact]
         public void EnumAndColorListsFillThemselvesOnTheFirstRequest()
         {
             EnumDropDownList sizes = new EnumDropDownList();
@@ -74,6 +93,17 @@ namespace Backend.Tests.Controls
             Assert.Contains("<option value=\"1\">Fill</option>", html);
             Assert.Contains("<option value=\"\">颜色</option>", html);
             Assert.Contains("background-color:#ff0000", html);
+        }
+
+        [Fact]
+        public void ColorListKeepsItsColoursAfterAPostback()
+        {
+            string form = ControlPage.Render(new ColorDropDownList { ID = "colors" });
+
+            string html = ControlPage.Request("http://127.0.0.1/controls.aspx", ViewPage.Back(form, ViewPage.FormOf("", "colors", "#ff0000")),
+                null, () => new Control[] { new ColorDropDownList { ID = "colors" } });
+
+            Assert.Contains("<option value=\"#00ff00\" style=\"background-color:#00ff00;\">", html);
         }
 
         class Regions : ILinkageDataSource
@@ -176,6 +206,7 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("onclick=\"check_Send()\"", html);
             Assert.Contains(">Check</button>", html);
+            Assert.Contains("<button type=\"button\" onclick=\"check_Send()\"", html);
             Assert.Contains("document.getElementById('name').value", html);
             Assert.Contains("WebForm_DoCallback('checker',flag,check_Response", html);
         }

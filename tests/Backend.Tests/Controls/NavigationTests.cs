@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using PelraNex.Controls;
 using Xunit;
@@ -30,6 +32,48 @@ namespace Backend.Tests.Controls
             Assert.Contains("onmouseover=\"Hover(this,menu_MenuItem1_items,0,", html);
             Assert.Contains("<div id=\"menu_MenuItem1_items\"", html);
             Assert.Contains("<a href=\"/sub.aspx\">Sub</a>", html);
+        }
+
+        [Fact]
+        public void MenubarItemsBuiltBeforeTheirParentTakeItsIdAsPrefix()
+        {
+            Menubar bar = new Menubar();
+            bar.ID = "menu";
+            // As the page parser builds items declared in markup: an item gets its children first.
+            foreach (string text in new[] { "Files", "Help" })
+            {
+                MenubarItem sub = new MenubarItem { Text = text + " more" };
+                sub.ChildItems.Add(new MenubarItem { Text = "Leaf", NavigateUrl = "~/leaf.aspx" });
+                MenubarItem top = new MenubarItem { Text = text };
+                top.ChildItems.Add(sub);
+                bar.Items.Add(top);
+            }
+
+            string html = ControlPage.Render(bar);
+
+            Assert.Contains("<div id=\"menu_MenuItem0_MenuItem0_items\"", html);
+            Assert.Contains("<div id=\"menu_MenuItem1_MenuItem0_items\"", html);
+        }
+
+        [Fact]
+        public void MenubarWithAutoPostBackRaisesClickForTheItemClicked()
+        {
+            string clicked = null;
+            System.Func<Control[]> build = () =>
+            {
+                Menubar bar = new Menubar { ID = "menu", AutoPostBack = true };
+                bar.Items.Add(new MenubarItem { Text = "Save" });
+                bar.Items.Add(new MenubarItem { Text = "Print" });
+                bar.Click += (sender, e) => clicked = ((MenubarItem)sender).Text;
+                return new Control[] { bar };
+            };
+
+            string html = ControlPage.Render(build());
+            Match click = Regex.Match(html, "id=\"menu_MenuItem1\"[^>]*onclick=\"__doPostBack\\(&#39;(\\w*)&#39;,&#39;(\\w*)&#39;\\)");
+            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&__EVENTTARGET=" + click.Groups[1].Value
+                + "&__EVENTARGUMENT=" + click.Groups[2].Value, null, build);
+
+            Assert.Equal("Print", clicked);
         }
 
         [Fact]
@@ -128,9 +172,36 @@ namespace Backend.Tests.Controls
 
             string html = ControlPage.RenderAt("http://127.0.0.1/controls.aspx?page=2", pager);
 
-            Assert.Contains("记录总数: 45 总页数: 5 当前页: 2", html);
+            Assert.Contains("记录总数:45 总页数:5 当前页:2", html);
             Assert.Contains("href=\"http://127.0.0.1/controls.aspx?page=5\"", html);
             Assert.Contains(">首页</a>", html);
+        }
+
+        [Fact]
+        public void PaginationWritesItsSummaryInItsOwnFormatsWhenShown()
+        {
+            Pagination pager = new Pagination { TotalData = 45, TotalTextFormat = "共 {0} 条" };
+            Pagination quiet = new Pagination { TotalData = 45, ShowPrecis = false };
+
+            string html = ControlPage.Render(pager, quiet);
+
+            Assert.Contains("共 45 条 总页数:5 当前页:1", html);
+            Assert.Single(Regex.Matches(html, "总页数"));
+        }
+
+        [Fact]
+        public void PaginationKeepsItsPagesAfterAPostback()
+        {
+            Pagination first = new Pagination { ID = "pager" };
+            // Set on the first request, as a page does in Page_Load.
+            first.Load += delegate { first.TotalData = 57; first.PageSize = 7; };
+            string form = ControlPage.Render(first);
+
+            string html = ControlPage.Request("http://127.0.0.1/controls.aspx", ViewPage.Back(form, ViewPage.FormOf("")), null,
+                () => new Control[] { new Pagination { ID = "pager" } });
+
+            Assert.Contains("记录总数:57 总页数:9", html);
+            Assert.Contains("?page=9\"", html);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Backend.Tests.Controls
         {
             ModalDialogA dialog = new ModalDialogA();
             dialog.ID = "pick";
-            dialog.FormURL = "pick.aspx?";
+            dialog.FormURL = "~/pick.aspx";
             dialog.DialogWidth = 300;
             dialog.DialogHeight = 200;
             dialog.Text = "Choose";
@@ -68,9 +68,37 @@ namespace Backend.Tests.Controls
             string html = ControlPage.Render(dialog);
 
             Assert.Contains("function __modalsetvalue(id,val,clear)", html);
-            Assert.Contains("window.showModalDialog(", html);
+            Assert.Contains("window.showModalDialog(&#39;/pick.aspx?fn=&#39;", html);
             Assert.Contains("dialogWidth=300px;dialogHeight=200px;status=No;resizable=No;scroll=No", html);
             Assert.Contains("Choose", html);
+        }
+
+        [Fact]
+        public void ModalDialogAGivesTheValuePostedInItsHiddenField()
+        {
+            ModalDialogA dialog = null;
+
+            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&____META_CONTROL_RETURNVALUE=blue", null,
+                () => new Control[] { dialog = new ModalDialogA { ID = "pick" } });
+
+            Assert.Equal("blue", dialog.GetValue());
+        }
+
+        [Fact]
+        public void ModalDialogAInServerModeRunsClosingWhenItsButtonIsPressed()
+        {
+            Func<Control[]> build = () =>
+            {
+                ModalDialogA dialog = new ModalDialogA { ID = "done", Function = Function.Server, Text = "Done" };
+                dialog.Closing += () => "red";
+                return new Control[] { dialog };
+            };
+
+            string html = ControlPage.Render(build());
+            string button = Regex.Match(html, "name=\"([^\"]*)\" value=\"Done\"").Groups[1].Value;
+            string answer = ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&" + button + "=Done", null, build);
+
+            Assert.Contains("javascript:window.returnValue='red';window.close();", answer);
         }
 
         [Fact]
@@ -163,6 +191,7 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("<input type='file' name='File'>", html);
             Assert.Contains("__addfile(", html);
+            Assert.Contains("<button type='button' id='add'", html);
         }
 
         [Fact]
@@ -198,6 +227,27 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("<td style=\"width:120px;\">Name</td>", html);
             Assert.Contains("value=\"Oslo\"", html);
+        }
+
+        [Fact]
+        public void TextEditorControlSavesThePostedValuesInTheirPropertiesTypes()
+        {
+            Profile profile = new Profile { Name = "Ann", Age = 30 };
+
+            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&Name=Bob&Age=42&save=Save", null, () => new Control[] {
+                new TextEditorControl { ID = "edit", AcceptButton = "save", DataSource = profile }, new Button { ID = "save" } });
+
+            Assert.Equal(42, profile.Age);
+        }
+
+        [Fact]
+        public void TextEditorControlResetShowsTheObjectOnce()
+        {
+            string html = ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&Name=Bob&reset=Reset", null, () => new Control[] {
+                new TextEditorControl { ID = "edit", ResetButton = "reset", DataSource = new Profile { Name = "Ann" } }, new Button { ID = "reset" } });
+
+            Assert.Single(Regex.Matches(html, ">Name</td>"));
+            Assert.Contains("value=\"Ann\"", html);
         }
 
         [Fact]
