@@ -204,12 +204,14 @@ namespace PelraNex
                     context.Response.Write(content);
                 else
                     context.Response.Write("<script type='text/javascript' >window.parent.document.write(\"" + HttpUtility.JavaScriptStringEncode(content) + "\")</script>");
-
-                context.Response.End();
             }
             catch
             {
             }
+            // Ended outside the catch: under Mono an abort caught there is not raised again when the
+            // thread caught an earlier exception further up (a pooled thread of the host), and the
+            // caller's page would go on.
+            MContext.Current.Context.Response.End();
         }
 
         private static void WriterMessagePage()
@@ -230,11 +232,11 @@ namespace PelraNex
             {
                 HttpContext context = MContext.Current.Context;
                 context.Response.Write(content);
-                context.Response.End();
             }
             catch
             {
             }
+            MContext.Current.Context.Response.End();
         }
  
     }

@@ -1,7 +1,9 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
@@ -154,18 +156,30 @@ namespace Backend.Tests
         }
 
         // With the site's session the refusal answers with the message page (appSettings
-        // errorpage is empty).
+        // errorpage is empty) and nothing of the refused page. Run as on the host: Response.End
+        // aborts the thread (timeouts possible), on a thread that caught an earlier exception
+        // above the page, below which Mono does not raise a caught abort again at the end of
+        // its catch. A thread of its own, so an abort left pending does not stop the tests.
         [Fact]
         public void RefusedVisitorGetsTheMessagePage()
         {
-            string html = ControlPage.RenderWith(delegate
+            string html = null;
+            Thread request = new Thread(() =>
             {
-                PelraNex.ContextData.Create(HttpContext.Current);
-                SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer(
-                    "s1", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
-                    HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-            }, View<Admin>());
+                try { throw new HttpException(404, "an earlier request's error"); } catch { }
+                html = ControlPage.RenderWith(delegate
+                {
+                    PelraNex.ContextData.Create(HttpContext.Current);
+                    SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer(
+                        "s1", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
+                        HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+                    typeof(HttpContext).GetMethod("BeginTimeoutPossible", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(HttpContext.Current, null);
+                }, View<Admin>());
+            });
+            request.Start();
+            request.Join();
             Assert.Contains("<p>没有访问权限</p>", html);
+            Assert.DoesNotContain("themeList", html);
         }
     }
 }
