@@ -75,12 +75,13 @@ namespace Backend.Tests
         {
             User user = ForumDatabase.NewUser("writer");
             string form = Form("txtEmail", "w@example.net", "txtZone", "Lisbon", "txtQQ", "12345", "listSex", "女", "btOK", "保存");
-            Post("http://127.0.0.1/user/EditProfile.aspx", form, "writer", View<Profile>);
+            string html = Post("http://127.0.0.1/user/EditProfile.aspx", form, "writer", View<Profile>);
+            Assert.Contains("/admin/security/password.aspx?userid=" + user.UserId + "\"", html);
             User read = Users.Provider.GetUser(user.UserId);
             Assert.Equal("w@example.net", read.Email);
             Assert.Equal("2", read.Propertys["sex"]);
 
-            string html = Get("http://127.0.0.1/user/showprofile.aspx?userid=" + user.UserId, "", View<ProfileView>);
+            html = Get("http://127.0.0.1/user/showprofile.aspx?userid=" + user.UserId, "", View<ProfileView>);
             Assert.Contains("writer-nick", html);
             Assert.Contains("Lisbon", html);
             Assert.Contains("12345", html);

@@ -67,8 +67,7 @@ namespace DorreTor.Components.Controls.Views
             txtEmail2 = (TextBox)FindControl("txtEmail2");
             txtPicUrl = (TextBox)FindControl("txtPicUrl");
             PasswordLink = (HyperLink)FindControl("PasswordLink");
-            // Uses the raw query value, so a self-edit links with userid=-1.
-            PasswordLink.NavigateUrl = PelraNex.Globals.UrlBase + "/admin/security/password.aspx?userid=" + userid.ToString();
+            PasswordLink.NavigateUrl = PelraNex.Globals.UrlBase + "/admin/security/password.aspx?userid=" + user.UserId.ToString();
             LiteralInfo = (Literal)FindControl("LiteralInfo");
             listSex = (RadioButtonList)FindControl("listSex");
             chkPic = (CheckBox)FindControl("chkPic");
