@@ -96,6 +96,9 @@ namespace Backend.Tests
             Assert.Contains("旧密码输入不正确", html);
             Assert.False(Users.ValidateUser("keeper", "fresh"));
 
+            html = Post(url, Form("txtOld", "pw", "txtNew", "ab", "txtRnew", "ab", "btOk", "更改"), "keeper", View<ChangePassword>);
+            Assert.Contains("密码长度必须大于4", html);
+
             html = Post(url, Form("txtOld", "pw", "txtNew", "fresh", "txtRnew", "fresh", "btOk", "更改"), "keeper", View<ChangePassword>);
             Assert.DoesNotContain("旧密码输入不正确", html);
             Assert.True(Users.ValidateUser("keeper", "fresh"));

@@ -89,6 +89,7 @@ namespace DorreTor.Components.Controls.Views
 		    {
 		        DorreTor.Components.Providers.UsersProvider.Updatepassword(context.GetIntFromQueryString("userid",-1),txtNew.Text);
 		    }
+		    args.IsValid=((CustomValidator)source).IsValid;
 		}
 	}
 }
