@@ -103,5 +103,14 @@ namespace Backend.Tests
             Assert.DoesNotContain("旧密码输入不正确", html);
             Assert.True(Users.ValidateUser("keeper", "fresh"));
         }
+
+        [Fact]
+        public void AdministratorSeesTheNameOfTheUserWhosePasswordIsSet()
+        {
+            ForumDatabase.NewUser("gatekeeper", "SystemAdministrator");
+            User user = ForumDatabase.NewUser("forgetter");
+            string html = Get("http://127.0.0.1/admin/security/password.aspx?userid=" + user.UserId, "gatekeeper", View<ChangePassword>);
+            Assert.Contains("帐号[forgetter]", html);
+        }
     }
 }

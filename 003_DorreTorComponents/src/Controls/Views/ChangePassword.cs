@@ -46,7 +46,7 @@ namespace DorreTor.Components.Controls.Views
 			Valinewpass.ServerValidate+=new ServerValidateEventHandler(Valiold_ServerValidate);
 
 			btOk.Click+=new EventHandler(btOk_Click);
-			UserInfo.Text+="["+HttpUtility.HtmlEncode(context.UserName)+"]";
+			UserInfo.Text+="["+HttpUtility.HtmlEncode(Users.GetUser(context.GetIntFromQueryString("userid",-1)).UserName)+"]";
 			if (!IsLoginUser)
 			{
 				lold.Visible=false;
