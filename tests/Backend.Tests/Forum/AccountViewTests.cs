@@ -75,12 +75,13 @@ namespace Backend.Tests
         {
             User user = ForumDatabase.NewUser("writer");
             string form = Form("txtEmail", "w@example.net", "txtZone", "Lisbon", "txtQQ", "12345", "listSex", "女", "btOK", "保存");
-            Post("http://127.0.0.1/user/EditProfile.aspx", form, "writer", View<Profile>);
+            string html = Post("http://127.0.0.1/user/EditProfile.aspx", form, "writer", View<Profile>);
+            Assert.Contains("/admin/security/password.aspx?userid=" + user.UserId + "\"", html);
             User read = Users.Provider.GetUser(user.UserId);
             Assert.Equal("w@example.net", read.Email);
             Assert.Equal("2", read.Propertys["sex"]);
 
-            string html = Get("http://127.0.0.1/user/showprofile.aspx?userid=" + user.UserId, "", View<ProfileView>);
+            html = Get("http://127.0.0.1/user/showprofile.aspx?userid=" + user.UserId, "", View<ProfileView>);
             Assert.Contains("writer-nick", html);
             Assert.Contains("Lisbon", html);
             Assert.Contains("12345", html);
@@ -95,9 +96,21 @@ namespace Backend.Tests
             Assert.Contains("旧密码输入不正确", html);
             Assert.False(Users.ValidateUser("keeper", "fresh"));
 
+            html = Post(url, Form("txtOld", "pw", "txtNew", "ab", "txtRnew", "ab", "btOk", "更改"), "keeper", View<ChangePassword>);
+            Assert.Contains("密码长度必须大于4", html);
+
             html = Post(url, Form("txtOld", "pw", "txtNew", "fresh", "txtRnew", "fresh", "btOk", "更改"), "keeper", View<ChangePassword>);
             Assert.DoesNotContain("旧密码输入不正确", html);
             Assert.True(Users.ValidateUser("keeper", "fresh"));
+        }
+
+        [Fact]
+        public void AdministratorSeesTheNameOfTheUserWhosePasswordIsSet()
+        {
+            ForumDatabase.NewUser("gatekeeper", "SystemAdministrator");
+            User user = ForumDatabase.NewUser("forgetter");
+            string html = Get("http://127.0.0.1/admin/security/password.aspx?userid=" + user.UserId, "gatekeeper", View<ChangePassword>);
+            Assert.Contains("帐号[forgetter]", html);
         }
     }
 }
