@@ -101,6 +101,7 @@ namespace PelraNex.Security
 		public static void UpdateRole(Role role)
 		{
 			Provider.UpdateRole(role);
+			CacheData.Remove("RoleNames");
 		}
 		/// <summary>
 		/// 检测用户组是否可以编辑
@@ -184,8 +185,8 @@ namespace PelraNex.Security
 		/// <returns>所有角色名称的string array</returns>
 		public static string[] GetAllRoles()
 		{
-			// Role names are cached for ten minutes (MinuteFactor * 10); CreateRole and DeleteRole
-			// here drop the entry.
+			// Role names are cached for ten minutes (MinuteFactor * 10); CreateRole, UpdateRole and
+			// DeleteRole here drop the entry.
 			string key = "RoleNames";
 			string[] roleList = CacheData.Get(key) as string[];
 			if (roleList == null)

@@ -52,9 +52,11 @@ namespace Backend.Tests
             Roles.CreateRole("Proofreaders");
             int id = Roles.GetRole("Proofreaders").RoleId;
             string url = "http://127.0.0.1/admin/security/RoleAdmin.aspx?roleid=" + id;
+            Roles.GetAllRoles();
             Post(url, Form("TextName", "Copy editors", "TextDescription", "read twice", "CommandUpdate", "更新"), root, View<RoleAdmin>);
             Assert.Equal("http://127.0.0.1//admin/security/ManageRoles.aspx", Redirect);
             Assert.Equal("read twice", Roles.Provider.GetRole(id).Description);
+            Assert.Contains("Copy editors", Roles.GetAllRoles());
 
             Post(url, Form("CommandDelete", "删除"), root, View<RoleAdmin>);
             Assert.False(Roles.Provider.RoleExists("Copy editors"));

@@ -73,7 +73,7 @@ namespace DorreTor.Components.Controls.Views
             role.RoleName = TextName.Text;
             role.Description = TextDescription.Text;
 
-            rp.UpdateRole(role);
+            PelraNex.Security.Roles.UpdateRole(role);
             context.Context.Response.Redirect(PelraNex.Globals.UrlBase + "/admin/security/ManageRoles.aspx");
 		}
 
