@@ -19,7 +19,9 @@ namespace PelraNex
 
         public void ProcessRequest(HttpContext context)
         {           
-            if ((context.Request.UrlReferrer != null) && !context.Request.UrlReferrer.Host.Equals(context.Request.Url.Host, StringComparison.InvariantCultureIgnoreCase))
+            // The protect image, which MetaHttpModule rewrites a refused request to, is served itself.
+            if ((context.Request.UrlReferrer != null) && !context.Request.UrlReferrer.Host.Equals(context.Request.Url.Host, StringComparison.InvariantCultureIgnoreCase)
+                && !context.Request.AppRelativeCurrentExecutionFilePath.Equals(GeneralConfig.ProtectImage, StringComparison.InvariantCultureIgnoreCase))
             {
                 Uri uri = context.Request.Url;                
                 string fileProtect = GeneralConfig.FileProtect;

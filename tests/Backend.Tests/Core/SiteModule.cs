@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 using System.Web;
+using Xunit;
 
 namespace Backend.Tests.Core
 {
@@ -36,5 +37,12 @@ namespace Backend.Tests.Core
                     handler(app, EventArgs.Empty);
             }
         }
+    }
+
+    // Runs alone, after the other tests: its tests start the scheduler and set the protect image,
+    // which other tests read.
+    [CollectionDefinition("Site module", DisableParallelization = true)]
+    public class SiteModuleCollection
+    {
     }
 }

@@ -4,6 +4,7 @@ using System.Security.Principal;
 using System.Text;
 using System.Web;
 using PelraNex;
+using PelraNex.Configuration;
 using Xunit;
 
 namespace Backend.Tests.Core
@@ -23,6 +24,24 @@ namespace Backend.Tests.Core
             WebHost.Begin("http://127.0.0.1/images/thumbnail.gif", "http://127.0.0.1/forum/default.aspx");
             SiteModule.Raise(SiteModule.Start(new MetaHttpModule()), "BeginRequestEvent");
             Assert.Equal("text/html", HttpContext.Current.Response.ContentType);
+        }
+
+        // With a protect image configured the module rewrites to it, and the handler serves it.
+        [Fact]
+        public void ConfiguredProtectImageIsServedToAForeignReferer()
+        {
+            WebHost.Begin("http://127.0.0.1/images/thumbnail.gif", "http://elsewhere.example/page.html");
+            GeneralConfig.ProtectImage = "~/theme/default/images/logo.gif";
+            try
+            {
+                SiteModule.Raise(SiteModule.Start(new MetaHttpModule()), "BeginRequestEvent");
+                new ProtectHandler().ProcessRequest(HttpContext.Current);
+            }
+            finally
+            {
+                GeneralConfig.ProtectImage = "";
+            }
+            Assert.Equal("image/gif", HttpContext.Current.Response.ContentType);
         }
 
         [Fact]
