@@ -41,6 +41,12 @@ namespace PelraNex
                 }
             }
             Log.WriteError("oooo");
+            // A missing file answers 404, as the static file handler does.
+            if (!File.Exists(context.Request.PhysicalPath))
+            {
+                context.Response.StatusCode = 404;
+                return;
+            }
             context.Response.ContentType = MimeMapping.GetMimeMapping(context.Request.PhysicalPath);
             context.Response.TransmitFile(context.Request.PhysicalPath);
         }

@@ -46,6 +46,14 @@ namespace Backend.Tests.Core
         }
 
         [Fact]
+        public void MissingProtectedFileIsNotFound()
+        {
+            WebHost.Begin("http://127.0.0.1/images/nosuch.gif", "http://127.0.0.1/default.aspx");
+            new ProtectHandler().ProcessRequest(HttpContext.Current);
+            Assert.Equal(404, HttpContext.Current.Response.StatusCode);
+        }
+
+        [Fact]
         public void MessageDialogAlertsAndGoesOn()
         {
             WebHost.Begin("http://127.0.0.1/forum/addpost.aspx", "http://127.0.0.1/forum/default.aspx");
