@@ -48,6 +48,7 @@ namespace PelraNex.Configuration
         }
 
         static object lockHelper = new object();
+        static FileSystemWatcher watcher;
 
         private static Hashtable GetConfigs()
         {                   
@@ -58,11 +59,12 @@ namespace PelraNex.Configuration
             {
                 ht = new Hashtable();
                 MCache.Max(_cachekey, ht);
-                FileSystemWatcher watcher = new FileSystemWatcher();
+                watcher = new FileSystemWatcher();
                 watcher.Path = Path.GetDirectoryName(path);
 
                 watcher.NotifyFilter = NotifyFilters.LastWrite;
                 watcher.Changed += new FileSystemEventHandler(watcher_Changed);
+                watcher.EnableRaisingEvents = true;
             }
             return ht;
         }
