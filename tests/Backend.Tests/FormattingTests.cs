@@ -12,5 +12,12 @@ namespace Backend.Tests
             f.Add("Name", "forum");
             Assert.Equal("<b>forum</b> and forum", f.Format("<b>[name]</b> and [NAME]"));
         }
+
+        [Fact]
+        public void HtmlImageReturnsTheWholeImageUrls()
+        {
+            Assert.Equal(new[] { "/c/three.gif", "/d/x.jpg?w=1" },
+                PelraNex.Regular.HtmlImage.MatchImg("<img src=/c/three.gif width=5><p><img src=\"/d/x.jpg?w=1\" alt=\"big\"></p>"));
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace PelraNex.Regular
     {
         #region 正则表达式
         private static readonly Regex imgRegex =
-             new Regex(@"<img(?<Attributes1>[\s\S]*?)src=(?<hhh>['""""]?)(?<picture>[^\[^>]*?[gif|jpg|jpeg|bmp|bmp])\2(?<Attributes2>[\s\S]*?)>",
+             new Regex(@"<img(?<Attributes1>[\s\S]*?)src=(?<hhh>['""""]?)(?<picture>[^\[^>]*?\.(?:gif|jpg|jpeg|bmp|bmp)[^'""\s>]*)\2(?<Attributes2>[\s\S]*?)>",
                 RegexOptions.Multiline | RegexOptions.Singleline | RegexOptions.IgnoreCase);
         #endregion
 
