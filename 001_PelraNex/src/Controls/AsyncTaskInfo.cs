@@ -145,7 +145,7 @@ function get_asyntaskinfo(args,context){
                 this.Page.ClientScript.RegisterClientScriptBlock(GetType(), key, script
                     .Replace("[id]", ClientID)
                     .Replace("[DueTime]", DueTime.ToString())
-                    .Replace("[DoCallback]", Page.ClientScript.GetCallbackEventReference (this,"","get_asyntaskinfo",null)));
+                    .Replace("[DoCallback]", Page.ClientScript.GetCallbackEventReference (this,"''","get_asyntaskinfo",null)));
             }
         }
 

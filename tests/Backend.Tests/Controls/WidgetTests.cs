@@ -39,6 +39,7 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("window.setInterval('___asyntask()',", html);
             Assert.Contains("document.getElementById('tasks').innerHTML=args;", html);
+            Assert.Contains("WebForm_DoCallback('tasks','',get_asyntaskinfo,", html);
             Assert.Contains("<dd>import: half (用时", reply);
         }
 
