@@ -72,8 +72,17 @@ namespace PelraNex.Configuration
             // Drops the cached copy so the next cache lookup reads the new file.
             MCache.Remove("AppSettings");
             // Mono does not restart the application for a save made through the configuration
-            // API; restarting here lets every setting cached from the file be read anew.
-            HttpRuntime.UnloadAppDomain();
+            // API, so it is restarted here, once, after the saving page has been written and sent;
+            // the page ends when the old application is out of service (DomainUnload), so the next
+            // request starts the new one, which reads every setting cached from the file anew.
+            ((System.Web.UI.Page)HttpContext.Current.Handler).Unload += delegate
+            {
+                HttpContext.Current.Response.Flush();
+                System.Threading.ManualResetEvent unloading = new System.Threading.ManualResetEvent(false);
+                System.AppDomain.CurrentDomain.DomainUnload += delegate { unloading.Set(); };
+                HttpRuntime.UnloadAppDomain();
+                unloading.WaitOne(5000);
+            };
         }
 
         public static string ConfigPath
