@@ -48,9 +48,8 @@ namespace PelraNex.Security
 
         public virtual bool ChangePassword(string oldPassword, string newPassword)
         {
-            string cryptPassword = Utils.MD5(this.password);
-            string newCryptPassword = Utils.MD5(newPassword);
-            return Users.Provider.ChangePassword(this.userName, cryptPassword, newCryptPassword);
+            // The provider checks the typed old password and stores the new one salted and hashed.
+            return Users.Provider.ChangePassword(this.userName, oldPassword, newPassword);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.Data;
 using System.Data.SqlClient;
+using System.Security.Cryptography;
 using System.Web.Security;
 
 using PelraNex;
@@ -38,6 +39,24 @@ namespace DorreTor.Components.Providers
 			return value == null ? null : value.Replace( "'", "''" );
 		}
 		
+		//密码存为加盐的 PBKDF2："pbkdf2:盐:哈希"（Base64）
+		private static string HashPassword( string password )
+		{
+			byte[] salt = new byte[16];
+			using( RandomNumberGenerator rng = RandomNumberGenerator.Create() )
+				rng.GetBytes( salt );
+			return "pbkdf2:" + Convert.ToBase64String( salt ) + ":" + Convert.ToBase64String( new Rfc2898DeriveBytes( password, salt, 10000 ).GetBytes( 32 ) );
+		}
+		
+		//以前存下的明文密码仍按原样比较
+		private static bool VerifyPassword( string password, string stored )
+		{
+			string[] parts = stored.Split( ':' );
+			if( parts.Length != 3 || parts[0] != "pbkdf2" )
+				return stored == password;
+			return Convert.ToBase64String( new Rfc2898DeriveBytes( password, Convert.FromBase64String( parts[1] ), 10000 ).GetBytes( 32 ) ) == parts[2];
+		}
+		
 		public DataTable GetUsers()
 		{
 			return _DataProvider.GetData().DefaultTable;
@@ -51,15 +70,15 @@ namespace DorreTor.Components.Providers
 		
 		public static void Updatepassword( int userId, string password )
 		{
-			DataProvider.Execute( string.Format("update ms_Users set password = '{0}' where userid = {1}", Quote(password), userId) );
+			DataProvider.Execute( string.Format("update ms_Users set password = '{0}' where userid = {1}", Quote(HashPassword(password)), userId) );
 		}
 		
 		public bool ValidateUser( string username, string password )
 		{
-			DataTable dt = _DataProvider.GetData(new string[]{ "username = '" + Quote(username) + "' and password='" + Quote(password) + "'"} ).DefaultTable;
+			DataTable dt = _DataProvider.GetData(new string[]{ "username = '" + Quote(username) + "'"} ).DefaultTable;
 			DataProvider.Execute( "update ms_Users set LastLoginDate = '" + DateTime.Now.ToString()
 					+ "' where username='" + Quote(username) + "'" );
-			return dt.Rows.Count == 1;
+			return dt.Rows.Count == 1 && VerifyPassword( password, dt.Rows[0]["password"].ToString() );
 		}
 		
 		public string GetUserNameByEmail( string email )
@@ -210,7 +229,7 @@ namespace DorreTor.Components.Providers
 			if( status != UserCreateStatus.Unknown )
 				return null;
 
-			int id = (int)_DataProvider.Insert( username, "", nickname, password, email, DateTime.Now, DateTime.Now, DateTime.Now, 1  );
+			int id = (int)_DataProvider.Insert( username, "", nickname, HashPassword(password), email, DateTime.Now, DateTime.Now, DateTime.Now, 1  );
 			_Profile.Insert( id, 0, 0,0,0, "" );
 			status = UserCreateStatus.Success;
 			return GetUser( username, true );
@@ -247,10 +266,10 @@ namespace DorreTor.Components.Providers
 		
 		public bool ChangePassword( string username, string oldPassword, string newPassword )
 		{
-			CommonData cd = _DataProvider.GetData(new string[]{ "username = '" + Quote(username) + "' and password='" + Quote(oldPassword) + "'"} );
-			if( cd.DefaultTable.Rows.Count != 1 )
+			CommonData cd = _DataProvider.GetData(new string[]{ "username = '" + Quote(username) + "'"} );
+			if( cd.DefaultTable.Rows.Count != 1 || !VerifyPassword( oldPassword, cd.DefaultTable.Rows[0]["password"].ToString() ) )
 				return false;
-			cd.DefaultTable.Rows[0]["password"] = newPassword;
+			cd.DefaultTable.Rows[0]["password"] = HashPassword(newPassword);
 			_DataProvider.Update( cd );
 			return true;
 		}

@@ -102,6 +102,7 @@ namespace Backend.Tests
             html = Post(url, Form("txtOld", "pw", "txtNew", "fresh", "txtRnew", "fresh", "btOk", "更改"), "keeper", View<ChangePassword>);
             Assert.DoesNotContain("旧密码输入不正确", html);
             Assert.True(Users.ValidateUser("keeper", "fresh"));
+            Assert.DoesNotContain("fresh", Users.Provider.GetPassword("keeper"));
         }
 
         [Fact]

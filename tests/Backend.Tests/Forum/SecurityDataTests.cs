@@ -67,6 +67,8 @@ namespace Backend.Tests
 
             Assert.True(users.ValidateUser("lily", "secret"));
             Assert.False(users.ValidateUser("lily", "wrong"));
+            // The password is stored salted and hashed, not as typed.
+            Assert.DoesNotContain("secret", users.GetPassword("lily"));
 
             user.Email = "lily@example.net";
             user.Propertys["sex"] = "2";
@@ -78,6 +80,14 @@ namespace Backend.Tests
             Assert.Equal("qq=123", read.Propertys["Propertys"]);
             Assert.True(users.ChangePassword("lily", "secret", "new"));
             Assert.True(users.ValidateUser("lily", "new"));
+            // User.ChangePassword checks the old password the user typed.
+            Assert.False(read.ChangePassword("wrong", "newer"));
+            Assert.True(read.ChangePassword("new", "newer"));
+            Assert.True(users.ValidateUser("lily", "newer"));
+            Assert.DoesNotContain("newer", users.GetPassword("lily"));
+            // A password stored as typed before still signs in.
+            Meta.Data.DataProvider.Execute("update ms_users set password = 'plain' where username = 'lily'");
+            Assert.True(users.ValidateUser("lily", "plain"));
 
             Assert.True(users.DeleteUser("lily", true));
             Assert.Null(users.GetUser("lily", false));
