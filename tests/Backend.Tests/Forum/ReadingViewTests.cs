@@ -183,6 +183,12 @@ namespace Backend.Tests
             Assert.Contains("/admin/forums/PostAdmin.aspx?postid=" + post.PostId, html);
             Assert.Contains("value=\"Re:On bridges\"", html);
             Assert.Contains("/showlist.aspx?forumid=" + news + "\">Columns</a>", html);
+
+            // A subject with markup is shown as typed in the title and the comment line.
+            post = NewTopic(news, "On <i>arches</i>", author);
+            html = Get("http://127.0.0.1/ShowOfficialPost.aspx?postid=" + post.PostId, "columnist", Master, View<OfficialPostView>);
+            Assert.Contains("发表关于\"On &lt;i&gt;arches&lt;/i&gt;\"的评论", html);
+            Assert.Equal(1, Count(html, "<i>arches</i>"));
         }
 
         [Fact]

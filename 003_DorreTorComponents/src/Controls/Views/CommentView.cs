@@ -28,7 +28,7 @@ namespace DorreTor.Components.Controls.Views
 			context=ContextData.Current;
 			PostId=context.GetIntFromQueryString("PostId",-1);
 			post=Posts.GetPost(PostId,true);
-			Context.Items.Add("pagetitle",post.Subject+"-评论");
+			Context.Items.Add("pagetitle",HttpUtility.HtmlEncode(post.Subject)+"-评论");
 			// The view check runs before anything is bound; reply rights alone decide whether the
 			// comment form is shown.
 			Permissions.AccessCheck(post.Forum,Permission.View,context.User,post);
@@ -75,7 +75,7 @@ namespace DorreTor.Components.Controls.Views
 			if(mc!=null)
 			{
 				MapPath mp=(MapPath)mc.FindControl("mapPath");
-				mp.Nodes.Add(post.Subject,Globals.UrlBase+"/ShowOfficialPost.aspx?postid="+post.PostId.ToString());
+				mp.Nodes.Add(HttpUtility.HtmlEncode(post.Subject),Globals.UrlBase+"/ShowOfficialPost.aspx?postid="+post.PostId.ToString());
 				mp.Nodes.Add("评论","");
 			}
 		}

@@ -34,12 +34,12 @@ namespace DorreTor.Components.Controls.Views
 				comment=(Literal) this.FindControl("comment");
 				postText=(PostText)this.FindControl("postText");
 				comment.Text="<HR width=\"100%\" SIZE=\"1\">";
-				comment.Text+="<B>发表关于\""+post.Subject+"\"的评论<B>";
+				comment.Text+="<B>发表关于\""+HttpUtility.HtmlEncode(post.Subject)+"\"的评论<B>";
 				comment.Text+="<HR width=\"100%\" SIZE=\"1\">";
-				postText.Title=post.Subject;
+				postText.Title=HttpUtility.HtmlEncode(post.Subject);
 				postText.Text=post.Body;
 				postText.HeaderNavigates.Add("<font face=\"宋体\">","");
-				postText.HeaderNavigates.Add("来源:"+post.Author,"");
+				postText.HeaderNavigates.Add("来源:"+HttpUtility.HtmlEncode(post.Author),"");
 				postText.HeaderNavigates.Add("&nbsp;日期:"+post.PostDate,"");
 				postText.HeaderNavigates.Add("&nbsp;点击:"+post.TotalViews.ToString(),"");
 				postText.HeaderNavigates.Add("</font>","");
@@ -61,7 +61,7 @@ namespace DorreTor.Components.Controls.Views
 					comment.Visible=false;		
 				}
 				hander.Mode=PostMode.ReplyToPost;
-				Context.Items.Add("pagetitle",post.Subject);
+				Context.Items.Add("pagetitle",HttpUtility.HtmlEncode(post.Subject));
 			ContentContainer con=(ContentContainer)this.Page.FindControl("Container");
 			Content MapPathc=null;
 			foreach(Content cc in con.Items)
@@ -75,7 +75,7 @@ namespace DorreTor.Components.Controls.Views
 			if (MapPathc!=null)
 			{
 				MapPath m=(MapPath)MapPathc.FindControl("mapPath");
-				m.Nodes.Add(post.Subject,"");
+				m.Nodes.Add(HttpUtility.HtmlEncode(post.Subject),"");
 				
 			}
 		}

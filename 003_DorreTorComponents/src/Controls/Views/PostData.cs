@@ -66,7 +66,7 @@ namespace DorreTor.Components.Controls.Views
 				else
 				{
 					forum = Forums.GetForum(post.ForumId);
-					mapPath.Nodes.Add (post.Subject, PelraNex.Globals.UrlBase + "/forum/showpost.aspx?postid=" + post.ParentId);
+					mapPath.Nodes.Add (HttpUtility.HtmlEncode(post.Subject), PelraNex.Globals.UrlBase + "/forum/showpost.aspx?postid=" + post.ParentId);
 					if (Mode == PostMode.ReplyToPost)
 						mapPath.Nodes.Add ( pagetitle="评论", "" );
 					else
