@@ -20,7 +20,7 @@ namespace Backend.Tests
             ForumDatabase.NewRequest();
         }
 
-        static int[] Ids(DataTable dt, string column)
+        internal static int[] Ids(DataTable dt, string column)
         {
             return dt.Rows.Cast<DataRow>().Select(r => (int)r[column]).ToArray();
         }

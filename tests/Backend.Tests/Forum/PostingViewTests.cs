@@ -154,6 +154,16 @@ namespace Backend.Tests
             Post(url, Target(html, ">Re:Hello</a>"), "moderator", View<ModerateForum>);
             Assert.Empty(Posts.GetNoApprovedPosts(board).Rows);
 
+            // Another moderator approves the first post after the list was shown: the row clicked
+            // is still the post approved.
+            Post first = NewReply(NewTopic(board, "One", author), author, false);
+            Post second = NewReply(NewTopic(board, "Two", author), author, false);
+            Post third = NewReply(NewTopic(board, "Three", author), author, false);
+            html = Get(url, "moderator", View<ModerateForum>);
+            Posts.Approve(first.PostId);
+            Post(url, Back(html, Target(html, ">Re:Two</a>")), "moderator", View<ModerateForum>);
+            Assert.Equal(new[] { third.PostId }, Ids(Posts.GetNoApprovedPosts(board), "postid"));
+
             HttpUnhandledException refused = Assert.Throws<HttpUnhandledException>(() => Get(url, "newbie", View<ModerateForum>));
             Assert.IsType<UnauthorizedAccessException>(refused.InnerException);
         }

@@ -78,14 +78,16 @@ namespace DorreTor.Components.Controls.Views
 			Del.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
 			ModerateData.Columns.Add(Del);
 			int forumid=ContextData.Current.GetIntFromQueryString("forumid",-1);
+			ModerateData.DataKeyField="postid";
 			ModerateData.DataSource=Posts.GetNoApprovedPosts(forumid);
 			ModerateData.DataBind();
 		
 		}
 		private void ModerateData_ItemCommand(object source, DataGridCommandEventArgs e)
 		{
-			DataTable dt=(DataTable)ModerateData.DataSource;
-			int postid=int.Parse(dt.Rows[e.Item.DataSetIndex]["postid"].ToString());
+			// The row's post id comes from the keys saved when the list was shown, not from the table
+			// fetched again for this request.
+			int postid=(int)ModerateData.DataKeys[e.Item.ItemIndex];
 			switch(e.CommandName)
 			{
 				case "Approve":
