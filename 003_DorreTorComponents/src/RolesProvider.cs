@@ -362,10 +362,11 @@ namespace DorreTor.Components
 				string roles = "";
 				try
 				{
-					DataTable dt = _UsersInRoles.GetData("username = ( select userid from ms_users where username = '" + EscapeSql(username) + "')").DefaultTable;
+					// The link table holds ids only, so the names come from ms_roles.
+					DataTable dt = DataProvider.Query("select r.rolename from ms_roles r join ms_usersinroles u on u.roleid = r.roleid join ms_users s on s.userid = u.userid where s.username = {0}", username);
 					foreach(DataRow dr in dt.Rows)
 					{
-						roles = roles + (string)dr["roleName"] + ",";
+						roles = roles + (string)dr["rolename"] + ",";
 					}
 				}
 				catch(Exception e)

@@ -43,6 +43,7 @@ namespace Backend.Tests
             roles.AddUsersToRoles(new[] { "rose" }, new[] { "Registered Users", "ForumAdministrator" });
             Assert.True(roles.IsUserInRole("rose", "ForumAdministrator"));
             Assert.Equal(new[] { "ForumAdministrator", "Registered Users" }, Sorted(roles.GetRolesForUser("rose")));
+            Assert.Equal(new[] { "ForumAdministrator", "Registered Users" }, Sorted(roles.GetUserRoleNames("rose")));
             Assert.Equal(new[] { "rose" }, roles.GetUsersInRole("Registered Users"));
             Assert.Throws<Exception>(() => roles.AddUsersToRoles(new[] { "rose" }, new[] { "Registered Users" }));
             Assert.False(roles.CanEdit(roles.GetRole("Registered Users").RoleId));
