@@ -138,6 +138,11 @@ namespace Backend.Tests
             Assert.Equal("http://127.0.0.1//forum/showforum.aspx?forumid=" + board, Redirect);
             int total = 0;
             Assert.Equal(0, Topics.GetTopics(ref total, 10, 1, board).Rows.Count);
+
+            // Without a post id nothing is deleted and the page goes back to the forum home.
+            WebHost.Begin("http://127.0.0.1/forum/deletepost.aspx", null, "sweeper");
+            new DeletePost();
+            Assert.Equal("http://127.0.0.1//forum/default.aspx", Redirect);
         }
 
         [Fact]

@@ -32,8 +32,10 @@ namespace DorreTor.Components.Controls.Views
 				Posts.DeletePost(id);
 			}
 
-			//界面跳转
-			if(post.Forum.ForumType == ForumType.Forum)
+			//界面跳转；没有要删除的post时回到论坛首页
+			if(post == null)
+				this.Context.Response.Redirect(PelraNex.Globals.UrlBase + "/forum/default.aspx");
+			else if(post.Forum.ForumType == ForumType.Forum)
 				this.Context.Response.Redirect(PelraNex.Globals.UrlBase + "/forum/showforum.aspx?forumid=" + post.ForumId.ToString());
 			else
 				this.Context.Response.Redirect(PelraNex.Globals.UrlBase + "/showlist.aspx?forumid=" + post.ForumId.ToString());
