@@ -70,6 +70,10 @@ namespace Backend.Tests
             url = "http://127.0.0.1/forum/addpost.aspx?forumid=" + board;
             HttpUnhandledException refused = Assert.Throws<HttpUnhandledException>(() => Get(url, "", Breadcrumb, Editor));
             Assert.IsType<UnauthorizedAccessException>(refused.InnerException);
+
+            // A page without the breadcrumb posts a new topic too.
+            Post(url, Fields("Second letter", "b"), "scribe", Editor);
+            Assert.Equal("http://127.0.0.1//forum/showforum.aspx?forumid=" + board, Redirect);
         }
 
         [Fact]

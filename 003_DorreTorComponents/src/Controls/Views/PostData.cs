@@ -101,6 +101,7 @@ namespace DorreTor.Components.Controls.Views
 			else if (Mode == PostMode.NewPost)
 			{
 				post = new Post();
+				if (forum == null) forum = Forums.GetForum(context.GetIntFromQueryString("forumid", -1));	//页面没有 mapPath 时
 				Permissions.AccessCheck(forum, Permission.Post, context.User, post);
 			}
 
