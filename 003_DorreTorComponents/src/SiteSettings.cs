@@ -40,8 +40,8 @@ namespace DorreTor.Components
             get
             {
                 string appValue = Setting("Approve");
-                // "1" or "true" in any letter case counts as enabled. Any other value is off.
-                if (appValue == "1" || appValue.ToLower() == "true")
+                // "1" or "true" in any letter case counts as enabled. Any other value, or none, is off.
+                if (appValue == "1" || (appValue != null && appValue.ToLower() == "true"))
                     return true;
                 else
                     return false;

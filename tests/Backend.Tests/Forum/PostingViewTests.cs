@@ -112,12 +112,15 @@ namespace Backend.Tests
             try
             {
                 Post("http://127.0.0.1/forum/addpost.aspx?forumid=" + board, Fields("Let me in", "please"), "applicant", Breadcrumb, Editor);
+                // Without the setting a new topic does not wait.
+                settings.SetValue(null, new NameValueCollection());
+                Post("http://127.0.0.1/forum/addpost.aspx?forumid=" + board, Fields("Walk in", "freely"), "applicant", Breadcrumb, Editor);
             }
             finally
             {
                 settings.SetValue(null, shipped);
             }
-            Assert.Equal("Let me in", Posts.GetNoApprovedPosts(board).Rows[0]["Subject"]);
+            Assert.Equal(new object[] { "Let me in" }, Posts.GetNoApprovedPosts(board).Rows.Cast<DataRow>().Select(r => r["Subject"]));
         }
 
         [Fact]
