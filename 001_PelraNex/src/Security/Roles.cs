@@ -17,7 +17,6 @@ namespace PelraNex.Security
 		/// overrides the configured one.
 		/// </summary>
 		private static IRolesProvider _Provider;
-		private static CustomPropertys _Propertys;
 		/// <summary>
 		///  获取或设置当前用户的角色提供者。
 		/// </summary>
@@ -47,18 +46,14 @@ namespace PelraNex.Security
 		/// <returns>CustomPropertys</returns>
 		public static CustomPropertys Propertys(string rolename)
 		{
-			// The set is built once, from the role named in the first call. That same object is
-			// returned for every later call whatever rolename is passed.
-			if (_Propertys == null)
+			// The set is built on every call, from the role named in that call.
+			CustomPropertys propertys = new CustomPropertys();
+			// With no provider the set is empty.
+			if (Provider != null)
 			{
-				_Propertys = new CustomPropertys();
-				// With no provider the empty set is kept and returned from then on.
-				if (Provider != null)
-				{
-					_Propertys.AppendText(Provider.Permissions(rolename));
-				}
+				propertys.AppendText(Provider.Permissions(rolename));
 			}
-			return _Propertys;
+			return propertys;
 		}
 
 		/// <summary>

@@ -29,6 +29,9 @@ namespace Backend.Tests
             Role read = roles.GetRole(role.RoleId);
             Assert.Equal("edit the news", read.Description);
             Assert.Equal("1", read.Propertys["ManageResources"]);
+            // Each role's permissions are its own, whichever role was asked first.
+            Assert.Null(Roles.Propertys("Everyone")["ManageResources"]);
+            Assert.Equal("1", Roles.Propertys("Editors")["ManageResources"]);
             Assert.Contains("Editors", roles.GetAllRoles());
 
             Assert.True(roles.DeleteRole("Editors", true));
