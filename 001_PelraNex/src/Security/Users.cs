@@ -112,11 +112,12 @@ namespace PelraNex.Security {
 			System.Collections.Hashtable cachedUsers = CacheData.Get("UserLookupTable") as System.Collections.Hashtable;
 			if (cachedUsers == null)
 			{
-				cachedUsers = new System.Collections.Hashtable();
+				cachedUsers = System.Collections.Hashtable.Synchronized(new System.Collections.Hashtable());
 				CacheData.Insert("UserLookupTable", cachedUsers, (CacheData.MinuteFactor * 3));
 			}
 
-			string cachedKey = "User-" + userId.ToString();
+			// Not "User-" + id: that is the key of the user whose name is that number.
+			string cachedKey = "UserId-" + userId.ToString();
 			// Lookup order: request items, then the shared table, then the provider.
 			user = context.Items[cachedKey] as User;
 			if (user != null)
@@ -159,7 +160,7 @@ namespace PelraNex.Security {
 			System.Collections.Hashtable cachedUsers = CacheData.Get("UserLookupTable") as System.Collections.Hashtable;
 			if (cachedUsers == null)
 			{
-				cachedUsers = new System.Collections.Hashtable();
+				cachedUsers = System.Collections.Hashtable.Synchronized(new System.Collections.Hashtable());
 				CacheData.Insert("UserLookupTable", cachedUsers, (CacheData.MinuteFactor * 3));
 			}
 			

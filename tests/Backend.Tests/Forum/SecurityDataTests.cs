@@ -97,6 +97,15 @@ namespace Backend.Tests
             Assert.Null(users.GetUser("lily", false));
         }
 
+        [Fact]
+        public void UserIsLookedUpByIdAndByNameApart()
+        {
+            User first = ForumDatabase.NewUser("numbered");
+            User named = ForumDatabase.NewUser(first.UserId.ToString());
+            Assert.Equal("numbered", Users.GetUser(first.UserId).UserName);
+            Assert.Equal(named.UserId, Users.GetUser(first.UserId.ToString()).UserId);
+        }
+
         static string[] Sorted(string[] names)
         {
             Array.Sort(names, StringComparer.Ordinal);
