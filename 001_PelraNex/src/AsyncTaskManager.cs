@@ -35,7 +35,9 @@ namespace PelraNex
             AsyncTask t = new AsyncTask(task);
             t.Name = name;
             t.Start();
-            taskList.Add(t.ID, t);
+            // The timer's sweep and AsyncTaskInfo use the table from other threads.
+            lock (taskList)
+                taskList.Add(t.ID, t);
         }
 
         private void call_back(object state)
@@ -44,6 +46,7 @@ namespace PelraNex
             {
                 List<string> deleteKeys = new List<string>();
 
+                lock (taskList)
                 foreach (string key in taskList.Keys)
                 {
                     AsyncTask t = taskList[key] as AsyncTask;
@@ -54,6 +57,7 @@ namespace PelraNex
                     }
                 }
 
+                lock (taskList)
                 foreach (string key in deleteKeys)
                 {
                     taskList.Remove(key);

@@ -56,7 +56,8 @@ namespace PelraNex
                     progressTable = WebHelper.GetContext().Items[Progress.ProgressKey] as System.Collections.Hashtable;
                     if (null == progressTable)
                     {
-                        progressTable = new System.Collections.Hashtable();
+                        // Shared by the requests that report and read progress, so synchronized.
+                        progressTable = System.Collections.Hashtable.Synchronized(new System.Collections.Hashtable());
                         WebHelper.GetContext().Items[Progress.ProgressKey] = progressTable;
                     }
                 }

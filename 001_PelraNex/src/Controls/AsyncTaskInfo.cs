@@ -167,6 +167,8 @@ function get_asyntaskinfo(args,context){
             else if (InfoStyle == AsyncTaskInfoStyle.Detailed)
             {
                 info = "<dl><dt>有" + tm.CurrentTasks.Count + "个任务在执行</td>";
+                // The manager adds and sweeps tasks under the same lock.
+                lock (tm.CurrentTasks)
                 foreach (AsyncTask t in tm.CurrentTasks.Values)
                 {
                     // Elapsed time shows hours only when nonzero. Minutes always follow an hours
