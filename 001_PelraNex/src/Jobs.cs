@@ -51,83 +51,96 @@ namespace PelraNex
         }
         public void Start()
         {
-            // The new id is taken before Stop so that each job timer started below receives this
-            // run's id. Stop disposes and clears every job, so Start always rebuilds the list from
-            // configuration.
-            _id = Guid.NewGuid();
-            Stop();
-             
-            JobConfiguration config=JobConfiguration.GetConfig();
-            bool signle=config.SingleThread;
-            if(config.SingleThread){
-                try
-                {
-                    // Minutes become milliseconds, so 15 gives 15 * 60000 = 900000. Outside
-                    // single-thread mode Interval keeps its previous value.
-                    Interval=config.Minutes*60000;
-                }
-                catch {
-                    Interval=900000;
-                }
-            }
-            Type type;
-            Job job;
-            foreach(JobNode node in config.Jobs)
+            // The shared timer's pass runs under the same lock.
+            lock (jobList)
             {
-                type=Type.GetType(node.Type);
-                // Types that cannot be resolved are skipped. A name already in the list is skipped
-                // too, so with duplicate names the first one wins.
-                if(type!=null&&!jobList.Contains(node.Name)){
-                    job=new Job(type,node);
-                    jobList[node.Name]=job;
-                    // In shared mode only jobs not marked SingleThreaded get their own timer. The
-                    // rest run from the shared timer.
-                    if(!signle||!job.SingleThreaded)
+                // The new id is taken before Stop so that each job timer started below receives this
+                // run's id. Stop disposes and clears every job, so Start always rebuilds the list from
+                // configuration.
+                _id = Guid.NewGuid();
+                Stop();
+             
+                JobConfiguration config=JobConfiguration.GetConfig();
+                bool signle=config.SingleThread;
+                if(config.SingleThread){
+                    try
                     {
-                        job.InitializeTimer(_id);
+                        // Minutes become milliseconds, so 15 gives 15 * 60000 = 900000. Outside
+                        // single-thread mode Interval keeps its previous value.
+                        Interval=config.Minutes*60000;
+                    }
+                    catch {
+                        Interval=900000;
                     }
                 }
-            }
-            if(signle)
-            {
-                // The first shared pass comes one full Interval after Start.
-                singleTimer=new Timer(new TimerCallback(call_back),null,Interval,Interval);
+                Type type;
+                Job job;
+                foreach(JobNode node in config.Jobs)
+                {
+                    type=Type.GetType(node.Type);
+                    // Types that cannot be resolved are skipped. A name already in the list is skipped
+                    // too, so with duplicate names the first one wins.
+                    if(type!=null&&!jobList.Contains(node.Name)){
+                        job=new Job(type,node);
+                        jobList[node.Name]=job;
+                        // In shared mode only jobs not marked SingleThreaded get their own timer. The
+                        // rest run from the shared timer.
+                        if(!signle||!job.SingleThreaded)
+                        {
+                            job.InitializeTimer(_id);
+                        }
+                    }
+                }
+                if(signle)
+                {
+                    // The first shared pass comes one full Interval after Start.
+                    singleTimer=new Timer(new TimerCallback(call_back),null,Interval,Interval);
+                }
             }
         }
 
         private void call_back(object state)
         {
-            _isRunning=true;
-            _started=DateTime.Now;
-            // The shared timer is paused during the pass so the next tick cannot begin another
-            // pass over the same jobs. It is rearmed with a full Interval afterwards.
-            singleTimer.Change(-1,-1);
-            foreach(Job job in jobList.Values)
+            // Start and Stop change the list and the timer under the same lock. A pass that
+            // begins after Stop finds no timer and does nothing.
+            lock (jobList)
             {
-                if(job.Enabled&&job.SingleThreaded&&!job.IsRunning)
+                if (singleTimer == null) return;
+                _isRunning=true;
+                _started=DateTime.Now;
+                // The shared timer is paused during the pass so the next tick cannot begin another
+                // pass over the same jobs. It is rearmed with a full Interval afterwards.
+                singleTimer.Change(-1,-1);
+                foreach(Job job in jobList.Values)
                 {
-                    job.ExecuteJob();
+                    if(job.Enabled&&job.SingleThreaded&&!job.IsRunning)
+                    {
+                        job.ExecuteJob();
+                    }
                 }
+                singleTimer.Change(Interval,Interval);
+                _isRunning=false;
+                _completed=DateTime.Now;
             }
-            singleTimer.Change(Interval,Interval);
-            _isRunning=false;
-            _completed=DateTime.Now;
         }
 
         public void Stop()
         {
-            if (jobList != null)
+            lock (jobList)
             {
-                foreach (Job job in jobList.Values)
+                if (jobList != null)
                 {
-                    job.Dispose();
+                    foreach (Job job in jobList.Values)
+                    {
+                        job.Dispose();
+                    }
+                    jobList.Clear();
                 }
-                jobList.Clear();
-            }
-            if (singleTimer != null)
-            {
-                singleTimer.Dispose();
-                singleTimer = null;
+                if (singleTimer != null)
+                {
+                    singleTimer.Dispose();
+                    singleTimer = null;
+                }
             }
         }
         /// <summary>
