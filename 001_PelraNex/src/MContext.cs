@@ -339,8 +339,8 @@ namespace PelraNex
         {
             get
             {
-                string host = "http://" + _httpContext.Request.Url.Host;
-                if (_httpContext.Request.Url.Port != 80)
+                string host = _httpContext.Request.Url.Scheme + "://" + _httpContext.Request.Url.Host;
+                if (!_httpContext.Request.Url.IsDefaultPort)
                     host += ":" + _httpContext.Request.Url.Port;
                 return host;
             }

@@ -86,12 +86,14 @@ namespace Backend.Tests
 
             readonly string path;
             readonly byte[] form;
+            readonly Uri uri;
 
             public Request(Uri uri, string referer, string form, TextWriter output)
                 : base(uri.AbsolutePath.TrimStart('/'), uri.Query.TrimStart('?'), output)
             {
                 this.referer = referer;
                 path = uri.AbsolutePath;
+                this.uri = uri;
                 this.form = form == null ? null : Encoding.UTF8.GetBytes(form);
             }
 
@@ -105,6 +107,8 @@ namespace Backend.Tests
             public override string GetFilePath() { return path; }
             public override string GetFilePathTranslated() { return MapPath(path); }
             public override string GetPathInfo() { return ""; }
+            public override bool IsSecure() { return uri.Scheme == "https"; }
+            public override int GetLocalPort() { return uri.Port; }
 
             public override string GetKnownRequestHeader(int index)
             {

@@ -38,6 +38,10 @@ namespace Backend.Tests.Controls
             Assert.Contains("addFavorite(&#39;http://127.0.0.1/&#39;,&#39;Site&#39;)", html);
             Assert.Contains("return escape(&#39;Some help&#39;)", html);
             Assert.Contains("WebResource.axd", html);
+
+            // Without SiteUrl the site's own address, from a request over https on its default port.
+            html = ControlPage.RenderAt("https://127.0.0.1/controls.aspx", new FavoriteLabel { Name = "Site" });
+            Assert.Contains("addFavorite(&#39;https://127.0.0.1&#39;,&#39;Site&#39;)", html);
         }
 
         [Fact]
