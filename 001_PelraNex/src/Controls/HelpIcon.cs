@@ -52,7 +52,7 @@ namespace PelraNex.Controls
                     string langu = MContext.Current.User.Language;
                     text = ResourceManager.GetString(text.Substring(1), langu, false); 
                 }
-                img.Attributes.Add("onMouseOver", "return escape('" + text + "')");
+                img.Attributes.Add("onMouseOver", "return escape('" + HttpUtility.JavaScriptStringEncode(text) + "')");
                 img.ImageUrl = Page.ClientScript.GetWebResourceUrl(typeof(Helpicon), "PelraNex.Resources.help_out.gif");
             }
             return this.img;
@@ -60,7 +60,9 @@ namespace PelraNex.Controls
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
-            // The icon is added as a child at PreRender so it exists before rendering starts.
+            // The icon is added as a child at PreRender so it exists before rendering starts. A
+            // label with children renders only them, so the text goes first as one of them.
+            this.Controls.Add(new LiteralControl(this.Text));
             this.Controls.Add(GetImage());
 
             string key = "CF28C49D-2493-4db1-BD91-8B340F985753";

@@ -23,7 +23,8 @@ namespace Backend.Tests.Controls
             favorite.Name = "Site";
             Helpicon help = new Helpicon();
             help.ID = "help";
-            help.HelpText = "Some help";
+            help.HelpText = "Some help, isn't it";
+            help.Text = "Date:";
 
             string html = ControlPage.Render(date, time, back, home, favorite, help);
 
@@ -36,7 +37,8 @@ namespace Backend.Tests.Controls
             Assert.Contains("behavior=&#39;url(#default#homepage)&#39;", html);
             Assert.Contains("setHomePage(&#39;http://127.0.0.1/&#39;)", html);
             Assert.Contains("addFavorite(&#39;http://127.0.0.1/&#39;,&#39;Site&#39;)", html);
-            Assert.Contains("return escape(&#39;Some help&#39;)", html);
+            Assert.Contains("return escape(&#39;Some help, isn\\u0027t it&#39;)", html);
+            Assert.Contains(">Date:<img", html);
             Assert.Contains("WebResource.axd", html);
 
             // Without SiteUrl the site's own address, from a request over https on its default port.
