@@ -49,7 +49,8 @@ namespace Backend.Tests
             return Begin(url, referer, null, null);
         }
 
-        // form (name=value&..., url-encoded) makes the request a POST of those fields; userName
+        // form (name=value&..., url-encoded, or multipart from its boundary line on) makes the
+        // request a POST of those fields; userName
         // ("" for anonymous) signs the request in, and ContextData is made for it, as the site's
         // ModuleRewriter does.
         public static StringWriter Begin(string url, string form, string userName)
@@ -112,8 +113,9 @@ namespace Backend.Tests
 
             public override string GetKnownRequestHeader(int index)
             {
+                // A form that starts with its boundary line is multipart.
                 if (form != null && index == HeaderContentType)
-                    return "application/x-www-form-urlencoded";
+                    return form[0] == '-' ? "multipart/form-data; boundary=" + Encoding.UTF8.GetString(form).Split('\r')[0].Substring(2) : "application/x-www-form-urlencoded";
                 if (form != null && index == HeaderContentLength)
                     return form.Length.ToString();
                 return index == HeaderReferer ? referer : base.GetKnownRequestHeader(index);

@@ -25,6 +25,11 @@ namespace PelraNex.Controls
 
         private List<string> fileArray;
 
+        /// <summary>
+        /// 服务器会执行的文件类型，不保存
+        /// </summary>
+        private static readonly string[] scriptExtensions = { ".aspx", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".master", ".config", ".cs", ".vb", ".svc", ".asp", ".cshtml", ".vbhtml" };
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
@@ -82,9 +87,10 @@ namespace PelraNex.Controls
                     HttpPostedFile pf = files[i];
 
                     string fileName = System.IO.Path.GetFileName(pf.FileName);
-                    if (!String.IsNullOrEmpty(fileName))
+                    if (!String.IsNullOrEmpty(fileName) && !Utils.InArray(System.IO.Path.GetExtension(fileName), scriptExtensions, true))
                     {
-                        if (Rechristen) fileName = DateTime.Now.ToFileTime().ToString() + System.IO.Path.GetExtension(pf.FileName);
+                        // 加上序号，同一时刻保存的几个文件不会同名
+                        if (Rechristen) fileName = DateTime.Now.ToFileTime().ToString() + "_" + i.ToString() + System.IO.Path.GetExtension(pf.FileName);
                         fileArray.Add(SaveFile(pf, fileName)); 
                     }
                 }

@@ -193,6 +193,27 @@ namespace Backend.Tests.Controls
             Assert.Contains("<input type='file' name='File'>", html);
             Assert.Contains("__addfile(", html);
             Assert.Contains("<button type='button' id='add'", html);
+
+            // Two files and a page posted: the files are saved under names of their own, the page
+            // (a type the server runs) is not saved.
+            string button = Regex.Match(html, "name=\"([^\"]*)\" value=\"上传\"").Groups[1].Value;
+            Func<string, string, string, string> part = (name, file, text) =>
+                "--b\r\nContent-Disposition: form-data; name=\"" + name + "\"" + (file == null ? "" : "; filename=\"" + file + "\"\r\nContent-Type: text/plain") + "\r\n\r\n" + text + "\r\n";
+            string form = part("__VIEWSTATE", null, "") + part("File", "a.txt", "one") + part("File", "b.txt", "two")
+                + part("File", "c.aspx", "<%-- page --%>") + part(button, null, "上传") + "--b--\r\n";
+            string folder = System.IO.Path.Combine(WebHost.SitePath, "uploads-test");
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                ControlPage.Request("http://127.0.0.1/controls.aspx", form, null,
+                    () => new Control[] { upload = new ExtendFileUpload { ID = "file", FilePath = "~/uploads-test" } });
+                Assert.Equal(2, upload.FilesName.Length);
+                Assert.Equal(new[] { ".txt", ".txt" }, Array.ConvertAll(System.IO.Directory.GetFiles(folder), System.IO.Path.GetExtension));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
