@@ -31,14 +31,19 @@ namespace PelraNex.Controls
 				innertext = innertext.Replace("&lt;/U&gt;","</U>");
 				innertext = innertext.Replace("&lt;br&gt;","<br>");
 				innertext = innertext.Replace("&lt;BR&gt;","<BR>");
-				Regex R = new Regex("(&lt;img)(.+)(/&gt;|&lt;/img&gt;)", RegexOptions.IgnoreCase );
+				Regex R = new Regex("(&lt;img)(.+?)(/&gt;|&lt;/img&gt;)", RegexOptions.IgnoreCase );
 				for ( Match m = R.Match( innertext ); m.Success; m = m.NextMatch() )
 				{					
 					string strfix = m.Groups[ 2 ].ToString();
 					strfix = strfix.Replace("&nbsp;", " ");
 					strfix = strfix.Replace("&quot;", "\"");
+					// Only these attributes of the image are kept; any other, such as an event
+					// handler, is dropped.
+					string attributes = "";
+					foreach ( Match a in Regex.Matches( strfix, "\\s(src|alt|width|height|border)\\s*=\\s*(\"[^\"]*\"|[^\\s\"]+)", RegexOptions.IgnoreCase ) )
+						attributes += a.Value;
 
-					innertext = innertext.Replace(m.Groups[0].ToString(),"<img" + strfix + "/>" );
+					innertext = innertext.Replace(m.Groups[0].ToString(),"<img" + attributes + "/>" );
 				}
 				return innertext;
 			}

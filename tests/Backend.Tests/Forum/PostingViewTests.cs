@@ -74,6 +74,12 @@ namespace Backend.Tests
             // A page without the breadcrumb posts a new topic too.
             Post(url, Fields("Second letter", "b"), "scribe", Editor);
             Assert.Equal("http://127.0.0.1//forum/showforum.aspx?forumid=" + board, Redirect);
+
+            // Images typed in the body keep their place and the text between them, with their
+            // source and size only.
+            Post(url, Fields("Pictures", "<img src=\"/a.gif\" width=\"20\" style=\"float:left\"/> and <img src=\"/b.gif\"/>"), "scribe", Editor);
+            int pictures = (int)Topics.GetTopics(ref total, 10, 1, board).Select("Subject = 'Pictures'")[0]["PostId"];
+            Assert.Equal("<img src=\"/a.gif\" width=\"20\"/>&nbsp;and&nbsp;<img src=\"/b.gif\"/>", Posts.GetPost(pictures).Body);
         }
 
         [Fact]
