@@ -136,11 +136,19 @@ namespace PelraNex
 			}
 			else
 			{
+				if(PelraNex.Controls.Thumbnail.IsInternalAddress(src))
+				{
+					return;
+				}
 				HttpWebRequest request = (HttpWebRequest)WebRequest.Create(src);
 				request.Method = "GET";
+				request.AllowAutoRedirect = false;//转向的地址未经检查
 				HttpWebResponse response=(HttpWebResponse)request.GetResponse();
 				Stream stream=response.GetResponseStream();
-				image=Image.FromStream(stream);
+				//图像在绘制时还要读它的流，所以先读到内存里
+				MemoryStream memory=new MemoryStream();
+				stream.CopyTo(memory);
+				image=Image.FromStream(memory);
 				response.Close();
 				stream.Close();
 			}

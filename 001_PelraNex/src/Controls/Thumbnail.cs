@@ -391,12 +391,20 @@ namespace PelraNex.Controls
             }
             else//网络图像路径
             {
+                if (IsInternalAddress(src))
+                {
+                    return;
+                }
                 HttpWebRequest myRequest = (HttpWebRequest)HttpWebRequest.Create(src);
                 myRequest.Method = "GET";
+                myRequest.AllowAutoRedirect = false;//转向的地址未经检查
                 HttpWebResponse Response = (HttpWebResponse)myRequest.GetResponse();
                 Stream streamResponse = Response.GetResponseStream();
 
-                image = System.Drawing.Image.FromStream(streamResponse);
+                //图像在绘制时还要读它的流，所以先读到内存里
+                MemoryStream memory = new MemoryStream();
+                streamResponse.CopyTo(memory);
+                image = System.Drawing.Image.FromStream(memory);
                 Response.Close();
                 streamResponse.Close();
             }
@@ -459,6 +467,24 @@ namespace PelraNex.Controls
         }
         #endregion
 
+        /// <summary>
+        /// 地址的主机是否在本机、内网或链路本地网段：这样的地址不代访问者去取
+        /// </summary>
+        internal static bool IsInternalAddress(string url)
+        {
+            foreach (IPAddress address in Dns.GetHostAddresses(new Uri(url).DnsSafeHost))
+            {
+                IPAddress ip = address.IsIPv4MappedToIPv6 ? address.MapToIPv4() : address;
+                byte[] b = ip.GetAddressBytes();
+                if (IPAddress.IsLoopback(ip) || ip.IsIPv6LinkLocal || ip.IsIPv6SiteLocal
+                    || (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6 && (b[0] & 0xFE) == 0xFC)
+                    || (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork
+                        && (b[0] == 0 || b[0] == 10 || (b[0] == 172 && (b[1] & 0xF0) == 16) || (b[0] == 192 && b[1] == 168) || (b[0] == 169 && b[1] == 254))))
+                    return true;
+            }
+            return false;
+        }
+
         #region 生成缩略图,保存化
         /// <summary>
         /// 返回缩略图文件名
@@ -493,12 +519,20 @@ namespace PelraNex.Controls
             }
             else//网络图像路径
             {
+                if (IsInternalAddress(src))
+                {
+                    return "";
+                }
                 HttpWebRequest myRequest = (HttpWebRequest)HttpWebRequest.Create(src);
                 myRequest.Method = "GET";
+                myRequest.AllowAutoRedirect = false;//转向的地址未经检查
                 HttpWebResponse Response = (HttpWebResponse)myRequest.GetResponse();
                 Stream streamResponse = Response.GetResponseStream();
 
-                image = System.Drawing.Image.FromStream(streamResponse);
+                //图像在绘制时还要读它的流，所以先读到内存里
+                MemoryStream memory = new MemoryStream();
+                streamResponse.CopyTo(memory);
+                image = System.Drawing.Image.FromStream(memory);
                 Response.Close();
                 streamResponse.Close();
             }
