@@ -61,7 +61,8 @@ namespace PelraNex
 			}
 
 			//页面别名
-			string path=context.Request.ApplicationPath;
+			// Lowercased as the request path is, and ending in "/", so what follows it is the page alone.
+			string path=context.Request.ApplicationPath.ToLower().TrimEnd('/')+"/";
 			string requestPath=context.Request.Path.ToLower();
 			string fileExt=System.IO.Path.GetExtension(requestPath).ToLower();
 			if(fileExt!=".aspx") return;
