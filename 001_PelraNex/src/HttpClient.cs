@@ -115,12 +115,13 @@ namespace PelraNex
                 int charsetIndex = htmlHeader.IndexOf("charset=");
                 if (charsetIndex != -1)
                 {
-                    int encodeCharIndex = htmlHeader.IndexOf("\"",charsetIndex);
+                    // The end quote is looked for past a quote that may open the value (charset="utf-8").
+                    int encodeCharIndex = htmlHeader.IndexOf("\"",charsetIndex + "charset=\"".Length);
                     if (encodeCharIndex != -1)
                     {
                         int charsetLength = charsetIndex + "charset=".Length;
                         encodeString = htmlHeader.Substring(charsetLength,encodeCharIndex-charsetLength+1);
-                        encodeString = encodeString.TrimEnd(new char[] { '>', '"' });
+                        encodeString = encodeString.Trim(new char[] { '>', '"' });
                     }
                 }
             }
