@@ -19,5 +19,12 @@ namespace Backend.Tests
             Assert.Equal(new[] { "/c/three.gif", "/d/x.jpg?w=1" },
                 PelraNex.Regular.HtmlImage.MatchImg("<img src=/c/three.gif width=5><p><img src=\"/d/x.jpg?w=1\" alt=\"big\"></p>"));
         }
+
+        [Fact]
+        public void FileRenderShowsAnImageAndLinksOtherFiles()
+        {
+            Assert.Equal("<img src='/files/my photo.jpg' border='0'/>", new PelraNex.Scripting.FileRender("/files/my photo.jpg").FileRenderString());
+            Assert.Equal("<a href='/files/notes.txt'>notes.txt</a>", new PelraNex.Scripting.FileRender("/files/notes.txt").FileRenderString());
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace PelraNex.Scripting
 
 		string mediaExt=".avi.wav.mp3";
 		string imageExt=".gif.jpg.jpeg.png";
-		string imageCode="<img src={0} border='0'/>";
+		string imageCode="<img src='{0}' border='0'/>";
 		string aCode="<a href='{0}'>{1}</a>";
 		string mediaCode=@" <object id=MediaPlayer1 classid=clsid:22D6F312-B0F6-11D0-94AB-0080C74C7E95 style='width: {1}px; height: {2}px'>
                           <param name='filename' value='{0}'>
