@@ -59,6 +59,8 @@ namespace PelraNex.Configuration
             {
                 ht = new Hashtable();
                 MCache.Max(_cachekey, ht);
+                // The watcher of a table dropped from the cache is released with it.
+                if (watcher != null) watcher.Dispose();
                 watcher = new FileSystemWatcher();
                 watcher.Path = Path.GetDirectoryName(path);
 
@@ -84,7 +86,8 @@ namespace PelraNex.Configuration
             string path = "";
             if (ctx == null)
             {
-                path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppSettings.ConfigPath);
+                // The application's folder stands for the "~/" of the virtual path.
+                path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppSettings.ConfigPath.TrimStart('~', '/'));
             }
             else
             {
@@ -99,7 +102,7 @@ namespace PelraNex.Configuration
                 {
                     try
                     {
-                        obj = SerializationHelper.Load(configType, path + configName);
+                        obj = SerializationHelper.Load(configType, Path.Combine(path, configName));
                         ht[configName] = obj;
                     }
                     catch

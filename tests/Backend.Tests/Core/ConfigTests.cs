@@ -15,6 +15,19 @@ namespace Backend.Tests.Core
             Assert.Equal("~/forum/", GeneralConfig.GetValue("rewritepath"));
             Assert.Equal(15, GeneralConfig.GetIntFromSettings("UserIsOnlineTimeWindow"));
             Assert.Equal("", GeneralConfig.ProtectImage);
+
+            // Without a request the config path's ~/ is the application's folder.
+            string probe = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "probe.config");
+            System.IO.File.Copy(System.IO.Path.Combine(WebHost.SitePath, "general.config"), probe, true);
+            try
+            {
+                System.Web.HttpContext.Current = null;
+                Assert.NotNull(ConfigManager.Instance("probe.config", typeof(GeneralConfigProvider)));
+            }
+            finally
+            {
+                System.IO.File.Delete(probe);
+            }
         }
 
         [Fact]
