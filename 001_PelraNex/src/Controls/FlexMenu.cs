@@ -153,7 +153,8 @@ namespace PelraNex.Controls
         {
             object[] _states = new object[2];
             _states[0] = base.SaveViewState();
-            _states[1] = ((IStateManager)_items).SaveViewState();
+            // A menu that never rendered (hidden) may have no items collection yet.
+            _states[1] = _items == null ? null : ((IStateManager)_items).SaveViewState();
 
             // Returns null when both parts are null, so nothing is written to view state.
             for (int i = 0; i < _states.Length; i++)
@@ -204,7 +205,9 @@ namespace PelraNex.Controls
                 }else{
                     p.style.display='none'; 
                     tit.className='';   
-                    itemClick (array[i],-1,'');             
+                    // Only item panels (span) hold menu links; the child-controls panel (dd)
+                    // keeps its controls' classes.
+                    if (p.tagName=='SPAN') itemClick (array[i],-1,'');             
                 }
             }
         }

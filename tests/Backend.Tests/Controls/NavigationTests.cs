@@ -94,6 +94,12 @@ namespace Backend.Tests.Controls
             Assert.Contains(">Group</dt>", html);
             Assert.Contains("child.aspx", html);
             Assert.Contains("Child", html);
+            // Closing the panels clears the link highlights of item panels only, not the classes
+            // of the controls in the child-controls panel.
+            Assert.Contains("if (p.tagName=='SPAN') itemClick (array[i],-1,'');", html);
+
+            // A hidden menu, never rendered, saves its state too.
+            ControlPage.Render(new FlexMenu { ID = "hidden", Visible = false });
         }
 
         [Fact]
