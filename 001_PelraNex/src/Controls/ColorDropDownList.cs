@@ -90,6 +90,8 @@ namespace PelraNex.Controls
          
         public override void DataBind()
         {
+            // 页面先绑定过一次时，OnLoad 的绑定不再重复列出
+            this.Items.Clear();
             this.Items.Add(new ListItem(this.NoneText, ""));
 
             foreach (string cl in ColorList)

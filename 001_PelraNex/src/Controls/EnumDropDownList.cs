@@ -72,6 +72,8 @@ namespace PelraNex.Controls
 				return;
 			}
 			Array arr =Enum.GetValues(enumType);
+			// The page may have bound the list before OnLoad binds it again.
+			Items.Clear();
 			foreach(int i in arr)
 			{
 				string text=Enum.GetName(enumType,i);

@@ -86,10 +86,14 @@ namespace Backend.Tests.Controls
             EnumDropDownList sizes = new EnumDropDownList();
             sizes.EnumType = typeof(SizeMode).AssemblyQualifiedName;
             ColorDropDownList colors = new ColorDropDownList();
+            // Bound by the page before their own load binds them again.
+            sizes.DataBind();
+            colors.DataBind();
 
             string html = ControlPage.Render(sizes, colors);
 
-            Assert.Contains("<option value=\"0\">Fixed</option>", html);
+            Assert.Equal(1, Regex.Matches(html, "<option value=\"0\">Fixed</option>").Count);
+            Assert.Equal(1, Regex.Matches(html, "<option value=\"\">颜色</option>").Count);
             Assert.Contains("<option value=\"1\">Fill</option>", html);
             Assert.Contains("<option value=\"\">颜色</option>", html);
             Assert.Contains("background-color:#ff0000", html);
