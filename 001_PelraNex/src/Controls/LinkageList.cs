@@ -267,7 +267,7 @@ function [m]_onResponse(args,context){
               if ( i < idx)
                   val.value += o.value+',';
               else
-                  o.removeNode(true); 
+                  o.parentNode.removeChild(o); 
           }
        }  
 
@@ -279,12 +279,13 @@ function [m]_onResponse(args,context){
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
-            if (this.Page.ClientScript.IsClientScriptBlockRegistered(script_key) == false)
+            // 脚本中的函数以控件命名，每个列表注册自己的一份脚本和值字段
+            if (this.Page.ClientScript.IsClientScriptBlockRegistered(this.GetType(), script_key + this.ClientID) == false)
             {
                 string src = script.Replace("[m]", this.ClientID);
-                this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), script_key, src.Replace("[DoCallback]", this.Page.ClientScript.GetCallbackEventReference(this, "flag", this.ClientID + "_onResponse", null)));
+                this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), script_key + this.ClientID, src.Replace("[DoCallback]", this.Page.ClientScript.GetCallbackEventReference(this, "flag", this.ClientID + "_onResponse", null)));
             }
-            this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script type='text/javascript'>" + this.ClientID + "_valueId='" + valueField.ClientID + "';</script>");
+            this.Page.ClientScript.RegisterStartupScript(this.GetType(), this.ClientID, "<script type='text/javascript'>" + this.ClientID + "_valueId='" + valueField.ClientID + "';</script>");
         }
         private IList GetSource(object data)
         {
@@ -298,10 +299,11 @@ function [m]_onResponse(args,context){
                 IListSource source = (IListSource)data;
                 if (source.ContainsListCollection)
                 {
-                    IList iList = (IList)source;
+                    IList iList = source.GetList();
                     if (iList.Count == 0)
                         throw new Exception("空的数据源");
-                    return (IList)iList[0];
+                    // 其唯一一项以属性列出各个内部列表（如数据集的各表），取第一个
+                    return (IList)((ITypedList)iList).GetItemProperties(new PropertyDescriptor[0])[0].GetValue(iList[0]);
                 }
                 else
                 {
@@ -324,7 +326,7 @@ function [m]_onResponse(args,context){
                 {
                     if (name.ToLower() == "item")
                     {
-                        if (pi.GetIndexParameters()[0].ParameterType == typeof(string))
+                        if (pi.GetIndexParameters().Length > 0 && pi.GetIndexParameters()[0].ParameterType == typeof(string))
                             return pi;
                     }
                     else

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Data;
 using System.Text.RegularExpressions;
 using System.Web.UI;
 using PelraNex.Controls;
@@ -129,6 +130,25 @@ namespace Backend.Tests.Controls
             }
         }
 
+        // The regions as a data set's table.
+        class RegionTables : ILinkageDataSource
+        {
+            public object GetList(string id)
+            {
+                DataSet set = new DataSet();
+                DataTable table = set.Tables.Add("regions");
+                table.Columns.Add("Id");
+                table.Columns.Add("Name");
+                table.Rows.Add("3", "East");
+                return set;
+            }
+
+            public object GetChildList(string id)
+            {
+                return GetList(id);
+            }
+        }
+
         [Fact]
         public void LinkageListWritesTheFirstLevelAndItsCallbackScript()
         {
@@ -137,13 +157,20 @@ namespace Backend.Tests.Controls
             list.DataValueField = "Id";
             list.DataTextField = "Name";
             list.DataSource = new Regions();
+            // A second list on the page, over a data set.
+            LinkageList towns = new LinkageList { ID = "towns", DataValueField = "Id", DataTextField = "Name", DataSource = new RegionTables() };
 
-            string html = ControlPage.Render(list);
+            string html = ControlPage.Render(list, towns);
 
             Assert.Contains("<select id='region_List_1' onchange=\"region_sendToServer('region','region_List_1')\">", html);
             Assert.Contains("<option value='2' >South</option>", html);
             Assert.Contains("function region_sendToServer(pid,id)", html);
             Assert.Contains("WebForm_DoCallback", html);
+            Assert.Contains("o.parentNode.removeChild(o);", html);
+            Assert.Contains("<option value='3' >East</option>", html);
+            Assert.Contains("function towns_sendToServer(pid,id)", html);
+            Assert.Contains("region_valueId='", html);
+            Assert.Contains("towns_valueId='", html);
         }
 
         [Fact]
