@@ -44,11 +44,13 @@ namespace PelraNex.Controls
  
                 if (dataSource.ContainsListCollection)
                 {
-                    IList list = (IList)dataSource;
+                    IList list = dataSource.GetList();
                     if (list.Count == 0)
                         throw new Exception("datasource is null");
 
-                    return (IList)list[0];
+                    // Its one item lists the inner lists (a data set's tables) as properties; the
+                    // first is taken.
+                    return (IList)((ITypedList)list).GetItemProperties(new PropertyDescriptor[0])[0].GetValue(list[0]);
                 }
                 else
                 {
@@ -62,6 +64,12 @@ namespace PelraNex.Controls
 
         public override void DataBind()
         {
+            // Without a data source only the base binds, as in MetaDataView.
+            if (this.dataSrc == null)
+            {
+                base.DataBind();
+                return;
+            }
             IList list = this.GetSource();
             string content = "";
             bool alert = false;

@@ -186,12 +186,14 @@ namespace PelraNex.Controls
 				System.ComponentModel.IListSource ls = (System.ComponentModel.IListSource)dataSrc;
 				if(ls.ContainsListCollection)
 				{
-					System.Collections.IList tmplist = (System.Collections.IList)ls;
+					System.Collections.IList tmplist = ls.GetList();
 					if(tmplist.Count == 0)
 					{
 						return false;
 					}
-					list = (System.Collections.IList)tmplist[0];
+					// Its one item lists the inner lists (a data set's tables) as properties; the
+					// first is taken.
+					list = (System.Collections.IList)((System.ComponentModel.ITypedList)tmplist).GetItemProperties(new System.ComponentModel.PropertyDescriptor[0])[0].GetValue(tmplist[0]);
 				}
 				else
 				{
@@ -270,7 +272,7 @@ namespace PelraNex.Controls
 				{
 					if(name.ToLower() == "item")
 					{
-						if(pro.GetIndexParameters()[0].ParameterType == typeof(string))
+						if(pro.GetIndexParameters().Length > 0 && pro.GetIndexParameters()[0].ParameterType == typeof(string))
 						{
 							return pro;
 						}

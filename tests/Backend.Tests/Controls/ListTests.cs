@@ -158,6 +158,22 @@ namespace Backend.Tests.Controls
 
             Assert.Contains("<ol><li>1 A</li><li class=\"alt\">2 B</li></ol>", html);
             Assert.Contains("C has 30 pages", html);
+
+            // A data set's first table, as the list's source and as a property of the viewed object
+            // (which also has a plain property named Item); without a source the list binds nothing.
+            DataSet shelf = new DataSet();
+            shelf.Tables.Add("books").Columns.Add("Name");
+            shelf.Tables[0].Rows.Add("D");
+            MetaDataList fromSet = new MetaDataList { ItemFormatString = "<p>{Name}</p>", DataSource = shelf };
+            fromSet.DataBind();
+            MetaDataView shelfView = new MetaDataView { FormatString = "Shelf: {Shelf,a='[#Name#];'}{Missing}", DataSource = new { Shelf = shelf, Item = "plain" } };
+            shelfView.DataBind();
+            new MetaDataList().DataBind();
+
+            html = ControlPage.Render(fromSet, shelfView);
+
+            Assert.Contains("<p>D</p>", html);
+            Assert.Contains("Shelf: D;", html);
         }
 
         [Fact]
