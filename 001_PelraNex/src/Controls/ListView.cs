@@ -257,8 +257,10 @@ namespace PelraNex.Controls {
 			set {
 				// Exact type tests: DataTable binds its default view, and DataSet binds only its
 				// first table. A DataSet with no tables, or a value that is not an IList, leaves
-				// the previous source in place.
-				if(value.GetType() == typeof(DataTable)) {
+				// the previous source in place; null clears it.
+				if(value == null) {
+					_DataSource = null;
+				}else if(value.GetType() == typeof(DataTable)) {
 					_DataSource = ((IListSource)value).GetList();
 				}else if(value.GetType() == typeof(DataSet)) {
 					DataSet ds =(DataSet)value;

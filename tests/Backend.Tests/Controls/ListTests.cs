@@ -47,6 +47,10 @@ namespace Backend.Tests.Controls
             string html = ControlPage.Render(list);
 
             Assert.Contains("Title 1</a></li><hr /><li>", html);
+
+            // Setting the source to null clears the rows bound before.
+            list.DataSource = null;
+            Assert.DoesNotContain("Title 1", ControlPage.Render(list));
         }
 
         [Fact]
