@@ -59,8 +59,8 @@ namespace PelraNex.Controls
 		protected override void Render(HtmlTextWriter writer)
 		{
 			this.AddAttributesToRender(writer);
-			if (Margin > 0) writer.AddStyleAttribute(HtmlTextWriterStyle.Margin, Margin.ToString());
-			if (Padding > 0) writer.AddStyleAttribute(HtmlTextWriterStyle.Padding,Padding.ToString());
+			if (Margin > 0) writer.AddStyleAttribute(HtmlTextWriterStyle.Margin, Margin.ToString() + "px");
+			if (Padding > 0) writer.AddStyleAttribute(HtmlTextWriterStyle.Padding,Padding.ToString() + "px");
 			writer.RenderBeginTag(HtmlTextWriterTag.Div);
 			if (ImageUrl != string.Empty) RenderImage(writer);
 			writer.RenderBeginTag(HtmlTextWriterTag.Span);

@@ -487,10 +487,10 @@ function getLeft(e){
         {
             AddAttributesToRender(writer);
             if ( Margin > 0 ) {
-                writer.AddStyleAttribute(HtmlTextWriterStyle.Margin , Margin.ToString());
+                writer.AddStyleAttribute(HtmlTextWriterStyle.Margin , Margin.ToString() + "px");
             }
             if ( Padding > 0 ) {
-                writer.AddStyleAttribute(HtmlTextWriterStyle.Padding , Padding.ToString());
+                writer.AddStyleAttribute(HtmlTextWriterStyle.Padding , Padding.ToString() + "px");
             }
             if ( Align != HorizontalAlign.NotSet ) {
                 writer.AddStyleAttribute(HtmlTextWriterStyle.TextAlign , Align.ToString());

@@ -24,6 +24,8 @@ namespace Backend.Tests.Controls
             sub.Text = "Sub";
             sub.NavigateUrl = "~/sub.aspx";
             more.ChildItems.Add(sub);
+            bar.Margin = 4;
+            bar.Padding = 2;
 
             string html = ControlPage.Render(bar);
 
@@ -32,6 +34,7 @@ namespace Backend.Tests.Controls
             Assert.Contains("onmouseover=\"Hover(this,menu_MenuItem1_items,0,", html);
             Assert.Contains("<div id=\"menu_MenuItem1_items\"", html);
             Assert.Contains("<a href=\"/sub.aspx\">Sub</a>", html);
+            Assert.Contains("margin:4px;padding:2px;", html);
         }
 
         [Fact]
@@ -109,6 +112,7 @@ namespace Backend.Tests.Controls
             bar.Text = "You are at:";
             bar.Nodes.Add("Forum", "/forum/default.aspx");
             bar.Nodes.Add("Post", "");
+            bar.Margin = 3;
 
             string html = WebHost.Render(bar);
 
@@ -116,6 +120,7 @@ namespace Backend.Tests.Controls
             Assert.Contains("<a href=\"/forum/default.aspx\">Forum</a>", html);
             Assert.Contains("Post", html);
             Assert.DoesNotContain("href=\"\"", html);
+            Assert.Contains("margin:3px;", html);
         }
 
         [Fact]
