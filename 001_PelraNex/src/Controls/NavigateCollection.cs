@@ -578,8 +578,9 @@ namespace PelraNex.Controls
 
 		void IList.RemoveAt(int index)
 		{
+			// The entry is removed by its text, the key; the indexer gives its url.
 			IList ilist = (IList)this;
-			ilist.Remove(ilist[index]);
+			ilist.Remove(Keys[index]);
 		}
 		#endregion
 	}

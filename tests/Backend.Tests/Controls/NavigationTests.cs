@@ -121,6 +121,11 @@ namespace Backend.Tests.Controls
             Assert.Contains("Post", html);
             Assert.DoesNotContain("href=\"\"", html);
             Assert.Contains("margin:3px;", html);
+
+            // A node taken out through IList by its position.
+            ((System.Collections.IList)bar.Nodes).RemoveAt(0);
+            Assert.Equal(1, bar.Nodes.Count);
+            Assert.Equal("Post", bar.Nodes.Keys[0]);
         }
 
         [Fact]
