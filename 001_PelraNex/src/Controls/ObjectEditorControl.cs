@@ -278,8 +278,8 @@ namespace PelraNex.Controls
                             else
                             {
                                 // Other types are converted, for example the string "42" to the
-                                // int 42.
-                                item.SetValue(data, Convert.ChangeType(value.Value, type), null);
+                                // int 42, and to int for an int? property.
+                                item.SetValue(data, Convert.ChangeType(value.Value, Nullable.GetUnderlyingType(type) ?? type), null);
                             }
 
                         }

@@ -300,9 +300,9 @@ namespace PelraNex.Controls
                     {
                         try
                         {
-                        // The text is converted to the property's type; text that does not
-                        // convert makes that property skipped.
-                        info.SetValue(o,Convert.ChangeType(box.Text,info.PropertyType),null);
+                        // The text is converted to the property's type (to int for an int?); text
+                        // that does not convert makes that property skipped.
+                        info.SetValue(o,Convert.ChangeType(box.Text,Nullable.GetUnderlyingType(info.PropertyType) ?? info.PropertyType),null);
                         }
                         catch
                         { 

@@ -236,6 +236,7 @@ namespace Backend.Tests.Controls
             public string Name { get; set; }
             public string City { get; set; }
             public int Age { get; set; }
+            public int? Floor { get; set; }
         }
 
         [Fact]
@@ -256,10 +257,11 @@ namespace Backend.Tests.Controls
         {
             Profile profile = new Profile { Name = "Ann", Age = 30 };
 
-            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&Name=Bob&Age=42&save=Save", null, () => new Control[] {
+            ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&Name=Bob&Age=42&Floor=3&save=Save", null, () => new Control[] {
                 new TextEditorControl { ID = "edit", AcceptButton = "save", DataSource = profile }, new Button { ID = "save" } });
 
             Assert.Equal(42, profile.Age);
+            Assert.Equal(3, profile.Floor);
         }
 
         [Fact]
@@ -288,18 +290,19 @@ namespace Backend.Tests.Controls
         {
             Profile profile = new Profile { Name = "Ann", Age = 30 };
             string skin = Skins.Add("ProfileEditor.ascx", "<t:ValueBox ID=\"Name\" runat=\"server\" />"
-                + "<t:ValueBox ID=\"Age\" runat=\"server\" /><asp:Button ID=\"Save\" runat=\"server\" />");
+                + "<t:ValueBox ID=\"Age\" runat=\"server\" /><t:ValueBox ID=\"Floor\" runat=\"server\" /><asp:Button ID=\"Save\" runat=\"server\" />");
             Func<ObjectEditorControl> editor = () =>
                 new ObjectEditorControl { ID = "edit", FileUrl = skin, AcceptButton = "Save", DataSource = profile };
 
             string form = ControlPage.Render(editor());
             // The form comes back (as a GET, with the page's state) with the boxes changed and Save pressed.
-            ControlPage.RenderAt("http://127.0.0.1/controls.aspx?edit%24ctl00%24Name=Bob&edit%24ctl00%24Age=42&edit%24ctl00%24Save="
+            ControlPage.RenderAt("http://127.0.0.1/controls.aspx?edit%24ctl00%24Name=Bob&edit%24ctl00%24Age=42&edit%24ctl00%24Floor=5&edit%24ctl00%24Save="
                 + Hidden(form, "__VIEWSTATE") + Hidden(form, "__EVENTVALIDATION"), editor());
 
             Assert.Contains("value=\"Ann\"", form);
             Assert.Equal("Bob", profile.Name);
             Assert.Equal(42, profile.Age); // the posted text, converted to the property's type
+            Assert.Equal(5, profile.Floor);
         }
 
         // "&name=value" of a hidden field the page wrote, to post back.
