@@ -73,9 +73,15 @@ namespace PelraNex.Controls
 			TextStyle.AddAttributesToRender(writer);
 			writer.RenderBeginTag(HtmlTextWriterTag.Td);
 			writer.WriteLine("<!-- {0} -->", "正文");
+			//滚动时正文放在一个可滚动的 div 中
 			if (IsScroll)
+			{
 				writer.AddAttribute("Style", "OVERFLOW:auto;HEIGHT:" + TextStyle.Height + ";WIDTH:" + TextStyle.Width + ";");
+				writer.RenderBeginTag(HtmlTextWriterTag.Div);
+			}
 			writer.Write(Text);
+			if (IsScroll)
+				writer.RenderEndTag();
 			writer.RenderEndTag();
 			writer.RenderEndTag();
 

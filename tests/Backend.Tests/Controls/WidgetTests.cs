@@ -229,6 +229,12 @@ namespace Backend.Tests.Controls
             Assert.Contains("A post", html);
             Assert.Contains("Body text", html);
             Assert.Contains("<a href=\"/comments.aspx\">Comments</a>", html);
+
+            // A scrolling text sits in a box of the text style's size.
+            post.IsScroll = true;
+            post.TextStyle.Height = 100;
+            html = ControlPage.Render(post);
+            Assert.Matches("<div style=\"OVERFLOW:auto;HEIGHT:100px;WIDTH:;\">\\s*Body text\\s*</div></td>", html);
         }
 
         public class Profile
