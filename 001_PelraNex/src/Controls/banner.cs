@@ -349,13 +349,11 @@ function changeTab(id,idx,len,css,hcss){
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
             writer.AddStyleAttribute("margin", "0px");
             writer.RenderBeginTag(HtmlTextWriterTag.Ul);
-            // Tabs without an ID get this.ID + "_tab" + index, e.g. panel "tp" gives "tp_tab0",
-            // "tp_tab1"; changeTab rebuilds ids the same way. Only that assignment is conditional,
-            // the lines below run for every tab.
+            // Every tab gets this.ID + "_Tab" + index, e.g. panel "tp" gives "tp_Tab0", "tp_Tab1",
+            // whatever ID it had; changeTab rebuilds ids the same way.
             int idx = 0;
             foreach (TabItem item in Items)
             {
-                if (item.ID == String.Empty)
                     item.ID = this.ID + "_Tab" + idx.ToString();
                     item.Style.AddAttributesToRender(writer);
                     // The first tab starts selected, matching the first content pane, which is the
@@ -365,7 +363,7 @@ function changeTab(id,idx,len,css,hcss){
                     writer.AddStyleAttribute("float", "left");
                     writer.AddAttribute("id", item.ID);
                     // Example: panel "tp", second of three tabs, classes "on" and "off" gives
-                    // changeTab('tp_tab',1,3,'on','off');
+                    // changeTab('tp_Tab',1,3,'on','off');
                     writer.AddAttribute("onmouseover", "changeTab('" + this.ID + "_Tab'," + idx.ToString() + "," + Items.Count.ToString() + ",'" + SelectCss + "','" + HideCss + "');");
                     writer.RenderBeginTag(HtmlTextWriterTag.Li);
 

@@ -171,12 +171,17 @@ namespace Backend.Tests.Controls
             a.Text = "Forum";
             a.NavigateUrl = "forum.aspx";
             panel.Items.Add(a);
+            // A tab with an ID of its own takes the id that changeTab looks for.
+            panel.Items.Add(new TabItem { Text = "News" });
+            panel.Items[1].ID = "news";
 
             string html = ControlPage.Render(panel);
 
-            Assert.Contains("changeTab(&#39;panel_Tab&#39;,0,1,", html);
+            Assert.Contains("changeTab(&#39;panel_Tab&#39;,0,2,", html);
             Assert.Contains("Forum</a>", html);
             Assert.Contains("id=\"panel_Tab0_content\"", html);
+            Assert.Contains("id=\"panel_Tab1\"", html);
+            Assert.Contains("id=\"panel_Tab1_content\"", html);
         }
 
         [Fact]
