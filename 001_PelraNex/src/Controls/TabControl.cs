@@ -726,13 +726,17 @@ namespace PelraNex.Controls{
 		/// Register the javascript method for a post-back event.
 		/// </summary>
 		private void RegisterClientScript() {
-			if (Page == null)
+			// Without pages nothing is rendered, and there is no page for the hidden field.
+			if (Page == null || TabPages.Count == 0)
 				return;
 				
 			string itemsarray = "";
 			for (int i = 0; i < TabPages.Count; i++) {
 				TabPage page = TabPages[i];
-				if (i > 0) {
+				// A hidden page renders no elements for the script to find.
+				if (!page.Visible)
+					continue;
+				if (itemsarray.Length > 0) {
 					itemsarray += ",";
 				}
 				itemsarray += "'"+page.ClientID +"'";
@@ -746,8 +750,8 @@ namespace PelraNex.Controls{
 			}
 			
 			string arrayname = ClientID+"_items";
-			// The array lists every page, visible or not, in collection order. The client script
-			// hides each entry's "_content" element on hover.
+			// The array lists every visible page in collection order. The client script hides each
+			// entry's "_content" element on hover.
 			Page.ClientScript.RegisterArrayDeclaration(arrayname,itemsarray);
 		}
 
@@ -795,7 +799,8 @@ function __tabcontrolmouseover(itemArray,selectId,cssCurrent,css){
 				
 				TabPage item = ItemByIndex(value);
 				
-				if (item != null) {
+				// A page chosen in this request (by the page's code or a posted button) is kept.
+				if (item != null && !ViewState.IsItemDirty("CurrentPage")) {
 					this.CurrentPage = item.Title;
 				}
 			}

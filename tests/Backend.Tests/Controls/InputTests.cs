@@ -93,8 +93,8 @@ namespace Backend.Tests.Controls
 
             string html = ControlPage.Render(sizes, colors);
 
-            Assert.Equal(1, Regex.Matches(html, "<option value=\"0\">Fixed</option>").Count);
-            Assert.Equal(1, Regex.Matches(html, "<option value=\"\">颜色</option>").Count);
+            Assert.Single(Regex.Matches(html, "<option value=\"0\">Fixed</option>"));
+            Assert.Single(Regex.Matches(html, "<option value=\"\">颜色</option>"));
             Assert.Contains("<option value=\"1\">Fill</option>", html);
             Assert.Contains("<option value=\"\">颜色</option>", html);
             Assert.Contains("background-color:#ff0000", html);

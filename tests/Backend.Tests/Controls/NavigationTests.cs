@@ -1,4 +1,6 @@
+using System;
 using System.Text.RegularExpressions;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PelraNex.Controls;
@@ -124,8 +126,7 @@ namespace Backend.Tests.Controls
 
             // A node taken out through IList by its position.
             ((System.Collections.IList)bar.Nodes).RemoveAt(0);
-            Assert.Equal(1, bar.Nodes.Count);
-            Assert.Equal("Post", bar.Nodes.Keys[0]);
+            Assert.Equal("Post", Assert.Single(bar.Nodes.Keys));
         }
 
         [Fact]
@@ -154,12 +155,33 @@ namespace Backend.Tests.Controls
             second.Controls.Add(new Literal { Text = "second body" });
             tabs.TabPages.Add(first);
             tabs.TabPages.Add(second);
+            // A hidden page, whose elements are not rendered, is left out of the script's pages.
+            tabs.TabPages.Add(new TabPage { Title = "Third", Visible = false });
 
             string html = ControlPage.Render(tabs);
 
             Assert.Contains("__doPostBack(&#39;tabs&#39;,&#39;Second&#39;)", html);
             Assert.Contains("first body", html);
             Assert.Contains("_content\" style=\"display:none;\">", html);
+            Assert.Contains("var tabs_items =  new Array('" + first.ClientID + "','" + second.ClientID + "');", html);
+
+            // A tab control without pages renders without them.
+            ControlPage.Render(new TabControl { ID = "empty" });
+
+            // A page chosen by a posted button is kept over the one the state cookie remembers.
+            Func<Control[]> build = () =>
+            {
+                HttpContext.Current.Request.Cookies.Add(new HttpCookie("TabMenuBar:tabs", "0"));
+                TabControl again = new TabControl { ID = "tabs" };
+                again.TabPages.Add(new TabPage { Title = "First" });
+                again.TabPages.Add(new TabPage { Title = "Second" });
+                again.TabPages[0].Controls.Add(new Literal { Text = "first body" });
+                again.TabPages[1].Controls.Add(new Literal { Text = "second body" });
+                return new Control[] { again };
+            };
+            html = ControlPage.Request("http://127.0.0.1/controls.aspx", null, null, build);
+            html = ControlPage.Request("http://127.0.0.1/controls.aspx", ViewPage.Back(html, "__VIEWSTATE=&tabs%3ASecond=Second"), null, build);
+            Assert.Matches("_content\">\\s*second body", html);
         }
 
         [Fact]
