@@ -31,12 +31,13 @@ namespace PelraNex.Controls
         string _script = @"
 <script language='javascript'>
 <!--
-var nn=1;
-var key=0;
-var tt;
-function change_img() { 
-   if(key==0){
-      key=1;
+var [UniqueID]_nn=1;
+var [UniqueID]_key=0;
+var [UniqueID]_tt;
+function [UniqueID]_change_img() { 
+   var nn=[UniqueID]_nn;
+   if([UniqueID]_key==0){
+      [UniqueID]_key=1;
    }else if(document.all){
        document.getElementById('[UniqueID]_pic').filters[0].Apply();
        document.getElementById('[UniqueID]_pic').filters[0].Play(duration=2);
@@ -54,11 +55,12 @@ function change_img() {
     if(nn>[count]){
         nn=1;
     }
-    tt=setTimeout('change_img()',4000);
+    [UniqueID]_nn=nn;
+    [UniqueID]_tt=setTimeout('[UniqueID]_change_img()',4000);
  }
- function changeimg(n){ 
-     nn=n;window.clearInterval(tt);
-     change_img();
+ function [UniqueID]_changeimg(n){ 
+     [UniqueID]_nn=n;window.clearInterval([UniqueID]_tt);
+     [UniqueID]_change_img();
  } 
 //-->                
 </script>";
@@ -161,7 +163,7 @@ function change_img() {
             objArray[0] = base.SaveViewState();
             objArray[1] = (_numberStyle == null) ? null : ((IStateManager)_numberStyle).SaveViewState();
             objArray[2] = (_currentNumberStyle == null) ? null : ((IStateManager)_currentNumberStyle).SaveViewState();
-            objArray[3] = ((IStateManager)_items).SaveViewState();
+            objArray[3] = (_items == null) ? null : ((IStateManager)_items).SaveViewState();
             for (int i = 0; i < objArray.Length; i++)
             {
                 if (objArray[i] != null)
@@ -244,7 +246,7 @@ function change_img() {
             for (int i = 1; i < Items.Count + 1; i++)
             {
                 HyperLink link2 = new HyperLink();
-                link2.NavigateUrl = "javascript:changeimg(" + i+");";
+                link2.NavigateUrl = "javascript:" + UniqueID + "_changeimg(" + i+");";
                 link2.Target = "_self";
                 link2.Attributes.Add("id", this.UniqueID + "_index" + i);
                 link2.ApplyStyle(NumberStyle);
@@ -274,14 +276,16 @@ function change_img() {
                 urls[i] = Utils.ResolveUrl(item.NavigateUrl);
             }
 
+            // The script's functions and variables are named after the rotator, so each rotator on a
+            // page registers its own; the style is shared.
             string key = "Meta.Controls.AdRotator.ScriptKey";
-            if (!Page.ClientScript.IsClientScriptBlockRegistered(key))
+            if (!Page.ClientScript.IsClientScriptBlockRegistered(typeof(string), key + this.UniqueID))
             {
                 string js = _script.Replace("[UniqueID]", this.UniqueID);
                 js = js.Replace("[count]", Items.Count.ToString());
                 js = js.Replace("[axx]", NumberStyle.CssClass);
                 js = js.Replace("[bxx]", CurrentNumberStyle.CssClass);
-                Page.ClientScript.RegisterClientScriptBlock(typeof(string), key, js);
+                Page.ClientScript.RegisterClientScriptBlock(typeof(string), key + this.UniqueID, js);
                 Page.ClientScript.RegisterClientScriptBlock(typeof(string), key + "2", _style );
             }
 
@@ -290,7 +294,7 @@ function change_img() {
             arrayName = this.UniqueID + "_urls";
             Page.ClientScript.RegisterArrayDeclaration(arrayName, "'" + String.Join("','", urls) + "'");
 
-            Page.ClientScript.RegisterStartupScript(this.GetType(), this.GetType().ToString(), "<script language = 'javascript'>change_img();</script>");
+            Page.ClientScript.RegisterStartupScript(this.GetType(), this.GetType().ToString() + this.UniqueID, "<script language = 'javascript'>" + this.UniqueID + "_change_img();</script>");
             base.OnPreRender(e);
         }
 

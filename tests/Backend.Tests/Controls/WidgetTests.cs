@@ -137,12 +137,20 @@ namespace Backend.Tests.Controls
             two.NavigateUrl = "two.aspx";
             rotator.Items.Add(one);
             rotator.Items.Add(two);
+            // A second rotator on the page runs a script of its own; a hidden one, never
+            // rendered, saves its state without items.
+            ImageRotator other = new ImageRotator();
+            other.ID = "rot2";
+            other.Items.Add(new ImageItem { ImageUrl = "/pics/3.jpg" });
 
-            string html = ControlPage.Render(rotator);
+            string html = ControlPage.Render(rotator, other, new ImageRotator { ID = "off", Visible = false });
 
             Assert.Contains("/pics/1.jpg", html);
             Assert.Contains("/pics/2.jpg", html);
-            Assert.Contains("changeimg(", html);
+            Assert.Contains("javascript:rot_changeimg(2);", html);
+            Assert.Contains("function rot2_change_img()", html);
+            Assert.Contains("rot_change_img();</script>", html);
+            Assert.Contains("rot2_change_img();</script>", html);
         }
 
         [Fact]
