@@ -252,12 +252,10 @@ function __getFileName(e)
 
         public void ShowModalDialog()
         {
-            System.Web.HttpResponse response = System.Web.HttpContext.Current.Response;
-
             string url = string.Format(showScript,
                 _control.ClientID
-                , ResolveUrl(FormURL)
-                , "",
+                , ResolveUrl(FormURL) + (FormURL.IndexOf('?') < 0 ? "?" : "&")
+                , _control.ClientID,
                 DialogWidth,
                 DialogHeight,
                 Status,
@@ -265,12 +263,13 @@ function __getFileName(e)
                 Scroll,
                 Totalize ? "false" : "true");
 
-            response.Write(url);
+            // Run as a script once the page's fields are there.
+            Page.ClientScript.RegisterStartupScript(GetType(), UniqueID + "_show", url, true);
         }
 
         public void CloseWindow(string returnValue)
         {
-            Context.Response.Write(string.Format(returnValue, _control.ClientID));
+            Page.ClientScript.RegisterStartupScript(GetType(), UniqueID + "_close", string.Format(this.returnValue, returnValue), true);
         }
 
         protected override void CreateChildControls()
@@ -329,8 +328,8 @@ function __getFileName(e)
                 string[] temp = url.Split('?');
                 if (temp.Length == 1)
                     formUrl += "?";
-                else if (temp.Length == 3)
-                    formUrl += "|";
+                else
+                    formUrl += "&";
 
                 string window_url = string.Format(showScript, 
                     _control.ClientID,
@@ -361,7 +360,7 @@ function __getFileName(e)
         {
             string rv = OnClosing();
 
-            Context.Response.Write(string.Format(returnValue, rv));
+            Page.ClientScript.RegisterStartupScript(GetType(), UniqueID + "_close", string.Format(returnValue, rv), true);
         }
 
         public string GetValue()

@@ -65,13 +65,38 @@ namespace Backend.Tests.Controls
             dialog.DialogWidth = 300;
             dialog.DialogHeight = 200;
             dialog.Text = "Choose";
+            // A form URL with a query of its own takes fn after an &.
+            ModalDialogA query = new ModalDialogA { ID = "kind", FormURL = "~/pick.aspx?kind=color", InputId = "colour" };
+            System.Web.UI.HtmlControls.HtmlInputHidden colour = new System.Web.UI.HtmlControls.HtmlInputHidden { ID = "colour" };
 
-            string html = ControlPage.Render(dialog);
+            string html = ControlPage.Render(dialog, colour, query);
 
             Assert.Contains("function __modalsetvalue(id,val,clear)", html);
             Assert.Contains("window.showModalDialog(&#39;/pick.aspx?fn=&#39;", html);
             Assert.Contains("dialogWidth=300px;dialogHeight=200px;status=No;resizable=No;scroll=No", html);
             Assert.Contains("Choose", html);
+            Assert.Contains("window.showModalDialog(&#39;/pick.aspx?kind=color&amp;fn=&#39;", html);
+        }
+
+        [Fact]
+        public void ModalDialogAOpensAndClosesFromThePagesCode()
+        {
+            Func<Control[]> build = () =>
+            {
+                ModalDialogA dialog = new ModalDialogA { ID = "pick", FormURL = "~/pick.aspx" };
+                Button open = new Button { ID = "open" };
+                open.Click += (sender, e) => dialog.ShowModalDialog();
+                Button close = new Button { ID = "close" };
+                close.Click += (sender, e) => dialog.CloseWindow("blue");
+                return new Control[] { dialog, open, close };
+            };
+
+            string html = ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&open=open", null, build);
+            Assert.Matches("<script[^>]*>\\s*(//<!\\[CDATA\\[\\s*)?javascript:__modalsetvalue\\('____META_CONTROL_RETURNVALUE',window.showModalDialog\\('/pick.aspx\\?fn='", html);
+            Assert.Contains("document.getElementById('____META_CONTROL_RETURNVALUE').value", html);
+
+            html = ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&close=close", null, build);
+            Assert.Matches("<script[^>]*>\\s*(//<!\\[CDATA\\[\\s*)?javascript:window.returnValue='blue';window.close\\(\\);", html);
         }
 
         [Fact]
@@ -99,7 +124,7 @@ namespace Backend.Tests.Controls
             string button = Regex.Match(html, "name=\"([^\"]*)\" value=\"Done\"").Groups[1].Value;
             string answer = ControlPage.Request("http://127.0.0.1/controls.aspx", "__VIEWSTATE=&" + button + "=Done", null, build);
 
-            Assert.Contains("javascript:window.returnValue='red';window.close();", answer);
+            Assert.Matches("<script[^>]*>\\s*(//<!\\[CDATA\\[\\s*)?javascript:window.returnValue='red';window.close\\(\\);", answer);
         }
 
         [Fact]
