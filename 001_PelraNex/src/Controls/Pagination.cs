@@ -507,11 +507,13 @@ namespace PelraNex.Controls
 			{
 				if (Context != null)
 				{
-					string url = Context.Request.Url.ToString();
-					int iTemp = 0;
-					if ((iTemp = url.IndexOf("page=")) > 0)
+					string url = Context.Request.Url.GetLeftPart(UriPartial.Path);
+					// 保留查询中除 page 以外的参数，不论 page 在什么位置
+					System.Collections.Specialized.NameValueCollection query = HttpUtility.ParseQueryString(Context.Request.Url.Query);
+					query.Remove("page");
+					if (query.Count > 0)
 					{
-						url = url.Substring(0, iTemp - 1);
+						url += "?" + query.ToString();
 					}
 					if (url.IndexOf("?") > 0)
 					{

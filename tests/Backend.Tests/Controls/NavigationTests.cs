@@ -218,6 +218,10 @@ namespace Backend.Tests.Controls
             Assert.Contains("记录总数:45 总页数:5 当前页:2", html);
             Assert.Contains("href=\"http://127.0.0.1/controls.aspx?page=5\"", html);
             Assert.Contains(">首页</a>", html);
+
+            // The other parameters of the query stay, before or after the page, whatever their names.
+            html = ControlPage.RenderAt("http://127.0.0.1/controls.aspx?page=2&forumid=7&startpage=1", new Pagination { PageSize = 10, TotalData = 45 });
+            Assert.Contains("href=\"http://127.0.0.1/controls.aspx?forumid=7&amp;startpage=1&amp;page=5\"", html);
         }
 
         [Fact]
