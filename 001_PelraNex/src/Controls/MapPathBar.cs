@@ -50,14 +50,14 @@ namespace PelraNex.Controls
                  {
                      string url =PelraNex.Utils.ResolveUrl(item.Value);
 
-                     text = text+ " href =" + url;
+                     text = text+ " href=\"" + System.Web.HttpUtility.HtmlAttributeEncode(url) + "\"";
                  }
 
                  foreach(string name in item.Attributes.Keys)
                  {
                      string value = item.Attributes[name];
 
-                     text = text + " " + name + "=" + value;
+                     text = text + " " + name + "=\"" + System.Web.HttpUtility.HtmlAttributeEncode(value) + "\"";
                  }
 
                  text = text+ ">" +item.Text + "</a>";
