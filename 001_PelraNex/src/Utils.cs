@@ -1,6 +1,4 @@
 using System;
-using System.Security.Cryptography;
-using System.Text;
 using System.Web;
 using PelraNex.Configuration;
 
@@ -11,18 +9,6 @@ namespace PelraNex
 	/// </summary>
 	public class Utils
 	{
-		/// <summary>
-		/// 字符串的 MD5 值（UTF-8，32 位大写十六进制）
-		/// </summary>
-		public static string MD5(string str)
-		{
-			byte[] hash = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(str ?? ""));
-			StringBuilder sb = new StringBuilder();
-			foreach (byte b in hash)
-				sb.Append(b.ToString("X2"));
-			return sb.ToString();
-		}
-
 		/// <summary>
 		/// 判断字符串是否在数组中
 		/// </summary>
