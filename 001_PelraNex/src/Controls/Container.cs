@@ -1,198 +1,79 @@
-using System;
-using System.Web.UI;
-using System.Web.UI.WebControls;
-using System.Web;
-using System.Drawing;
-using System.ComponentModel;
-using WC = System.Web.UI.WebControls;
+namespace PelraNex.Controls {
+	using System;
+	using System.ComponentModel;
+	using System.Web;
+	using System.Web.SessionState;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	
+	/// <summary>
+	/// A boxed panel: an outer div, the header, a content div with id "{ID}-content", and an
+	/// optional footer.
+	/// </summary>
+	public abstract class Container : WebControl {
+		protected TitleBar _Header;
+		protected TitleBar _Footer;
+		public Container() {
+			_Header = new TitleBar(this);
+			_Footer = new TitleBar(this);
+		}
+		protected override void OnPreRender(EventArgs e) {
+			if(ID == null) {
+				ID = UniqueID;
+			}
+			base.OnPreRender (e);
+		}
+		protected override void AddAttributesToRender(HtmlTextWriter writer) {
+			base.AddAttributesToRender (writer);
+		}
 
-namespace PelraNex.Controls
-{
-    /// <summary>
-    /// Renders as a div. It fills the area named by ContentControl, inside the loaded file, with a
-    /// type, a file and/or a provider, and puts Text into the control named by TextControl.
-    /// </summary>
-    [ToolboxData("<{0}:Container runat=server></{0}:Container>"),
-     ToolboxBitmap(typeof(Container), "Resource.Common.bmp")]    
-    public class Container : BaseTemplateControl
-    {
-        private Control container;
+		[Category("Styles"), DefaultValue(""),PersistenceMode(PersistenceMode.InnerProperty),MergableProperty(false)]
+		public virtual TitleBar Header {
+			get {
+				return _Header;
+			}
+		}
+		[Category("Styles"), DefaultValue(""),PersistenceMode(PersistenceMode.InnerProperty),MergableProperty(false)]
+		public virtual TitleBar Footer {
+			get {
+				return _Footer;
+			}
+		}
+		[Category("Appearance"), DefaultValue(""),PersistenceMode(PersistenceMode.Attribute)]
+		public bool ShowFooter {
+			get {
+				object obj = ViewState["ShowFooter"];
+				// Defaults to true when unset, so the footer shows unless it is turned off.
+				return obj == null || (bool)obj;
+			}
+			set {
+				ViewState["ShowFooter"] = value;
+			}
+		}
 
-        protected override HtmlTextWriterTag TagKey
-        {
-            get { return HtmlTextWriterTag.Div; }
-        }
-
-        protected override void AttachChildControls()
-        {
-            // container is only set by TemplateInstantiate, so without a ContentTemplate no type,
-            // file or provider content is added.
-            if (container != null)
-            {
-                Control ctrl = null;
-                if (!string.IsNullOrEmpty(ContentType))
-                {
-                    // Two parts mean "TypeName,AssemblyName": "My.Widget,MyLib" loads
-                    // ~/bin/MyLib.dll. Any other count, such as a fully qualified name with
-                    // version, goes to Type.GetType instead.
-                    string[] ctrlInfo = ContentType.Split(new char[] { ',' });
-                    if (ctrlInfo.Length == 2)
-                    {
-                        System.Reflection.Assembly asm = System.Reflection.Assembly.LoadFrom(MContext.Current.MapPath("~/bin/" + ctrlInfo[1] + ".dll"));
-                        // Passing true makes a missing type throw rather than return null.
-                        Type type = asm.GetType(ctrlInfo[0], true);
-                        ctrl = (Control)Activator.CreateInstance(type);
-                    }
-                    else
-                    {
-                        Type type = Type.GetType(ContentType);
-                        ctrl = (Control)type.Assembly.CreateInstance(type.FullName);
-                    }
-                    container.Controls.Add(ctrl);
-                }
-                // The three sources are not exclusive. Each non-empty one is appended, in the
-                // order type, file, provider.
-                if (!string.IsNullOrEmpty(ContentFileUrl))
-                {
-                    ctrl = Page.LoadControl(Utils.ResolveSinkUrl(ContentFileUrl));
-                    container.Controls.Add(ctrl);
-                }
-                if (!string.IsNullOrEmpty(ProviderName))
-                {
-                    // The provider instance must itself be a Control for this cast.
-                    ctrl = (Control)Configuration.ProviderManager.Instance(ProviderName);
-                    container.Controls.Add(ctrl);
-                }
-
-            }
-        }
-        protected override void TemplateInstantiate(ITemplate template)
-        {
-            // Uses the overridden FindControl, so the area can live inside the file control.
-            container = FindControl(ContentControl);
-            
-            PlaceHolder holder = new PlaceHolder();
-            container.Controls.Add(holder);
-            template.InstantiateIn(holder);
-        }
-
-        protected override void OnPreRender(EventArgs e)
-        {
-            // Runs in PreRender, so a Text changed by postback events is the one shown.
-            Control text = FindControl(TextControl);
-            if (text != null)
-            {
-                Literal literal = new Literal();
-                literal.Text = this.Text;
-                // A leading '$' marks a resource key: "$Welcome" shows
-                // ResourceManager.GetString("Welcome").
-                if (literal.Text.Length > 0 && literal.Text[0] == '$')
-                {
-                    
-                    literal.Text = ResourceManager.GetString(literal.Text.Substring(1));
-                }
-                text.Controls.Add(literal);
-            }
-            base.OnPreRender(e);
-        }
-        [DefaultValue("container")
-            , PersistenceMode(PersistenceMode.Attribute)
-            , Category("Appearance")]
-        public string ContentControl
-        {
-            set
-            {
-                // The view state key differs from the property name, and the getter falls back to
-                // "content". Renaming either key loses the stored value.
-                ViewState["ContainerName"] = value;
-            }
-            get
-            {
-                Object o = ViewState["ContainerName"];
-                if (o != null) return (string)o;
-                return "content";
-            }
-        }
-        [PersistenceMode(PersistenceMode.Attribute)
-            , DefaultValue("")
-            , Category("Appearance")]
-        public string TextControl
-        {
-            set
-            {
-                ViewState["TextControl"] = value;
-            }
-            get
-            {
-                Object o = ViewState["TextControl"];
-                if (o != null) return (string)o;
-                return "Title";
-            }
-        }
-        [PersistenceMode(PersistenceMode.Attribute)
-            , DefaultValue("")
-            , Category("Appearance")]
-        public string Text
-        {
-            set
-            {
-                ViewState["Value"] = value;
-            }
-            get
-            {
-                Object o = ViewState["Value"];
-                if (o != null) return (string)o;
-                return string.Empty;
-            }
-        }
-        [PersistenceMode(PersistenceMode.Attribute)
-            , DefaultValue("")
-            , Category("Appearance")]
-        public string ProviderName
-        {
-            set
-            {
-                ViewState["ProviderName"] = value;
-            }
-            get
-            {
-                Object o = ViewState["ProviderName"];
-                if (o != null) return (string)o;
-                return string.Empty;
-            }
-        }
-        [PersistenceMode(PersistenceMode.Attribute)
-            , DefaultValue("")
-            , Category("Appearance")]
-        public string ContentType
-        {
-            set
-            {
-                // Stored under "ControlType", not the property name.
-                ViewState["ControlType"] = value;
-            }
-            get
-            {
-                Object o = ViewState["ControlType"];
-                if (o != null) return (string)o;
-                return string.Empty;
-            }
-        }
-        [PersistenceMode(PersistenceMode.Attribute), DefaultValue(""),
-         Category("Appearance"),
-         Editor(typeof(System.Web.UI.Design.UrlEditor), typeof(System.Drawing.Design.UITypeEditor))]
-        public string ContentFileUrl
-        {
-            set
-            {
-                ViewState["ContentFileUrl"] = value;
-            }
-            get
-            {
-                Object o = ViewState["ContentFileUrl"];
-                if (o != null) return (string)o;
-                return string.Empty;
-            }
-        }
-    }
+		public override void RenderBeginTag( HtmlTextWriter writer) {
+			AddAttributesToRender(writer);
+			writer.RenderBeginTag(HtmlTextWriterTag.Div);
+			// The collapse button targets only the content div, while the close button targets the
+			// whole box by the id the base writes (its ClientID).
+			if(Header.ShowCollapseButton) {
+				_Header.CollapseContentId = ID+"-content";
+			}
+			if(Header.ShowCloseButton) {
+				Header.CloseContentId = ClientID;
+			}
+			Header.RenderControl(writer);
+			writer.AddAttribute(HtmlTextWriterAttribute.Id,ID+"-content");
+			writer.RenderBeginTag(HtmlTextWriterTag.Div);
+		}
+		public override void RenderEndTag(HtmlTextWriter writer) {
+			// Closes the content div first, so the footer sits outside it and stays visible when
+			// the content collapses.
+			writer.RenderEndTag();
+			if(ShowFooter) {
+				_Footer.RenderControl(writer);
+			}
+			writer.RenderEndTag();
+		}
+	}
 }
