@@ -20,10 +20,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["Title"];
-                if (obj2 != null)
+                object obj = this.ViewState["Title"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 if (this.ID != null)
                 {
@@ -36,8 +36,7 @@ namespace PelraNex.Controls
                 TabControl owner = this.Parent as TabControl;
                 if (owner != null)
                 {
-                    string title = Title;
-                    if (owner.CurrentPage == title)
+                    if (owner.CurrentPage == Title)
                     {
                         owner.CurrentPage = value;
                     }
@@ -54,10 +53,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["NavigateUrl"];
-                if (obj2 != null)
+                object obj = this.ViewState["NavigateUrl"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
