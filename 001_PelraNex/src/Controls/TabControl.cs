@@ -447,12 +447,12 @@ namespace PelraNex.Controls{
 							// PageAutoVisible is off, mouseout restores the page named in the
 							// hidden field. When it is on, nothing is restored, so the hovered
 							// page simply disappears.
-							string pav = (PageAutoVisible == false) ? "true" : "false";
+							string restoreCurrent = (PageAutoVisible == false) ? "true" : "false";
 							// "_content" is 8 characters, so this.id.substring(0,
 							// this.id.length-8) turns a page id like "ctl00_tab1_content" back
 							// into the tab id "ctl00_tab1". The suffix must stay in step with the
 							// id written below and with the client script.
-							writer.AddAttribute("onmouseout","__tabcontrolmouseout(this.id.substring(0,this.id.length-8),'"+this.UniqueID+"_CurrentItem','"+CurrentTabStyle.CssClass+"','"+TabStyle.CssClass+"',"+pav+")");
+							writer.AddAttribute("onmouseout","__tabcontrolmouseout(this.id.substring(0,this.id.length-8),'"+this.UniqueID+"_CurrentItem','"+CurrentTabStyle.CssClass+"','"+TabStyle.CssClass+"',"+restoreCurrent+")");
 							writer.AddAttribute("onmouseover","__tabcontrolmouseover("+this.ClientID+"_items,this.id.substring(0,this.id.length-8),'"+CurrentTabStyle.CssClass+"','"+TabStyle.CssClass+"')");
 						}
 						
@@ -469,10 +469,10 @@ namespace PelraNex.Controls{
 									writer.AddStyleAttribute("padding-left",((decimal)TabPages.IndexOf(item) * GetPercent).ToString() + "%");
 								}else{
 									// size by total size to left
-									int width = TabPages.IndexOf(item);
+									int index = TabPages.IndexOf(item);
 									int intWidth = 0;
 									
-									for (int i=0;i<width;i++){
+									for (int i=0;i<index;i++){
 										Unit miWidth = TabPages[i].Width;
 										if (miWidth == Unit.Empty && !TabStyle.Width.IsEmpty){
 											miWidth = TabStyle.Width;
@@ -512,11 +512,11 @@ namespace PelraNex.Controls{
 		private decimal GetPercent {
 			get {
 				if (decPercent == new Decimal(-1)) {
-					Decimal divider = 100;
-					decimal mod = TabPages.Count;
-					if (mod == 0)
-						mod =1;
-					decPercent =divider / mod;
+					Decimal whole = 100;
+					decimal pageCount = TabPages.Count;
+					if (pageCount == 0)
+						pageCount =1;
+					decPercent =whole / pageCount;
 				}
 				return decPercent;
 			}
@@ -535,12 +535,10 @@ namespace PelraNex.Controls{
 				}else{
 					writer.AddStyleAttribute("float","left");
 				}
-				Unit hh = HeaderStyle.Height;
-				if (hh.IsEmpty)
+				if (HeaderStyle.Height.IsEmpty)
 					writer.AddStyleAttribute(HtmlTextWriterStyle.Height,"100%");
 			}else{
-				Unit whh = HeaderStyle.Width;
-				if (whh.IsEmpty)
+				if (HeaderStyle.Width.IsEmpty)
 					writer.AddStyleAttribute(HtmlTextWriterStyle.Width,"100%");
 			}
 
@@ -588,9 +586,8 @@ namespace PelraNex.Controls{
 						}						
 						
 						// height set to maximum if available
-						Unit hh = menuButtonStyle.Height;
 						// With no height set, tabs stretch to the height of the header row.
-						if (hh.IsEmpty)
+						if (menuButtonStyle.Height.IsEmpty)
 							writer.AddStyleAttribute(HtmlTextWriterStyle.Height,"100%");
 						
 					} else {
@@ -609,8 +606,8 @@ namespace PelraNex.Controls{
 						writer.AddAttribute("onmouseover","__tabcontrolmouseover("+ClientID+"_items,this.id,'"+CurrentTabStyle.CssClass+"','"+TabStyle.CssClass+"')");
 						
 						if (FocusCurrent){
-							string pav = (PageAutoVisible == false) ? "true" : "false";
-							writer.AddAttribute("onmouseout","__tabcontrolmouseout(this.id,'"+this.UniqueID+"_CurrentItem','"+CurrentTabStyle.CssClass+"','"+TabStyle.CssClass+"',"+pav+")");
+							string restoreCurrent = (PageAutoVisible == false) ? "true" : "false";
+							writer.AddAttribute("onmouseout","__tabcontrolmouseout(this.id,'"+this.UniqueID+"_CurrentItem','"+CurrentTabStyle.CssClass+"','"+TabStyle.CssClass+"',"+restoreCurrent+")");
 						}
 					}else{
 						// Without mouse-move switching, a click switches pages in the browser
@@ -749,10 +746,9 @@ namespace PelraNex.Controls{
 				Page.ClientScript.RegisterClientScriptBlock(typeof(string),scriptKey,_script,false);
 			}
 			
-			string arrayname = ClientID+"_items";
 			// The array lists every visible page in collection order. The client script hides each
 			// entry's "_content" element on hover.
-			Page.ClientScript.RegisterArrayDeclaration(arrayname,itemsarray);
+			Page.ClientScript.RegisterArrayDeclaration(ClientID+"_items",itemsarray);
 		}
 
 		private static readonly string scriptKey = "PelraNex.Controls.TabMenuBar";
