@@ -229,10 +229,9 @@ namespace PelraNex.Controls
             myState[2] = ((IStateManager)TextNavigates).SaveViewState();
             myState[3] = ((IStateManager)InfoNavigates).SaveViewState();
 
-            Object[] states = myState;
             // Null is returned when all four slots are null, so an unchanged control adds nothing
             // to the page's view state.
-            foreach (Object o in states)
+            foreach (Object o in myState)
             {
                 if (o != null) return myState;
             }
