@@ -138,8 +138,8 @@ namespace PelraNex.Controls {
             ItemStyle.AddAttributesToRender(writer);
             // Vertical floats each item left, so items line up side by side. Horizontal clears
             // each item onto its own line and floats the image and body blocks beside each other.
-            bool h = Orientation == Orientation.Vertical;
-            if (h) {
+            bool vertical = Orientation == Orientation.Vertical;
+            if (vertical) {
                 writer.AddStyleAttribute("float", "left");
             } else {
                 writer.AddStyleAttribute("clear", "both");
@@ -148,7 +148,7 @@ namespace PelraNex.Controls {
             // The item div is already open here. Any attributes a handler queues on the writer
             // land on the image wrapper div opened next.
             OnListBinding(this, new ListBindingEventArgs(writer, src));
-            if (!h) {
+            if (!vertical) {
                 writer.AddStyleAttribute("float", "left");
             }
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
@@ -166,7 +166,7 @@ namespace PelraNex.Controls {
 
             // In horizontal mode the title and text get an extra floated wrapper, closed at the
             // matching check below. The open and close checks must stay paired.
-            if (!h) {
+            if (!vertical) {
                 writer.AddStyleAttribute("float", "left");
                 writer.RenderBeginTag(HtmlTextWriterTag.Div);
             }
@@ -186,7 +186,7 @@ namespace PelraNex.Controls {
             TextNavigates.RenderFormat(writer, src, this.MaxLenght);
             writer.RenderEndTag();
             #endregion
-            if (!h) {
+            if (!vertical) {
                 writer.RenderEndTag();
             }
             // Closes the item div opened at the start of this method.
