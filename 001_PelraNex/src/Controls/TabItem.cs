@@ -13,7 +13,7 @@ namespace PelraNex.Controls
 		#region data field
 		private Style style;
 		private Control page;
-		private TabPanel tab;
+		private TabPanel panel;
 		#endregion
 
 		#region call back
@@ -31,7 +31,7 @@ namespace PelraNex.Controls
 		[Browsable(false),DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public virtual TabPanel Parent
 		{
-			get{return tab;}
+			get{return panel;}
 		}
 
 		#region  internal
@@ -42,9 +42,9 @@ namespace PelraNex.Controls
 		/// </summary>
 		internal void SetParentPanel(TabPanel parent)
 		{
-			tab=parent;
-			string id="Tab"+tab.Items.Count.ToString();
-			this.ID=tab.ID+"_"+id;
+			panel=parent;
+			string id="Tab"+panel.Items.Count.ToString();
+			this.ID=panel.ID+"_"+id;
 			if(this.Text==string.Empty)
 				this.Text=id;
 		}
@@ -198,7 +198,7 @@ namespace PelraNex.Controls
 		internal void RenderPage(System.Web.UI.HtmlTextWriter writer)
 		{
 			if(page!=null)
-				((Control)page).RenderControl(writer);
+				page.RenderControl(writer);
 		}
 
 		#endregion
