@@ -43,7 +43,7 @@ namespace PelraNex.Controls
                 item.Parent.Items.Remove(item);
             }
 
-            SetItemProperties((ColumnItem)value);
+            SetItemProperties(item);
             base.OnInsert(index, value);
         }
 
@@ -145,7 +145,7 @@ namespace PelraNex.Controls
         protected override void OnInsert(int index, object value)
         {
             TabItem item = (TabItem)value;           
-            SetItemProperties((TabItem)value);
+            SetItemProperties(item);
             base.OnInsert(index, value);
         }
 
