@@ -64,17 +64,17 @@ namespace PelraNex.Controls
 		{
 			// The sender must be a WebControl, or the cast throws.
 			WebControl control = (WebControl)sender;            
-			Type ownertype = control.NamingContainer.GetType();
+			Type containerType = control.NamingContainer.GetType();
 			foreach(AttributeFormat ti in _Items)
 			{
 				// Expression is first looked up as a public property of the naming container. If
 				// there is none, it is passed as the key to the container's "Item" indexer. If
 				// that is missing as well, pi is null and the call throws.
-				System.Reflection.PropertyInfo pi = ownertype.GetProperty(ti.Expression);
+				System.Reflection.PropertyInfo pi = containerType.GetProperty(ti.Expression);
                 object newval = null;
 				if( pi == null)
 				{
-					pi = ownertype.GetProperty("Item");
+					pi = containerType.GetProperty("Item");
                     newval = pi.GetValue(control.NamingContainer, new object[] { ti.Expression });
 				}
 				else
