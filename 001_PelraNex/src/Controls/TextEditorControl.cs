@@ -154,9 +154,9 @@ namespace PelraNex.Controls
                 foreach (string id in ids)
                 {
                     
-                    Button autoID = Parent.FindControl(id) as Button;
-                    if (autoID != null)
-                        autoID.Click += AcceptCommand;
+                    Button button = Parent.FindControl(id) as Button;
+                    if (button != null)
+                        button.Click += AcceptCommand;
                 }
             }
             if (CancelButton.Length > 0)
@@ -164,9 +164,9 @@ namespace PelraNex.Controls
                 string[] ids = CancelButton.Split(',');
                 foreach (string id in ids)
                 {
-                    Button autoID = Parent.FindControl(id)as Button ;
-                    if (autoID != null)
-                        autoID.Click += CancelCommand;
+                    Button button = Parent.FindControl(id)as Button ;
+                    if (button != null)
+                        button.Click += CancelCommand;
                 }
             }
             if (ResetButton.Length > 0)
@@ -174,9 +174,9 @@ namespace PelraNex.Controls
                 string[] ids = ResetButton.Split(',');
                 foreach (string id in ids)
                 {
-                    Button autoID = Parent.FindControl(id) as Button;
-                    if (autoID != null)
-                        autoID.Click += ResetCommand;
+                    Button button = Parent.FindControl(id) as Button;
+                    if (button != null)
+                        button.Click += ResetCommand;
                 }
             }
             if (DeleteButton.Length > 0)
@@ -184,9 +184,9 @@ namespace PelraNex.Controls
                 string[] ids = DeleteButton.Split(',');
                 foreach (string id in ids)
                 {
-                    Button autoID = Parent.FindControl(id) as Button;
-                    if (autoID != null)
-                    autoID.Click += DeleteCommand;
+                    Button button = Parent.FindControl(id) as Button;
+                    if (button != null)
+                    button.Click += DeleteCommand;
                 }
             }
         }
