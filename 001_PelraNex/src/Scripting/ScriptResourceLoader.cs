@@ -4,15 +4,14 @@ namespace PelraNex.Scripting
     {
         public static string GetWebResourceUrl(System.Type type, string name)
         {
-            System.Type type1 = typeof(System.Web.Handlers.AssemblyResourceLoader);
+            System.Type loaderType = typeof(System.Web.Handlers.AssemblyResourceLoader);
             object[] args = new object[] { type, name, true };
             System.Reflection.BindingFlags invokeAttr = System.Reflection.BindingFlags.Static |
                                                         System.Reflection.BindingFlags.NonPublic |
                                                         System.Reflection.BindingFlags.InvokeMethod |
                                                         System.Reflection.BindingFlags.DeclaredOnly;
-            var url = (string)type1.InvokeMember("GetWebResourceUrl",
+            return (string)loaderType.InvokeMember("GetWebResourceUrl",
             invokeAttr, null, null, args);
-            return url;
         }
     }
 }
