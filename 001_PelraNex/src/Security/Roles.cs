@@ -354,7 +354,7 @@ namespace PelraNex.Security
         public Permission()
         {
             allowMask = 0;
-            denyMask = (PermissionAccess)(long)-1;
+            denyMask = (PermissionAccess)(-1);
         }
         /// <summary>
         /// Constructor
@@ -485,18 +485,18 @@ namespace PelraNex.Security
             switch (accessControl)
             {
                 case AccessControlEntry.Allow:
-                    allowMask |= (mask & (PermissionAccess)(long)-1);
-                    denyMask &= ~(mask & (PermissionAccess)(long)-1);
+                    allowMask |= (mask & (PermissionAccess)(-1));
+                    denyMask &= ~(mask & (PermissionAccess)(-1));
                     break;
 
                 default:
-                    allowMask &= ~(mask & (PermissionAccess)(long)-1);
-                    denyMask |= (mask & (PermissionAccess)(long)-1);
+                    allowMask &= ~(mask & (PermissionAccess)(-1));
+                    denyMask |= (mask & (PermissionAccess)(-1));
                     break;
 
                 case AccessControlEntry.NotSet:
-                    allowMask &= ~(mask & (PermissionAccess)(long)-1);
-                    denyMask &= ~(mask & (PermissionAccess)(long)-1);
+                    allowMask &= ~(mask & (PermissionAccess)(-1));
+                    denyMask &= ~(mask & (PermissionAccess)(-1));
                     break;
             }
         }
