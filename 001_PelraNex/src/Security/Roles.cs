@@ -240,20 +240,20 @@ namespace PelraNex.Security
 			string un = Users.GetLoggedOnUsername();
 			// Cached per role for ten minutes under "UsersInRole:" plus the role name.
 			string key = "UsersInRole:" + roleName;
-			string[] roleList = CacheData.Get(key) as string[];
-			if (roleList == null)
+			string[] userList = CacheData.Get(key) as string[];
+			if (userList == null)
 			{
 				try
 				{
-					roleList = Provider.GetUsersInRole(roleName);
-					CacheData.Insert(key, roleList, CacheData.MinuteFactor * 10);
+					userList = Provider.GetUsersInRole(roleName);
+					CacheData.Insert(key, userList, CacheData.MinuteFactor * 10);
 				}
 				catch (Exception e)
 				{
 					throw e;
 				}
 			}
-			return roleList;
+			return userList;
 			
 		}
 
