@@ -80,15 +80,15 @@ namespace PelraNex.Diagnostics
 			else
 			{
                 
-				tracingEnabled = ReadSetting(_settings, TRACING_ENABLED, true);
+				tracingEnabled = ReadSetting(_settings, TRACING_ENABLED, TRACING_ENABLED_DEFAULT);
                 tracingTraceFile = ReadSetting(_settings, TRACING_TRACEFILE, TRACING_TRACEFILE_DEFAULT);
-                tracingTraceLevel = ReadSetting(_settings, TRACING_TRACELEVEL, TraceLevel.Verbose);
+                tracingTraceLevel = ReadSetting(_settings, TRACING_TRACELEVEL, TRACING_TRACELEVEL_DEFAULT);
 				tracingSwitchName = ReadSetting(_settings, TRACING_SWITCHNAME, TRACING_SWITCHNAME_DEFAULT);
 				tracingSwitchDescription =	ReadSetting(_settings, TRACING_SWITCHDESCRIPTION, TRACING_SWITCHDESCRIPTION_DEFAULT);
-				eventLogEnabled = ReadSetting(_settings, EVENTLOG_ENABLED, true);
+				eventLogEnabled = ReadSetting(_settings, EVENTLOG_ENABLED, EVENTLOG_ENABLED_DEFAULT);
 				eventLogMachineName = ReadSetting(_settings, EVENTLOG_MACHINENAME, EVENTLOG_MACHINENAME_DEFAULT);
 				eventLogSourceName = ReadSetting(_settings, EVENTLOG_SOURCENAME, EVENTLOG_SOURCENAME_DEFAULT);
-				eventLogTraceLevel = ReadSetting(_settings, EVENTLOG_TRACELEVEL, TraceLevel.Error);
+				eventLogTraceLevel = ReadSetting(_settings, EVENTLOG_TRACELEVEL, EVENTLOG_TRACELEVEL_DEFAULT);
 			}
 		}
 		public static string ReadSetting(NameValueCollection settings, string key, string defaultValue)
