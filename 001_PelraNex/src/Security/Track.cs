@@ -9,24 +9,20 @@ namespace PelraNex.Security
 	/// </summary>
 	public class Track
 	{
-		/// <summary>
-		/// Mapping of parameters: reged to Registed, t to Title, url to UrlReferrer, e to Exist.
-		/// LastActivity is not a parameter.
-		/// </summary>
-		public Track(string id,string uname,bool reged,string action,string ip,string t,string url,bool e)
+		public Track(string id,string userName,bool registed,string action,string ip,string title,string urlReferrer,bool exist)
 		{
-			this.iD = id;
-			this.userName = uname;
+			this.id = id;
+			this.userName = userName;
 			this.lastAction = action;
 			this.ipAddress = ip;
 			// The activity time is local server time, taken when the record is created.
 			this.lastActivity = System.DateTime.Now;
-			this.title = t;
-			this.registed = reged;
-			this.exist = e;
+			this.title = title;
+			this.registed = registed;
+			this.exist = exist;
             // This goes through the property, which has the same effect as setting the field
             // directly.
-            this.UrlReferrer = url;
+            this.UrlReferrer = urlReferrer;
 		}
 
 		#region
@@ -34,7 +30,7 @@ namespace PelraNex.Security
 		/// The class has no parameterless constructor, so XmlSerializer cannot create instances of
 		/// it.
 		/// </summary>
-		private string iD;
+		private string id;
 		
 		private string userName;
 		
@@ -65,11 +61,11 @@ namespace PelraNex.Security
         {
             set
             {
-                this.iD = value;
+                this.id = value;
             }
             get 
             { 
-                return this.iD;
+                return this.id;
             }
         }
         /// <summary>
