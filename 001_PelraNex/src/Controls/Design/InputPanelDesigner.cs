@@ -29,12 +29,12 @@ namespace PelraNex.Controls.Design{
 				// Placeholder text shown in the designer when the panel has no input items.
 				return CreatePlaceHolderDesignTimeHtml("尚未增加输入项");
 			}else{
-				bool flag=false;
+				bool reset=false;
 				System.Web.UI.WebControls.Unit width = System.Web.UI.WebControls.Unit.Empty;
 				// An unset width is temporarily made 100% so the preview fills the design surface,
 				// then restored in finally even if rendering throws.
 				if(input.Width==System.Web.UI.WebControls.Unit.Empty){
-					flag=true;
+					reset=true;
 					width=input.Width;
 					input.Width = System.Web.UI.WebControls.Unit.Percentage(100);
 				}
@@ -43,7 +43,7 @@ namespace PelraNex.Controls.Design{
 					res = base.GetDesignTimeHtml();
 				}
 				finally{
-					if(flag){
+					if(reset){
 						input.Width = width;
 					}
 				}

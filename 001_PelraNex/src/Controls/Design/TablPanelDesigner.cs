@@ -33,11 +33,10 @@ namespace PelraNex.Controls.Design
 				// Verbs are built once and reused for the lifetime of the designer.
 				if (this._Verbs == null)
 				{
-					string text = "增加选项卡";
 					this._Verbs = new DesignerVerbCollection(new DesignerVerb[]
 				{
 					#region DesignerVerb
-					new DesignerVerb(text, new EventHandler(this.OnAddButton))
+					new DesignerVerb("增加选项卡", new EventHandler(this.OnAddButton))
 					#endregion
 				});
 				}
@@ -91,14 +90,14 @@ namespace PelraNex.Controls.Design
 				// Placeholder when there are no tabs, e.g. [TabPanel-"TabPanel1"].
 				return "[TabPanel-\"" + panel.ID + "\"]";
 			}
-			bool flag = false;
-			Unit empty = Unit.Empty;
+			bool reset = false;
+			Unit width = Unit.Empty;
 			// An unset width is forced to 100% only for the preview. The finally block restores it
 			// even if base rendering throws, so the forced width is never saved.
 			if (panel.Width == Unit.Empty)
 			{
-				flag = true;
-				empty = panel.Width;
+				reset = true;
+				width = panel.Width;
 				panel.Width = Unit.Percentage(100.0);
 			}
 			string designTimeHtml;
@@ -108,9 +107,9 @@ namespace PelraNex.Controls.Design
 			}
 			finally
 			{
-				if (flag)
+				if (reset)
 				{
-					panel.Width = empty;
+					panel.Width = width;
 				}
 			}
 			return designTimeHtml;
