@@ -74,18 +74,18 @@ namespace PelraNex.Controls.Design
 		{
 			Menubar menu = (Menubar)Component;
 
-            PropertyDescriptor propColumns = GetPropertyDescriptor(menu, "Items");
+            PropertyDescriptor propItems = GetPropertyDescriptor(menu, "Items");
 
-			if (propColumns != null)
+			if (propItems != null)
 			{
 				// The Changing and Changed notifications around the add let the designer host
 				// record and persist the Items change.
-				RaiseComponentChanging(propColumns);
+				RaiseComponentChanging(propItems);
 				MenubarItem item = new MenubarItem();
 				// Example: a bar with 3 items gets a new item captioned "MenuItem3".
 				item.Text = "MenuItem" + menu.Items.Count.ToString();
 				menu.Items.Add(item);
-				RaiseComponentChanged(propColumns, null, null); 
+				RaiseComponentChanged(propItems, null, null); 
 				UpdateDesignTimeHtml();
 			}
 		}
