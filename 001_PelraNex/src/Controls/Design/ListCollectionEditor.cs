@@ -19,7 +19,7 @@ namespace PelraNex.Controls.Design{
 		/// <seealso cref="ItemCollectionEditor.CreateNewItemTypes"/>
 		protected override Type[] CreateNewItemTypes(){
 			// The order here is the order of types offered in the collection editor's add menu.
-			Type[] newItemTypes = new Type[]{
+			return new Type[]{
 				
 										typeof(SimpleList),
 										typeof(SpecialList),
@@ -28,7 +28,6 @@ namespace PelraNex.Controls.Design{
 										typeof(DataColumnList),
 										typeof(ForumList)
 											};
-			return newItemTypes;
 		}
 
 	}
