@@ -55,7 +55,7 @@ namespace PelraNex.Controls.Design
 						object[] cs = (object[])context.Instance;
 						if(cs[0] is BaseItem)
 						{
-							instance = (BaseItem)cs[0];
+							instance = cs[0];
 						}
 					}
 					if(instance!=null)
