@@ -35,14 +35,14 @@ namespace PelraNex.Controls.Design {
 			// Any value that is not a NavigateCollection opens as an empty list.
 			if(editValue  is NavigateCollection)
 			{
-				NavigateCollection newCollection = (NavigateCollection)editValue;
+				NavigateCollection collection = (NavigateCollection)editValue;
 				
-				object[] items = new object[newCollection.Keys.Count];
-				for(int i=0;i<newCollection.Keys.Count;i++)
+				object[] items = new object[collection.Keys.Count];
+				for(int i=0;i<collection.Keys.Count;i++)
 				{
-					string key = newCollection.Keys[i];
+					string key = collection.Keys[i];
 					// Each key becomes a LinkItem paired with its stored value, in key order.
-					items[i] = new LinkItem(key,newCollection[key]);
+					items[i] = new LinkItem(key,collection[key]);
 				}
 				return items;
 			}
@@ -57,16 +57,16 @@ namespace PelraNex.Controls.Design {
 			{
 				if(editValue is NavigateCollection)
 				{
-                    NavigateCollection Collection = (NavigateCollection)editValue;
+                    NavigateCollection collection = (NavigateCollection)editValue;
 					// The collection is cleared and rebuilt in the editor's order. Items with
 					// empty Text are dropped.
-					Collection.Clear();
+					collection.Clear();
 					for(int i=0;i<value.Length;i++)
 					{
-						LinkItem Link = (LinkItem)value[i];
-						if(Link.Text!= string.Empty)
+						LinkItem item = (LinkItem)value[i];
+						if(item.Text!= string.Empty)
 						{
-							Collection.Add(Link.Text,Link.Link);
+							collection.Add(item.Text,item.Link);
 						}
 					}
 				}
