@@ -348,8 +348,8 @@ namespace PelraNex
 				{
 					// Only port 80 is left out, so an https address on 443 still gets ":443"; the
 					// value is cached, and a later change to CurrentUri does not update it.
-					string str3 = (this.CurrentUri.Port == 80) ? string.Empty : (":" + this.CurrentUri.Port.ToString());
-					_hostPath = string.Format("{0}://{1}{2}", this.CurrentUri.Scheme, this.CurrentUri.Host, str3);
+					string portSuffix = (this.CurrentUri.Port == 80) ? string.Empty : (":" + this.CurrentUri.Port.ToString());
+					_hostPath = string.Format("{0}://{1}{2}", this.CurrentUri.Scheme, this.CurrentUri.Host, portSuffix);
 				}
 
 				return _hostPath;
