@@ -126,24 +126,24 @@ namespace PelraNex
 
         public static void RegisterProgressBar(WebControl button, string url, string progressKey)
         {
-            string img = "javascript:window.open('${url}$','_blank','status=no,toolbar=no,menubar=no,location=no,height=100,width=398,left='+${l}$+',top='+${t}$, true);";
+            string template = "javascript:window.open('${url}$','_blank','status=no,toolbar=no,menubar=no,location=no,height=100,width=398,left='+${l}$+',top='+${t}$, true);";
             string urlReal = url.IndexOf("?") > 0 ? url + "&k=" + progressKey : url + "?k=" + progressKey;
-            string str4 = img.Replace("${url}$", System.Web.HttpUtility.JavaScriptStringEncode(urlReal));
-            str4 = str4.Replace("${progressKey}$", System.Web.HttpUtility.JavaScriptStringEncode(progressKey));
-            str4 = str4.Replace("${l}$", "(window.screen.availWidth-398)/2");
-            str4 = str4.Replace("${t}$", "(window.screen.availHeight-100)/2");
-            button.Attributes["onclick"] = str4;
+            string script = template.Replace("${url}$", System.Web.HttpUtility.JavaScriptStringEncode(urlReal));
+            script = script.Replace("${progressKey}$", System.Web.HttpUtility.JavaScriptStringEncode(progressKey));
+            script = script.Replace("${l}$", "(window.screen.availWidth-398)/2");
+            script = script.Replace("${t}$", "(window.screen.availHeight-100)/2");
+            button.Attributes["onclick"] = script;
         }
 
         public static string GetRegisterProgressBarScript(string url, string progressKey)
         {
-            string img = "javascript:window.open('${url}$','_blank','status=no,toolbar=no,menubar=no,location=no,height=100,width=398,left='+${l}$+',top='+${t}$, true);";
+            string template = "javascript:window.open('${url}$','_blank','status=no,toolbar=no,menubar=no,location=no,height=100,width=398,left='+${l}$+',top='+${t}$, true);";
             string urlReal = url.IndexOf("?") > 0 ? url + "&k=" + progressKey : url + "?k=" + progressKey;
-            string str4 = img.Replace("${url}$", System.Web.HttpUtility.JavaScriptStringEncode(urlReal));
-            str4 = str4.Replace("${progressKey}$", System.Web.HttpUtility.JavaScriptStringEncode(progressKey));
-            str4 = str4.Replace("${l}$", "(window.screen.availWidth-398)/2");
-            str4 = str4.Replace("${t}$", "(window.screen.availHeight-100)/2");
-            return str4;
+            string script = template.Replace("${url}$", System.Web.HttpUtility.JavaScriptStringEncode(urlReal));
+            script = script.Replace("${progressKey}$", System.Web.HttpUtility.JavaScriptStringEncode(progressKey));
+            script = script.Replace("${l}$", "(window.screen.availWidth-398)/2");
+            script = script.Replace("${t}$", "(window.screen.availHeight-100)/2");
+            return script;
         }
 
     }
