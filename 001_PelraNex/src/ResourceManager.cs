@@ -12,12 +12,11 @@ namespace PelraNex
     {
         public static string GetWebResourceUrl(Type type,string name)
         {
-            Type type3 = typeof(System.Web.Handlers.AssemblyResourceLoader);
+            Type loaderType = typeof(System.Web.Handlers.AssemblyResourceLoader);
             object[] args = new object[] { type, name, true };
             // GetWebResourceUrl on AssemblyResourceLoader is not public, so it is reached through
             // reflection with NonPublic and Static binding.
-            string res= (string)type3.InvokeMember("GetWebResourceUrl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.DeclaredOnly, null, null, args);
-            return res;
+            return (string)loaderType.InvokeMember("GetWebResourceUrl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.DeclaredOnly, null, null, args);
         }
 
         public static void SetCultureStringResource(Control control)
