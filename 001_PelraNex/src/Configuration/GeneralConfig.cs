@@ -244,7 +244,7 @@ namespace PelraNex.Configuration
 			{
 				object config = ConfigManager.GetGeneralConfig;
 				System.Reflection.PropertyInfo[] pros = config.GetType().GetProperties();
-				System.Reflection.PropertyInfo tpro = null;
+				System.Reflection.PropertyInfo match = null;
 				foreach(System.Reflection.PropertyInfo pro in pros)
 				{
 					if(pro.Name.ToLower() == name.ToLower())
@@ -253,16 +253,16 @@ namespace PelraNex.Configuration
 						{
 							if(pro.GetIndexParameters()[0].ParameterType == typeof(string))
 							{
-								tpro = pro;
+								match = pro;
 							}
 						}
 						else
 						{
-							tpro = pro;
+							match = pro;
 						}
 					}
 				}
-				tpro.SetValue(config,value,null);
+				match.SetValue(config,value,null);
 				return true;
 			}
 			catch
@@ -284,11 +284,11 @@ namespace PelraNex.Configuration
 			
 			object config = ConfigManager.GetGeneralConfig;
 			System.Reflection.PropertyInfo[] pros;
-			System.Reflection.PropertyInfo tpro;
+			System.Reflection.PropertyInfo match;
 			try
 			{
 				pros = config.GetType().GetProperties();
-				tpro = null;
+				match = null;
 				foreach(System.Reflection.PropertyInfo pro in pros)
 				{
 					if(pro.Name.ToLower() == name.ToLower())
@@ -297,16 +297,16 @@ namespace PelraNex.Configuration
 						{
 							if(pro.GetIndexParameters()[0].ParameterType == typeof(string))
 							{
-								tpro = pro;
+								match = pro;
 							}
 						}
 						else
 						{
-							tpro = pro;
+							match = pro;
 						}
 					}
 				}
-				return tpro.GetValue(config,null).ToString();
+				return match.GetValue(config,null).ToString();
 			}
 			catch
 			{
