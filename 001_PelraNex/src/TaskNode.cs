@@ -88,11 +88,11 @@ namespace PelraNex
         {
             get
             {
-                foreach (TaskNode key in this.Items)
+                foreach (TaskNode node in this.Items)
                 {
-                    if (key.Name.ToLower() == name.ToLower().Trim())
+                    if (node.Name.ToLower() == name.ToLower().Trim())
                     {
-                        return key;
+                        return node;
                     }
                 }
                 return null;
@@ -136,7 +136,7 @@ namespace PelraNex
         private int hour;
         private int minute;
 
-        private ITask itask;
+        private ITask task;
         #region 定义节点
         [XmlAttribute("Interval")]
         public int Interval
@@ -204,19 +204,19 @@ namespace PelraNex
 
         public ITask TaskInstance()
         {
-            if (this.Enabled && this.itask == null)
+            if (this.Enabled && this.task == null)
             {
                 Type type = System.Type.GetType(this.TaskType);
                 if (type != null)
                 {
-                    this.itask = Activator.CreateInstance(type) as ITask;
-                    if (this.Enabled = this.itask != null)
+                    this.task = Activator.CreateInstance(type) as ITask;
+                    if (this.Enabled = this.task != null)
                     {
-                        this.itask.Deserialize(this.comments);
+                        this.task.Deserialize(this.comments);
                     }
                 }
             }
-            return this.itask;
+            return this.task;
         }
     }
 }
