@@ -186,9 +186,9 @@ namespace PelraNex
 			}
 			
 			/* 生成缩略图 */
-			Size thumnailSize =new Size((int)owidth,(int)oheight);
-			Image xquimg = new System.Drawing.Bitmap(thumnailSize.Width, thumnailSize.Height);
-			Graphics gsc = Graphics.FromImage(xquimg);
+			Size thumbnailSize =new Size((int)owidth,(int)oheight);
+			Image thumbnail = new System.Drawing.Bitmap(thumbnailSize.Width, thumbnailSize.Height);
+			Graphics gsc = Graphics.FromImage(thumbnail);
 			gsc.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High; 
 			gsc.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality; 
             gsc.Clear(System.Drawing.Color.White); 
@@ -211,11 +211,11 @@ namespace PelraNex
 						swidth=(int)(width*fy);
 					}
 				}
-				gsc.DrawImage(image,new Rectangle(0,0,xquimg.Width,xquimg.Height), new Rectangle(sx,sy,swidth,sheight),GraphicsUnit.Pixel);
+				gsc.DrawImage(image,new Rectangle(0,0,thumbnail.Width,thumbnail.Height), new Rectangle(sx,sy,swidth,sheight),GraphicsUnit.Pixel);
 
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    xquimg.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    thumbnail.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                     HttpContext.Current.Response.BinaryWrite(ms.ToArray());
                 } 
 			}
@@ -224,7 +224,7 @@ namespace PelraNex
 			} 
 			finally
 			{
-				xquimg.Dispose();
+				thumbnail.Dispose();
 				image.Dispose();
 				gsc.Dispose();
 			}
