@@ -64,9 +64,7 @@ namespace PelraNex
 
         public static void RedirectErrorPage(Exception e)
         {
-            string str =  e.Message;
-
-            RedirectErrorPage(str, null, -1);
+            RedirectErrorPage(e.Message, null, -1);
         }
 
         public static void RedirectErrorPage(string message)
