@@ -155,8 +155,7 @@ url:      "+context.Request.Url.ToString()+@"
 				f.Add("href",refer);
 				f.Add("body","详细信息请查看日志文件.");
 				f.Add("tip",@"如果您的浏览器没有自动跳转，请点击这里");
-				string s=f.Format(html.ToString());
-				context.Response.Write(s);
+				context.Response.Write(f.Format(html.ToString()));
 			}
 			else
 			{
