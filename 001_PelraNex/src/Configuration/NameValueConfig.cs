@@ -55,8 +55,7 @@ namespace PelraNex.Configuration
         /// <returns></returns>
         public int GetInt(string key)
         {
-            string val = Get(key);
-            return Utils.ToInt(val,-1);
+            return Utils.ToInt(Get(key),-1);
         }
 
         /// <summary>
