@@ -18,17 +18,17 @@ namespace PelraNex
 
 		public static object Load(Type type, string filename)
 		{
-			FileStream info=null;
+			FileStream stream=null;
 			
 			try
 			{
 				// FileShare.ReadWrite lets other handles keep the file open for reading or writing
 				// while it loads.
-				info = new FileStream(filename,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
+				stream = new FileStream(filename,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
 				// The type must be usable by XmlSerializer: public, with a public parameterless
 				// constructor.
 				XmlSerializer serializer = new XmlSerializer(type);
-				return serializer.Deserialize(info);
+				return serializer.Deserialize(stream);
 			}
 			catch (Exception e)
 			{
@@ -37,23 +37,23 @@ namespace PelraNex
 			finally
 			{
 
-				if (info!=null)
-					info.Close();
+				if (stream!=null)
+					stream.Close();
 			}
 		}
 		
 		
 		public static void Save(object obj,string filename)
 		{
-			FileStream info=null;
+			FileStream stream=null;
 			try
 			{
 				
 				// FileMode.Create truncates an existing file before writing. The stream is closed
 				// in finally in every case.
-				info = new FileStream(filename,FileMode.Create,FileAccess.Write,FileShare.ReadWrite);
+				stream = new FileStream(filename,FileMode.Create,FileAccess.Write,FileShare.ReadWrite);
 				XmlSerializer serializer = new XmlSerializer(obj.GetType());
-				serializer.Serialize(info,obj);
+				serializer.Serialize(stream,obj);
 			}
 			catch (Exception e)
 			{
@@ -62,8 +62,8 @@ namespace PelraNex
 			finally
 			{
 
-				if (info!=null)
-					info.Close();
+				if (stream!=null)
+					stream.Close();
 			}
 		}
 
