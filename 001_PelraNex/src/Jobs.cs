@@ -61,7 +61,7 @@ namespace PelraNex
                 Stop();
              
                 JobConfiguration config=JobConfiguration.GetConfig();
-                bool signle=config.SingleThread;
+                bool singleThread=config.SingleThread;
                 if(config.SingleThread){
                     try
                     {
@@ -85,13 +85,13 @@ namespace PelraNex
                         jobList[node.Name]=job;
                         // In shared mode only jobs not marked SingleThreaded get their own timer. The
                         // rest run from the shared timer.
-                        if(!signle||!job.SingleThreaded)
+                        if(!singleThread||!job.SingleThreaded)
                         {
                             job.InitializeTimer(_id);
                         }
                     }
                 }
-                if(signle)
+                if(singleThread)
                 {
                     // The first shared pass comes one full Interval after Start.
                     singleTimer=new Timer(new TimerCallback(call_back),null,Interval,Interval);
@@ -110,7 +110,7 @@ namespace PelraNex
                 _started=DateTime.Now;
                 // The shared timer is paused during the pass so the next tick cannot begin another
                 // pass over the same jobs. It is rearmed with a full Interval afterwards.
-                singleTimer.Change(-1,-1);
+                singleTimer.Change(Timeout.Infinite,Timeout.Infinite);
                 foreach(Job job in jobList.Values)
                 {
                     if(job.Enabled&&job.SingleThreaded&&!job.IsRunning)

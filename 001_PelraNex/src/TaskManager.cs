@@ -107,7 +107,7 @@ namespace PelraNex
         {
             // Paused during the pass so a slow pass cannot overlap the next tick, and re-armed at
             // the end.
-            singleTimer.Change(-1, -1);
+            singleTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
 
             foreach (Task item in taskList.Values)
             {
