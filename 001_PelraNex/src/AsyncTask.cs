@@ -39,7 +39,7 @@ namespace PelraNex
             return this._task.Progress();
         }
 
-        public bool IsAlive
+        public bool IsStopped
         {
             get
             {

@@ -50,7 +50,7 @@ namespace PelraNex
                 foreach (string key in taskList.Keys)
                 {
                     AsyncTask t = taskList[key] as AsyncTask;
-                    if (t.IsAlive)
+                    if (t.IsStopped)
                     {
                         t.Dispose();
                         deleteKeys.Add(key);
