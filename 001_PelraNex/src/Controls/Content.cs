@@ -54,10 +54,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["DefaultChildControlFile"];
-                if (obj2 != null)
+                object obj = this.ViewState["DefaultChildControlFile"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }

@@ -18,10 +18,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["NavigateUrl"];
-                if (obj2 != null)
+                object obj = this.ViewState["NavigateUrl"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -36,10 +36,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["Target"];
-                if (obj2 != null)
+                object obj = this.ViewState["Target"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return "_blank";
             }
@@ -54,10 +54,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["Value"];
-                if (obj2 != null)
+                object obj = this.ViewState["Value"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return "";
             }
@@ -72,10 +72,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["ImageUrl"];
-                if (obj2 != null)
+                object obj = this.ViewState["ImageUrl"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -90,10 +90,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["ImageWidth"];
-                if (obj2 != null)
+                object obj = this.ViewState["ImageWidth"];
+                if (obj != null)
                 {
-                    return (Unit)obj2;
+                    return (Unit)obj;
                 }
                 return Unit.Empty;
             }
@@ -108,10 +108,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["ImageHeight"];
-                if (obj2 != null)
+                object obj = this.ViewState["ImageHeight"];
+                if (obj != null)
                 {
-                    return (Unit)obj2;
+                    return (Unit)obj;
                 }
                 return Unit.Empty;
             }
