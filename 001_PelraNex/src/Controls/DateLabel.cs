@@ -33,8 +33,7 @@ namespace PelraNex.Controls
 		{
 			string[] day={"日","一","二","三","四","五","六"};
 			DateTime t=System.DateTime.Today;
-			string str=t.Year.ToString() + "年"+t.Month.ToString()+"月"+t.Day.ToString()+"日   星期"+day[(int)t.DayOfWeek];
-			return str;
+			return t.Year.ToString() + "年"+t.Month.ToString()+"月"+t.Day.ToString()+"日   星期"+day[(int)t.DayOfWeek];
 		}
 	}
 }
