@@ -60,13 +60,13 @@ namespace PelraNex.Controls
             HeaderStyle.AddAttributesToRender(writer);
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
 
-            foreach (ColumnItem cei in Items) {
+            foreach (ColumnItem column in Items) {
                 writer.AddStyleAttribute("text-align", "center");
                 // Each header cell takes its width from its column's style, so header and rows
                 // line up.
-                writer.AddStyleAttribute("width", cei.Style.Width.ToString());
+                writer.AddStyleAttribute("width", column.Style.Width.ToString());
                 writer.RenderBeginTag(HtmlTextWriterTag.Span);
-                writer.Write(cei.Text);
+                writer.Write(column.Text);
                 writer.RenderEndTag();
             }
             writer.RenderEndTag();
@@ -86,8 +86,8 @@ namespace PelraNex.Controls
 
             //对所在行执行绘制
             if (Items.Count > 0) {
-                foreach (ColumnItem cei in Items) {
-                    cei.Render(writer, src);
+                foreach (ColumnItem column in Items) {
+                    column.Render(writer, src);
                 }
             }
             writer.RenderEndTag();
