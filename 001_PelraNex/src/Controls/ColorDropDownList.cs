@@ -14,7 +14,7 @@ namespace PelraNex.Controls
 	ToolboxBitmap(typeof(PelraNex.Controls.ColorDropDownList), "Resource.Control.bmp")]
 	public class ColorDropDownList : System.Web.UI.WebControls.DropDownList
     {
-        private string[] defalutColorList = new string[] { "#808000", 
+        private string[] defaultColorList = new string[] { "#808000", 
              "#00ff00",
              "#008080",
              "#00ffff",
@@ -43,7 +43,7 @@ namespace PelraNex.Controls
                 if (o != null)
                     return (string[])o;
                 else
-                    return defalutColorList;
+                    return defaultColorList;
             }
             set
             {
