@@ -78,7 +78,7 @@ namespace PelraNex.Controls
 			{
 				string text=Enum.GetName(enumType,i);
 				ListItem item=new ListItem(text,i.ToString());
-				InaserItem(item);
+				AddItem(item);
 			}
 		}
 
@@ -99,7 +99,7 @@ namespace PelraNex.Controls
 			}
 		}
 
-		protected virtual void InaserItem(ListItem item)
+		protected virtual void AddItem(ListItem item)
 		{
 			Items.Add(item);
 		}
