@@ -219,16 +219,16 @@ redraw();
         /// </summary>
         protected override void OnPreRender(EventArgs e)
         {
-            PelraNex.Formatting _formatter = new PelraNex.Formatting();
-            _formatter.Add("panelId", ContentPanelId);
-            _formatter.Add("compareText", CompareButtonCaption);
-            _formatter.Add("compareCount", Max.ToString());
-            _formatter.Add("compareUrl", CompareUrl);
-            _formatter.Add("msg_cannot", MessageDeficientString);
+            PelraNex.Formatting formatter = new PelraNex.Formatting();
+            formatter.Add("panelId", ContentPanelId);
+            formatter.Add("compareText", CompareButtonCaption);
+            formatter.Add("compareCount", Max.ToString());
+            formatter.Add("compareUrl", CompareUrl);
+            formatter.Add("msg_cannot", MessageDeficientString);
             // With the default Max of 5, the {0} in the message becomes 5.
-            _formatter.Add("msg_overrun", string.Format(MessageOverrunString, Max));
-            _formatter.Add("compareClear", ClearButtonCaption);
-            string html = _formatter.Format(_script);
+            formatter.Add("msg_overrun", string.Format(MessageOverrunString, Max));
+            formatter.Add("compareClear", ClearButtonCaption);
+            string html = formatter.Format(_script);
 
             // Registration is keyed by type and resource name, so compare.js is included only once
             // per page.
