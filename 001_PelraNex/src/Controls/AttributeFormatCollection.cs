@@ -10,12 +10,12 @@ namespace PelraNex.Controls
     {
         public virtual object Clone()
         {
-            AttributeFormatCollection slot = (AttributeFormatCollection) Activator.CreateInstance(base.GetType(), BindingFlags.CreateInstance | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, null, null);
+            AttributeFormatCollection clone = (AttributeFormatCollection) Activator.CreateInstance(base.GetType(), BindingFlags.CreateInstance | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, null, null);
             foreach (AttributeFormat format in base.List)
             {
-                slot.List.Add(format.Clone());
+                clone.List.Add(format.Clone());
             }
-            return slot;
+            return clone;
         }
 
         public void Add(AttributeFormat item)
