@@ -43,7 +43,7 @@ namespace PelraNex.Controls
 			}
 			else
 			{
-				output.Write(_Text);
+				output.Write(_DefaultText);
 			}
 			output.RenderEndTag();
 		}
@@ -76,6 +76,6 @@ namespace PelraNex.Controls
 			}
 
 		}
-		private string _Text = "返回";
+		private string _DefaultText = "返回";
 	}
 }
