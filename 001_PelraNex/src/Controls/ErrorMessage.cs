@@ -43,20 +43,20 @@ namespace PelraNex.Controls
             MessageInfo message = Messages.GetLastMessage;
             
             //head
-            TableRow headRow = new TableRow();
-            TableCell headCell = new TableCell();
-            headCell.ApplyStyle(this.HeaderStyle);
-            headCell.Text = message.Title;
-            headRow.Cells.Add(headCell);
-            this.Controls.Add(headRow);
+            TableRow row = new TableRow();
+            TableCell cell = new TableCell();
+            cell.ApplyStyle(this.HeaderStyle);
+            cell.Text = message.Title;
+            row.Cells.Add(cell);
+            this.Controls.Add(row);
 
             //body
-            headRow = new TableRow();
-            headCell = new TableCell();
-            headCell.ApplyStyle(this.BodyStyle);
-            headCell.Text = message.Body;
-            headRow.Cells.Add(headCell);
-            this.Controls.Add(headRow);
+            row = new TableRow();
+            cell = new TableCell();
+            cell.ApplyStyle(this.BodyStyle);
+            cell.Text = message.Body;
+            row.Cells.Add(cell);
+            this.Controls.Add(row);
             
             base.CreateChildControls();
         }
