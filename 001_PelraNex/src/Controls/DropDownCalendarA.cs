@@ -175,15 +175,15 @@ function setvalue(calendar,index)
                 // field names must match the name attributes that RenderInput writes.
                 if (this.Page.IsPostBack)
                 {
-                    string iYear = this.Page.Request.Form[this.ID + "_yeartext"];
-                    string iMonth = this.Page.Request.Form[this.ID + "_monthtext"];
-                    string iDate = this.Page.Request.Form[this.ID + "_daytext"];
+                    string year = this.Page.Request.Form[this.ID + "_yeartext"];
+                    string month = this.Page.Request.Form[this.ID + "_monthtext"];
+                    string day = this.Page.Request.Form[this.ID + "_daytext"];
                     try
                     {
                         // The posted parts are joined as year-month-day, for example "2023-4-9".
                         // Any failure falls back to today. That covers an impossible date such as
                         // 2023-2-30 and a missing field, which joins as an empty string.
-                        Value = DateTime.Parse(iYear + "-" + iMonth + "-" + iDate);
+                        Value = DateTime.Parse(year + "-" + month + "-" + day);
                     }catch{
                         Value = DateTime.Today;
                     }
@@ -450,8 +450,8 @@ function setvalue(calendar,index)
             // The order must start with Sunday, because the script places day 1 by getDay(), where
             // 0 means Sunday. Substring(2) writes only the last character, so "星期一" shows as "一".
             // The full name stays in abbr.
-            string[] pop = new string[7]{"星期日","星期一","星期二","星期三","星期四","星期五","星期六"};
-            foreach (string h in pop )
+            string[] days = new string[7]{"星期日","星期一","星期二","星期三","星期四","星期五","星期六"};
+            foreach (string h in days )
             {
                 DayHeaderStyle.AddAttributesToRender(writer);
                 writer.AddAttribute(HtmlTextWriterAttribute.Scope, "col");
@@ -467,14 +467,14 @@ function setvalue(calendar,index)
             writer.RenderEndTag();
             writer.WriteLine("<!--endPage:header-->");
 
-            // k1 runs from 0 to 41 across the 6 by 7 grid. This produces the ids _day0 to _day41
+            // index runs from 0 to 41 across the 6 by 7 grid. This produces the ids _day0 to _day41
             // that the script fills and reads.
-            int k1 = 0;
+            int index = 0;
             //按月份以星期来布局
             for (int r = 0; r < 6; r++)
             {
                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-                for (int s = 0; s < 7; s++, k1++)
+                for (int s = 0; s < 7; s++, index++)
                 {
                     // Given the header order, columns 0 and 6 are Sunday and Saturday.
                     if (s == 0 || s == 6)
@@ -487,10 +487,10 @@ function setvalue(calendar,index)
                     if (DayStyle.HorizontalAlign == HorizontalAlign.NotSet)
                         writer.AddAttribute(HtmlTextWriterAttribute.Align, "center");
                     writer.AddAttribute(HtmlTextWriterAttribute.Width , "14%"); 
-                    writer.AddAttribute(HtmlTextWriterAttribute.Id , this.ID+"_day"+ k1);
+                    writer.AddAttribute(HtmlTextWriterAttribute.Id , this.ID+"_day"+ index);
                     // The cell index is passed so that setvalue can tell whether the clicked day
                     // belongs to the previous or next month.
-                    writer.AddAttribute(HtmlTextWriterAttribute.Onclick,"setvalue('"+this.ID+"',"+k1+")");
+                    writer.AddAttribute(HtmlTextWriterAttribute.Onclick,"setvalue('"+this.ID+"',"+index+")");
                     writer.RenderBeginTag(HtmlTextWriterTag.Td);
 
                     writer.RenderEndTag();// Td
