@@ -94,10 +94,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["Body"];
-                if (obj2 != null)
+                object obj = this.ViewState["Body"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -112,10 +112,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["ImageUrl"];
-                if (obj2 != null)
+                object obj = this.ViewState["ImageUrl"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -130,8 +130,8 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["Separator"];
-                return ((obj2 != null) ? ((string)obj2) : " > ");
+                object obj = this.ViewState["Separator"];
+                return ((obj != null) ? ((string)obj) : " > ");
             }
             set
             {

@@ -130,10 +130,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["ItemFormatString"];
-                if (obj2 != null)
+                object obj = this.ViewState["ItemFormatString"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -148,10 +148,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["AlternatingItemFormatString"];
-                if (obj2 != null)
+                object obj = this.ViewState["AlternatingItemFormatString"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -166,10 +166,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["BeginHtmlText"];
-                if (obj2 != null)
+                object obj = this.ViewState["BeginHtmlText"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -184,10 +184,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["EndHtmlText"];
-                if (obj2 != null)
+                object obj = this.ViewState["EndHtmlText"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }

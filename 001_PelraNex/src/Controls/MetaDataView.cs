@@ -33,11 +33,11 @@ namespace PelraNex.Controls
 
         public override void DataBind()
         {
-            object obj2 = this.DataSource;
-            if (obj2 != null)
+            object obj = this.DataSource;
+            if (obj != null)
             {
                 string formatString = this.FormatString;
-                this.ViewState["____htmlText"] = StringFormatting.Format(obj2, formatString, this.DateTimeFormat);
+                this.ViewState["____htmlText"] = StringFormatting.Format(obj, formatString, this.DateTimeFormat);
             }
             base.DataBind();
         }
@@ -48,10 +48,10 @@ namespace PelraNex.Controls
             {
                 writer.Write(this.BeginHtmlText);
             }
-            object obj2 = this.ViewState["____htmlText"];
-            if (obj2 != null)
+            object obj = this.ViewState["____htmlText"];
+            if (obj != null)
             {
-                writer.Write(obj2.ToString());
+                writer.Write(obj.ToString());
             }
             if (!string.IsNullOrEmpty(this.EndHtmlText))
             {
@@ -64,10 +64,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["DateTimeFormat"];
-                if (obj2 != null)
+                object obj = this.ViewState["DateTimeFormat"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return "yy-MM-dd";
             }
@@ -82,10 +82,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["FormatString"];
-                if (obj2 != null)
+                object obj = this.ViewState["FormatString"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return "";
             }
@@ -100,10 +100,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["BeginHtmlText"];
-                if (obj2 != null)
+                object obj = this.ViewState["BeginHtmlText"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return "";
             }
@@ -118,10 +118,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["EndHtmlText"];
-                if (obj2 != null)
+                object obj = this.ViewState["EndHtmlText"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return "";
             }
