@@ -72,23 +72,23 @@ namespace PelraNex.Controls
             }
             IList list = this.GetSource();
             string content = "";
-            bool alert = false;
+            bool alternate = false;
 
             for (int i = 0; i < list .Count ; i++)
             {
                 object obj = list[i];
 
                 string format = this.ItemFormatString;
-                if (alert)
+                if (alternate)
                 {
                     if (!string.IsNullOrEmpty(this.AlternatingItemFormatString))
                         format = this.AlternatingItemFormatString;
 
-                    alert = false;
+                    alternate = false;
                 }
                 else
                 {
-                    alert = true;
+                    alternate = true;
                 }
                 
                 format = format.Replace("[@rowindex]", (i+1).ToString());
