@@ -36,8 +36,7 @@ namespace PelraNex.Controls
             object obj = this.DataSource;
             if (obj != null)
             {
-                string formatString = this.FormatString;
-                this.ViewState["____htmlText"] = StringFormatting.Format(obj, formatString, this.DateTimeFormat);
+                this.ViewState["____htmlText"] = StringFormatting.Format(obj, this.FormatString, this.DateTimeFormat);
             }
             base.DataBind();
         }
