@@ -74,8 +74,7 @@ namespace PelraNex.Controls
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Width, "1px");
 			writer.RenderBeginTag(HtmlTextWriterTag.Span);
-			string imgurl =Util.ResolveUrl(ImageUrl, this);
-			writer.AddAttribute(HtmlTextWriterAttribute.Src, imgurl);
+			writer.AddAttribute(HtmlTextWriterAttribute.Src, Util.ResolveUrl(ImageUrl, this));
 			writer.AddAttribute(HtmlTextWriterAttribute.Border, "0");
 			writer.RenderBeginTag(HtmlTextWriterTag.Img);
 			writer.RenderEndTag();
