@@ -168,12 +168,12 @@ namespace PelraNex.Controls
 		protected override object SaveViewState()
 		{
 			object baseState = base.SaveViewState();
-			object gridState = ((IStateManager)Nodes).SaveViewState();
-			if (gridState != null) 
+			object nodesState = ((IStateManager)Nodes).SaveViewState();
+			if (nodesState != null) 
 			{
 				object[] state = new object[2];
 				state[0]=baseState;
-				state[1]=gridState;
+				state[1]=nodesState;
 				return state;
 			}
 			else
