@@ -179,7 +179,7 @@ namespace PelraNex.Controls
         {
             // In the handler, "this" is the rendered img or embed. Each click flips the target's
             // display and swaps src between HideMediaUrl (hidden) and MediaUrl (shown).
-            String scr  = "javascript: if( document.getElementById('" 
+            String script  = "javascript: if( document.getElementById('" 
                     + this.ContentId + "').style.display !='none')  {document.getElementById('" 
                     + this.ContentId + "').style.display='none'; this.src = '"
                     + Util.ResolveUrl(HideMediaUrl, this) + "'; }else {document.getElementById('" 
@@ -194,7 +194,7 @@ namespace PelraNex.Controls
             if (this.CanHideContent && this.ContentId != null)
             {
                 writer.AddStyleAttribute(HtmlTextWriterStyle.Cursor, "hand");
-                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, scr);
+                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, script);
             }
 
             // The extension test ignores case: "intro.SWF" renders as embed. An empty MediaUrl
