@@ -442,8 +442,7 @@ function getLeft(e){
         protected virtual void RenderImage(HtmlTextWriter writer,string imageUrl) {
             // Null or empty URL writes no img at all.
             if (imageUrl == null || imageUrl == string.Empty) return;
-            string url = Utils.ResolveUrl(imageUrl);
-            writer.AddAttribute(HtmlTextWriterAttribute.Src , url);
+            writer.AddAttribute(HtmlTextWriterAttribute.Src , Utils.ResolveUrl(imageUrl));
             writer.AddAttribute(HtmlTextWriterAttribute.Border , "0");
             writer.RenderBeginTag(HtmlTextWriterTag.Img);
             writer.RenderEndTag();

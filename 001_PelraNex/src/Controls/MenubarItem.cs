@@ -402,8 +402,7 @@ namespace PelraNex.Controls
         /// <param name="imageUrl"></param>
         protected virtual void RenderImage(HtmlTextWriter writer, string imageUrl)
         {
-            string url = Utils.ResolveUrl(imageUrl);
-            writer.AddAttribute(HtmlTextWriterAttribute.Src, url);
+            writer.AddAttribute(HtmlTextWriterAttribute.Src, Utils.ResolveUrl(imageUrl));
             writer.AddStyleAttribute(HtmlTextWriterStyle.MarginRight, "6");
             writer.AddAttribute(HtmlTextWriterAttribute.Border, "0");
             writer.RenderBeginTag(HtmlTextWriterTag.Img);
