@@ -51,8 +51,7 @@ namespace PelraNex.Controls
         /// <returns></returns>
         public override object Clone()
         {
-            MenubarItem clone = (MenubarItem)base.Clone();
-            return clone;
+            return base.Clone();
         }
 
         /// <summary>
