@@ -50,17 +50,17 @@ namespace PelraNex.Controls{
 
 			// Built for leaf items: hides every ancestor submenu up to the root, but for the
 			// topmost one only sets display and not visibility.
-			string expendStatement = "";
+			string clickScript = "";
 			if(!IsRootMenu){
 				MenubarItem parentItem = (MenubarItem)Parent;
 				while(!parentItem.IsRootMenu){
-					expendStatement += parentItem.ID + "_items.style.display='none';" + parentItem.ID + "_items.style.visibility='hidden';";
+					clickScript += parentItem.ID + "_items.style.display='none';" + parentItem.ID + "_items.style.visibility='hidden';";
 					parentItem = (MenubarItem)parentItem.Parent;
 				}
-				expendStatement += parentItem.ID + "_items.style.display='none';";
+				clickScript += parentItem.ID + "_items.style.display='none';";
 			}else if(this.Menubar.AutoPostBack && Enabled){
 				// With AutoPostBack a root leaf posts back its index, which the Menubar raises as Click.
-				expendStatement = this.Menubar.Page.ClientScript.GetPostBackEventReference(this.Menubar, this.Menubar.Items.IndexOf(this).ToString());
+				clickScript = this.Menubar.Page.ClientScript.GetPostBackEventReference(this.Menubar, this.Menubar.Items.IndexOf(this).ToString());
 			}
 
 			// Tells the client Hover script which way to open the submenu: 0 below a horizontal
@@ -70,7 +70,7 @@ namespace PelraNex.Controls{
 			// On mouse out the cell is restored to the selected or normal class chosen above.
 			writer.AddAttribute("onmouseout","UnHover(this," + ((hasChildren) ? ID + "_items" : "null") + ",'" + ((IsRootMenu) ? className : subClassName) + "')");
 			// Only leaf items close the open menus on click; items with children keep them open.
-			if(ChildItems.Count==0) writer.AddAttribute(HtmlTextWriterAttribute.Onclick,expendStatement);
+			if(ChildItems.Count==0) writer.AddAttribute(HtmlTextWriterAttribute.Onclick,clickScript);
 			
 			 
 			writer.RenderBeginTag(HtmlTextWriterTag.Td); 
