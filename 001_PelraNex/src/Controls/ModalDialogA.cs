@@ -252,7 +252,7 @@ function __getFileName(e)
 
         public void ShowModalDialog()
         {
-            string url = string.Format(showScript,
+            string script = string.Format(showScript,
                 _control.ClientID
                 , ResolveUrl(FormURL) + (FormURL.IndexOf('?') < 0 ? "?" : "&")
                 , _control.ClientID,
@@ -264,7 +264,7 @@ function __getFileName(e)
                 Totalize ? "false" : "true");
 
             // Run as a script once the page's fields are there.
-            Page.ClientScript.RegisterStartupScript(GetType(), UniqueID + "_show", url, true);
+            Page.ClientScript.RegisterStartupScript(GetType(), UniqueID + "_show", script, true);
         }
 
         public void CloseWindow(string returnValue)
@@ -331,7 +331,7 @@ function __getFileName(e)
                 else
                     formUrl += "&";
 
-                string window_url = string.Format(showScript, 
+                string script = string.Format(showScript, 
                     _control.ClientID,
                     formUrl,
                     _control.ClientID,
@@ -342,7 +342,7 @@ function __getFileName(e)
                     Scroll,
                     Totalize ? "false" : "true");
 
-                c.Attributes.Add("onclick", window_url);
+                c.Attributes.Add("onclick", script);
 
                 Controls.Add(c);
             }
