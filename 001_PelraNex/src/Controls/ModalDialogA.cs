@@ -324,8 +324,7 @@ function __getFileName(e)
                 c.ID = UniqueID + "_OK";
 
                 string formUrl = ResolveUrl(FormURL);
-                string url = formUrl;
-                string[] temp = url.Split('?');
+                string[] temp = formUrl.Split('?');
                 if (temp.Length == 1)
                     formUrl += "?";
                 else
