@@ -567,8 +567,7 @@ namespace PelraNex.Controls
 		void IList.Insert(int index, object value)
 		{
 			// index is not used; the entry is appended as in IList.Add.
-			IList ilist = (IList)this;
-			ilist.Add(value);
+			((IList)this).Add(value);
 		}
 
 		void IList.Remove(object value)
@@ -579,8 +578,7 @@ namespace PelraNex.Controls
 		void IList.RemoveAt(int index)
 		{
 			// The entry is removed by its text, the key; the indexer gives its url.
-			IList ilist = (IList)this;
-			ilist.Remove(Keys[index]);
+			((IList)this).Remove(Keys[index]);
 		}
 		#endregion
 	}
