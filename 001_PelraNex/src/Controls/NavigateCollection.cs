@@ -255,7 +255,6 @@ namespace PelraNex.Controls
 		/// </summary>
 		protected internal void Render(HtmlTextWriter writer)
 		{
-			string separator = string.Empty;
 			foreach(string key in this)
 			{
 				string link = this[key];
