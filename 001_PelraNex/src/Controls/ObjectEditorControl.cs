@@ -227,9 +227,7 @@ namespace PelraNex.Controls
         protected virtual void LoadData()
         {
             object data = DataSource;
-            Type type1=data.GetType();
-            PropertyInfo[] infos=type1.GetProperties();
-            foreach (PropertyInfo item in infos)
+            foreach (PropertyInfo item in data.GetType().GetProperties())
             {
                 // A property is read only when a matching IValue control exists.
                 IValue value = FindControl(item.Name) as IValue;
@@ -248,10 +246,8 @@ namespace PelraNex.Controls
         {
             
             object data = DataSource;
-            Type type1=data.GetType();
-            PropertyInfo[] infos=type1.GetProperties();
             
-            foreach (PropertyInfo item in infos)
+            foreach (PropertyInfo item in data.GetType().GetProperties())
             {
                 // Read-only properties are skipped.
                 if (item.CanWrite)
