@@ -47,8 +47,7 @@ namespace PelraNex.Controls
 				IValue label= this.FindControl(pi.Name) as IValue;
 				if(label != null)
 				{
-					object obj = pi.GetValue(o,null);
-					label.Value = obj;
+					label.Value = pi.GetValue(o,null);
 				}
 			}
 		}
