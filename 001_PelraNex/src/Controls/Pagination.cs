@@ -111,10 +111,10 @@ namespace PelraNex.Controls
 		{
 			get
 			{
-				object pageCount = ViewState["PageButtonCount "];
-				if (pageCount != null)
+				object obj = ViewState["PageButtonCount "];
+				if (obj != null)
 				{
-					return (int)pageCount;
+					return (int)obj;
 				}
 				else
 				{
