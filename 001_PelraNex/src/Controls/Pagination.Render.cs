@@ -133,21 +133,21 @@ namespace PelraNex.Controls
             // before the final page.
             if (PageIndex > 1)
             {
-                RendImage(writer, FirstPageImageUrl, 1);
-                RendText(writer, FirstPageText, 1);
-                RendImage(writer, PreviousPageImageUrl, PageIndex - 1);
-                RendText(writer, PreviousPageText, PageIndex - 1);
+                RenderImage(writer, FirstPageImageUrl, 1);
+                RenderText(writer, FirstPageText, 1);
+                RenderImage(writer, PreviousPageImageUrl, PageIndex - 1);
+                RenderText(writer, PreviousPageText, PageIndex - 1);
             }
             for (int index = begin; index < end; index++)
             {
-                RendText(writer, index.ToString(), index);
+                RenderText(writer, index.ToString(), index);
             }
             if (PageIndex < PageCount)
             {
-                RendImage(writer, NextPageImageUrl, PageIndex + 1);
-                RendText(writer, NextPageText, PageIndex + 1);
-                RendImage(writer, LastPageImageUrl, PageCount);
-                RendText(writer, LastPageText, PageCount);
+                RenderImage(writer, NextPageImageUrl, PageIndex + 1);
+                RenderText(writer, NextPageText, PageIndex + 1);
+                RenderImage(writer, LastPageImageUrl, PageCount);
+                RenderText(writer, LastPageText, PageCount);
             }
             writer.RenderEndTag();
 
@@ -157,7 +157,7 @@ namespace PelraNex.Controls
         /// Nothing is rendered when no image URL is set, so text-only or image-only navigation is
         /// chosen just by leaving a property empty.
         /// </summary>
-        private void RendImage(HtmlTextWriter writer, string url, int toPage)
+        private void RenderImage(HtmlTextWriter writer, string url, int toPage)
         {
             if (url == string.Empty) return;
             // Targets outside 1 to PageCount get no href, so the anchor is still rendered but
@@ -174,7 +174,7 @@ namespace PelraNex.Controls
             writer.RenderEndTag();
         }
 
-        private void RendText(HtmlTextWriter writer, string text, int toPage)
+        private void RenderText(HtmlTextWriter writer, string text, int toPage)
         {
             if (text == string.Empty) return;
             if (toPage > 0 && toPage <= PageCount)
