@@ -107,9 +107,9 @@ namespace PelraNex.Controls {
                 writer.AddAttribute(HtmlTextWriterAttribute.Valign, "top");
                 writer.AddAttribute(HtmlTextWriterAttribute.Align, "center");
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
-                bool ish = this.LinkUrlFormat != string.Empty;
+                bool hasLink = this.LinkUrlFormat != string.Empty;
                 // The anchor wraps only the image, and only when a link format is set.
-                if (ish) {
+                if (hasLink) {
                     writer.AddAttribute(HtmlTextWriterAttribute.Href, Util.GetFormatValue(LinkUrlFormat, src));
                     writer.RenderBeginTag(HtmlTextWriterTag.A);
                 }
@@ -131,7 +131,7 @@ namespace PelraNex.Controls {
                     writer.RenderBeginTag(HtmlTextWriterTag.Img);
                 }
                 writer.RenderEndTag();
-                if (ish) {
+                if (hasLink) {
                     writer.RenderEndTag();
                 }
                 // Closes the image cell, row and table, in that order.
