@@ -94,10 +94,10 @@ window.setInterval('getProgress()', 200);
         /// Set in RaiseCallbackEvent and returned from GetCallbackResult, which ASP.NET calls next
         /// in the same request.
         /// </summary>
-        private string html = "";
+        private string callbackResult = "";
         public string GetCallbackResult()
         {
-            return html;
+            return callbackResult;
         }
 
         public void RaiseCallbackEvent(string eventArgument)
@@ -116,12 +116,12 @@ window.setInterval('getProgress()', 200);
                 }
                 // For 37 the reply is "status|37%|63%". ps must be integer text, or int.Parse
                 // throws.
-                html = progress.StatusText + "|" + ps + "%|" + Convert.ToString(100 - int.Parse(ps) + "%");
+                callbackResult = progress.StatusText + "|" + ps + "%|" + Convert.ToString(100 - int.Parse(ps) + "%");
             }
             else
             {
                 // Empty once Value reaches Maximum, and the client then closes the window.
-                html = "";
+                callbackResult = "";
             }
 
         }
