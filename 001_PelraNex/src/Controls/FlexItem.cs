@@ -29,10 +29,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = ViewState["NavigateUrl"];
-                if (obj2 != null)
+                object obj = ViewState["NavigateUrl"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -47,10 +47,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = ViewState["Text"];
-                if (obj2 != null)
+                object obj = ViewState["Text"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -65,10 +65,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = ViewState["Target"];
-                if (obj2 != null)
+                object obj = ViewState["Target"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }

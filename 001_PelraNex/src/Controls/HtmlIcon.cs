@@ -13,10 +13,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["Href"];
-                if (obj2 != null)
+                object obj = this.ViewState["Href"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }

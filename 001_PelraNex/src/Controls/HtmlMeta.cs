@@ -35,10 +35,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["ProType"];
-                if (obj2 != null)
+                object obj = this.ViewState["ProType"];
+                if (obj != null)
                 {
-                    return (MetaType)obj2;
+                    return (MetaType)obj;
                 }
                 return MetaType.Name;
             }
@@ -53,10 +53,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["Value"];
-                if (obj2 != null)
+                object obj = this.ViewState["Value"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }
@@ -71,10 +71,10 @@ namespace PelraNex.Controls
         {
             get
             {
-                object obj2 = this.ViewState["Content"];
-                if (obj2 != null)
+                object obj = this.ViewState["Content"];
+                if (obj != null)
                 {
-                    return (string)obj2;
+                    return (string)obj;
                 }
                 return string.Empty;
             }

@@ -118,10 +118,10 @@ function [UniqueID]_change_img() {
         {
             get
             {
-                object obj2 = ViewState["FooterHeight"];
-                if (obj2 != null)
+                object obj = ViewState["FooterHeight"];
+                if (obj != null)
                 {
-                    return (int)obj2;
+                    return (int)obj;
                 }
                 return 12;
             }
