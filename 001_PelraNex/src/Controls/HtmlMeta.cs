@@ -18,7 +18,7 @@ namespace PelraNex.Controls
         protected override void Render(HtmlTextWriter writer)
         {
             if (this.Value == null || this.Value == String.Empty) return;
-            string t = ((int)this.ProType == 0) ? "name" : "http-equiv";
+            string t = (this.ProType == MetaType.Name) ? "name" : "http-equiv";
             string val = this.Value.ToLower().Trim();
             if (val == "vs_defaultclientscript" || val == "vs_targetschema")
             {
