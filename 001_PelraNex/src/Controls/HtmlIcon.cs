@@ -6,7 +6,7 @@ namespace PelraNex.Controls
     internal class HtmlIcon : LiteralControl
     {
         static string linkFormat = "<Link Rel=\"ICON NAME\" href=\"{0}\">";
-        static string s = "<link rel=\"shortcut icon\" href=\"{0}\" type=\"image/x-icon\" />";
+        static string shortcutIconFormat = "<link rel=\"shortcut icon\" href=\"{0}\" type=\"image/x-icon\" />";
 
         [PersistenceMode(PersistenceMode.Attribute), System.ComponentModel.DefaultValue(""), System.ComponentModel.Category("Behavior")]
         public virtual string Href
@@ -29,7 +29,7 @@ namespace PelraNex.Controls
         protected override void Render(HtmlTextWriter writer)
         {
             writer.WriteLine(string.Format(HtmlIcon.linkFormat, PelraNex.Utils.ResolveUrl(this.Href)));
-            writer.WriteLine(string.Format(HtmlIcon.s, PelraNex.Utils.ResolveUrl(this.Href)));
+            writer.WriteLine(string.Format(HtmlIcon.shortcutIconFormat, PelraNex.Utils.ResolveUrl(this.Href)));
         }
     }
 
