@@ -209,8 +209,8 @@ function [UniqueID]_change_img() {
 
             if (NumberStyle.CssClass == "") NumberStyle.CssClass = "axx";
             if (CurrentNumberStyle.CssClass == "") CurrentNumberStyle.CssClass = "bxx";
-            HyperLink link1 = new HyperLink();
-            link1.Attributes.Add("id", UniqueID + "_url");
+            HyperLink imageLink = new HyperLink();
+            imageLink.Attributes.Add("id", UniqueID + "_url");
             
             HtmlImage image = new HtmlImage();
             image.Attributes.Add("id", UniqueID + "_pic");
@@ -219,44 +219,44 @@ function [UniqueID]_change_img() {
             image.Border = 0;
             image.Style.Add("filter", "progid:dximagetransform.microsoft.wipe(gradientsize=1.0,wipestyle=4, motion=forward)");
 
-            link1.Controls.Add(image);
+            imageLink.Controls.Add(image);
 
-            this.Controls.Add(link1);
+            this.Controls.Add(imageLink);
 
 
-            Panel panel1 = new Panel();
-            panel1.Style.Add("filter", "alpha(style=1,opacity=10,finishOpacity=80)");
-            panel1.Style.Add("background", "#888888");
-            panel1.Style.Add("width", "100%-2px");
-            panel1.Style.Add("text-align", "right");
-            panel1.Style.Add("top", "-" + FooterHeight.ToString() + "px");
-            panel1.Style.Add("position", "relative");
-            panel1.Style.Add("margin", "1px");
-            panel1.Style.Add("height", FooterHeight.ToString() + "px");
-            panel1.Style.Add("padding", "0px");
-            panel1.Style.Add("margin", "0px");
-            panel1.Style.Add("border", "0px");
+            Panel footer = new Panel();
+            footer.Style.Add("filter", "alpha(style=1,opacity=10,finishOpacity=80)");
+            footer.Style.Add("background", "#888888");
+            footer.Style.Add("width", "100%-2px");
+            footer.Style.Add("text-align", "right");
+            footer.Style.Add("top", "-" + FooterHeight.ToString() + "px");
+            footer.Style.Add("position", "relative");
+            footer.Style.Add("margin", "1px");
+            footer.Style.Add("height", FooterHeight.ToString() + "px");
+            footer.Style.Add("padding", "0px");
+            footer.Style.Add("margin", "0px");
+            footer.Style.Add("border", "0px");
             
-            Table tb1 = new Table();
-            tb1.CellPadding = 0;
-            tb1.CellSpacing = 0;
-            TableRow tr1 = new TableRow();
-            TableCell tc1 = new TableCell();
+            Table table = new Table();
+            table.CellPadding = 0;
+            table.CellSpacing = 0;
+            TableRow row = new TableRow();
+            TableCell cell = new TableCell();
 
             for (int i = 1; i < Items.Count + 1; i++)
             {
-                HyperLink link2 = new HyperLink();
-                link2.NavigateUrl = "javascript:" + UniqueID + "_changeimg(" + i+");";
-                link2.Target = "_self";
-                link2.Attributes.Add("id", this.UniqueID + "_index" + i);
-                link2.ApplyStyle(NumberStyle);
-                link2.Text = i.ToString();
-                tc1.Controls.Add(link2);
+                HyperLink numberLink = new HyperLink();
+                numberLink.NavigateUrl = "javascript:" + UniqueID + "_changeimg(" + i+");";
+                numberLink.Target = "_self";
+                numberLink.Attributes.Add("id", this.UniqueID + "_index" + i);
+                numberLink.ApplyStyle(NumberStyle);
+                numberLink.Text = i.ToString();
+                cell.Controls.Add(numberLink);
             }
-            tr1.Cells.Add(tc1);
-            tb1.Controls.Add(tr1);
-            panel1.Controls.Add(tb1);
-            this.Controls.Add(panel1);
+            row.Cells.Add(cell);
+            table.Controls.Add(row);
+            footer.Controls.Add(table);
+            this.Controls.Add(footer);
             
             TrackViewState();
             ChildControlsCreated = true;
