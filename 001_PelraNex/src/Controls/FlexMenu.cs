@@ -180,7 +180,7 @@ namespace PelraNex.Controls
         /// menuClick toggles the clicked panel and closes every other one, clearing their child
         /// highlight through itemClick with index -1. itemClick counts childNodes. RenderContents
         /// writes no whitespace between dd elements, so each node index equals the server-side
-        /// cindex.
+        /// childIndex.
         /// </summary>
         string _script = @"
 <script language='javascript'>
@@ -316,22 +316,22 @@ namespace PelraNex.Controls
                 if (item.ChildItems.Count > 0)
                 {
                     writer.Write("<span id='" + item.ID + (index == 0 ? "' style='display:block'>" : "' style='display:none'>"));
-                    int cindex = 0;
-                    foreach (FlexItem temp in item.ChildItems)
+                    int childIndex = 0;
+                    foreach (FlexItem child in item.ChildItems)
                     {
                         // Only the first child of the first group starts highlighted.
-                        if (index == 0 && cindex == 0)
+                        if (index == 0 && childIndex == 0)
                         {
                             writer.Write("<dd class='" + ChildCurrentCssClass + "'><a onclick='itemClick(\"" +
-                                item.ID + "\"," + cindex + ",\"" + ChildCurrentCssClass + "\")' href='" + temp.NavigateUrl + "' target='" + temp.Target + "'>" + temp.Text + "</a></dd>");
+                                item.ID + "\"," + childIndex + ",\"" + ChildCurrentCssClass + "\")' href='" + child.NavigateUrl + "' target='" + child.Target + "'>" + child.Text + "</a></dd>");
                         }
                         else
                         {
                             writer.Write("<dd><a onclick='itemClick(\"" + item.ID +
-                                "\"," + cindex + ",\"" + ChildCurrentCssClass + "\")' href='" + temp.NavigateUrl +
-                                "' target='" + temp.Target + "'>" + temp.Text + "</a></dd>");
+                                "\"," + childIndex + ",\"" + ChildCurrentCssClass + "\")' href='" + child.NavigateUrl +
+                                "' target='" + child.Target + "'>" + child.Text + "</a></dd>");
                         }
-                        cindex++;
+                        childIndex++;
                     }
                     writer.Write("</span>");
                 }
