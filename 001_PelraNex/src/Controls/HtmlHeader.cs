@@ -174,14 +174,14 @@ namespace PelraNex.Controls
 		public void AddVSDefault()
 		{
 
-			NameValueCollection vsdefault = GetVSDefaultMeta();
+			NameValueCollection defaultMeta = GetVSDefaultMeta();
 
 			HtmlMeta meta;
-			foreach(string mname in vsdefault.Keys)
+			foreach(string name in defaultMeta.Keys)
 			{
 				meta = new HtmlMeta();
-				meta.Value = mname;
-				meta.Content = vsdefault[mname];
+				meta.Value = name;
+				meta.Content = defaultMeta[name];
 				Add(meta);
 			}
 		}
