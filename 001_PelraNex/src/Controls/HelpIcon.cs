@@ -49,8 +49,7 @@ namespace PelraNex.Controls
                 // up in the current user's language.
                 if (!String.IsNullOrEmpty(this.HelpText) && HelpText[0] == '$')
                 {
-                    string langu = MContext.Current.User.Language;
-                    text = ResourceManager.GetString(text.Substring(1), langu, false); 
+                    text = ResourceManager.GetString(text.Substring(1), MContext.Current.User.Language, false); 
                 }
                 img.Attributes.Add("onMouseOver", "return escape('" + HttpUtility.JavaScriptStringEncode(text) + "')");
                 img.ImageUrl = Page.ClientScript.GetWebResourceUrl(typeof(Helpicon), "PelraNex.Resources.help_out.gif");
