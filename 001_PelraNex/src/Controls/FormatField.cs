@@ -9,7 +9,7 @@ namespace PelraNex.Controls
     /// </summary>
     public class FormatField
     {
-        private static readonly Regex expRegex = new Regex(@"\s*(?<name>[^=]+?)\s*=\s*(?<child>['""""]?)(?<val>.+?)\2\s+",
+        private static readonly Regex parameterRegex = new Regex(@"\s*(?<name>[^=]+?)\s*=\s*(?<child>['""""]?)(?<val>.+?)\2\s+",
           RegexOptions.Multiline | RegexOptions.Singleline | RegexOptions.IgnoreCase);
         public FormatField(string expression)
         {
@@ -48,7 +48,7 @@ namespace PelraNex.Controls
             if (!string.IsNullOrEmpty(expression))
             {
                 expression += " ";
-                Match m = expRegex.Match(expression);
+                Match m = parameterRegex.Match(expression);
                 while (m.Success)
                 {
                     string parameterName = m.Groups["name"].Value;
