@@ -34,13 +34,13 @@ namespace PelraNex.Controls
 				Regex R = new Regex("(&lt;img)(.+?)(/&gt;|&lt;/img&gt;)", RegexOptions.IgnoreCase );
 				for ( Match m = R.Match( innertext ); m.Success; m = m.NextMatch() )
 				{					
-					string strfix = m.Groups[ 2 ].ToString();
-					strfix = strfix.Replace("&nbsp;", " ");
-					strfix = strfix.Replace("&quot;", "\"");
+					string tagBody = m.Groups[ 2 ].ToString();
+					tagBody = tagBody.Replace("&nbsp;", " ");
+					tagBody = tagBody.Replace("&quot;", "\"");
 					// Only these attributes of the image are kept; any other, such as an event
 					// handler, is dropped.
 					string attributes = "";
-					foreach ( Match a in Regex.Matches( strfix, "\\s(src|alt|width|height|border)\\s*=\\s*(\"[^\"]*\"|[^\\s\"]+)", RegexOptions.IgnoreCase ) )
+					foreach ( Match a in Regex.Matches( tagBody, "\\s(src|alt|width|height|border)\\s*=\\s*(\"[^\"]*\"|[^\\s\"]+)", RegexOptions.IgnoreCase ) )
 						attributes += a.Value;
 
 					innertext = innertext.Replace(m.Groups[0].ToString(),"<img" + attributes + "/>" );
