@@ -49,7 +49,7 @@ function [function]()
 		{
 			get{return HtmlTextWriterTag.Div;}
 		}
-		#region Proeprties
+		#region Properties
 		/// <summary>
 		/// -1 means unset. Any other value is written as an alpha filter opacity.
 		/// </summary>
