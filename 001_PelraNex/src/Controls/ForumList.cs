@@ -69,7 +69,7 @@ namespace PelraNex.Controls {
 		/// The ItemStyle attributes wait for the div opened at the end of this method. Attributes
 		/// that OnListBinding handlers add land on that same div.
 		/// </summary>
-		private void RenderBeiginTable( HtmlTextWriter writer , object[] src ) {
+		private void RenderBeginTable( HtmlTextWriter writer , object[] src ) {
 			ItemStyle.AddAttributesToRender( writer );
 			OnListBinding( this , new ListBindingEventArgs( writer , src ) );
 			writer.RenderBeginTag( HtmlTextWriterTag.Div );
@@ -85,7 +85,7 @@ namespace PelraNex.Controls {
 			#endregion
 
 			#region write start of table
-			RenderBeiginTable( writer , src );
+			RenderBeginTable( writer , src );
 			#endregion
 
 
