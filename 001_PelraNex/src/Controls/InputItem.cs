@@ -56,8 +56,7 @@ namespace PelraNex.Controls
         /// </summary>
         public override object Clone()
         {
-            InputItem item = (InputItem)base.Clone();
-            return item;
+            return (InputItem)base.Clone();
         }
         /// <summary>
         /// Only the inner control is written; Caption and Tag are not output here.
