@@ -66,7 +66,7 @@ namespace PelraNex.Controls
             _Control.RenderControl(writer);
         }
 
-        #region designtter属性
+        #region designer属性
         /// <summary>
         /// Set only through SetParentPanel, and hidden so it is never written to page markup.
         /// </summary>
