@@ -146,20 +146,20 @@ namespace PelraNex.Controls
 
             string text = string.Format("<select id='{1}'{2} onchange=\"" + this.ClientID+ "_sendToServer('{0}','{1}')\">\n", this.ClientID,_id,extAttr);
             PropertyInfo[] pis = null;
-            bool allempty = true;
+            bool isEmpty = true;
             for (int i = 0; i < list.Count; i++)
             {
                 object o = list[i];
                 if (pis == null)
                     pis = o.GetType().GetProperties();
 
-                string valuetext = GetPropertyValue(o, GetPropertyInfo(pis, this.DataValueField), this.DataValueField);
-                string textvaluetext = GetPropertyValue(o, GetPropertyInfo(pis, this.DataTextField), this.DataTextField);
-                string selected = valuetext == value ? "selected='selected'" : "";
-                text += string.Format("<option value='{0}' {1}>{2}</option>\n", valuetext, selected, textvaluetext);
-                allempty = false;  
+                string itemValue = GetPropertyValue(o, GetPropertyInfo(pis, this.DataValueField), this.DataValueField);
+                string itemText = GetPropertyValue(o, GetPropertyInfo(pis, this.DataTextField), this.DataTextField);
+                string selected = itemValue == value ? "selected='selected'" : "";
+                text += string.Format("<option value='{0}' {1}>{2}</option>\n", itemValue, selected, itemText);
+                isEmpty = false;  
             }
-            if (!allempty)
+            if (!isEmpty)
                 return       text += "</select>";
             return "";
         }
@@ -177,9 +177,9 @@ namespace PelraNex.Controls
                     text += "^";
                 if (pis == null)
                     pis = o.GetType().GetProperties();
-                string valuetext = GetPropertyValue(o, GetPropertyInfo(pis, this.DataValueField), this.DataValueField);
-                string textvaluetext = GetPropertyValue(o, GetPropertyInfo(pis, this.DataTextField), this.DataTextField);
-                text += textvaluetext + ":" + valuetext;
+                string itemValue = GetPropertyValue(o, GetPropertyInfo(pis, this.DataValueField), this.DataValueField);
+                string itemText = GetPropertyValue(o, GetPropertyInfo(pis, this.DataTextField), this.DataTextField);
+                text += itemText + ":" + itemValue;
             }
             return text;
         }
