@@ -137,14 +137,14 @@ namespace PelraNex.Controls
             }
         }
 
-        private string GetHtmlText(object data, string value,string _id)
+        private string GetHtmlText(object data, string value,string selectId)
         {
             IList list = GetSource(data);
 
             string extAttr = this.ControlType == SelectType.ListBox ? "size=4" : "";
 
 
-            string text = string.Format("<select id='{1}'{2} onchange=\"" + this.ClientID+ "_sendToServer('{0}','{1}')\">\n", this.ClientID,_id,extAttr);
+            string text = string.Format("<select id='{1}'{2} onchange=\"" + this.ClientID+ "_sendToServer('{0}','{1}')\">\n", this.ClientID,selectId,extAttr);
             PropertyInfo[] pis = null;
             bool isEmpty = true;
             for (int i = 0; i < list.Count; i++)
@@ -193,17 +193,17 @@ namespace PelraNex.Controls
             if (!string.IsNullOrEmpty(GetValue()))
             {
                 string[] ids = GetValue().Split(',');
-                string _id = "";
+                string lastId = "";
                 foreach (string id in ids)
                 {
                     object o = DataSource.GetList(id);
                     body += GetHtmlText(o, id, this.ClientID + "_List_" + idx.ToString());
                     idx++;
-                    _id = id;
+                    lastId = id;
                 }
-                if (!string.IsNullOrEmpty(_id))
+                if (!string.IsNullOrEmpty(lastId))
                 {
-                    object o = DataSource.GetChildList(_id);
+                    object o = DataSource.GetChildList(lastId);
                     body += GetHtmlText(o, "",this.ClientID + "_List_" + idx.ToString());
 
                 }
