@@ -340,7 +340,7 @@ function [m]_onResponse(args,context){
             return null;
         }
 
-        private string GetPropertyValue(object o,PropertyInfo pro,string defautProName)
+        private string GetPropertyValue(object o,PropertyInfo pro,string fieldName)
         {
             if (pro != null)
             {
@@ -354,16 +354,16 @@ function [m]_onResponse(args,context){
                 {
                     try
                     {
-                        return  pro.GetValue(o, new object[] { defautProName }).ToString();
+                        return  pro.GetValue(o, new object[] { fieldName }).ToString();
                     }
                     catch
                     {
-                        throw new Exception(@"无法获取索引"" " + defautProName+ @"""的值");
+                        throw new Exception(@"无法获取索引"" " + fieldName+ @"""的值");
                     }
                 }
                 else
                 {
-                    throw new Exception(@"无法获取属性 """ + defautProName+ @"""的值");
+                    throw new Exception(@"无法获取属性 """ + fieldName+ @"""的值");
                 }
             }
         }
