@@ -27,21 +27,21 @@ namespace PelraNex.Controls {
     public class InputPanel : BasePostBackControl, INamingContainer {
 
         //事件委托
-        private InputPanelEventHandler ad;
+        private InputPanelEventHandler _InputPanelClick;
 
         public event InputPanelEventHandler InputPanelClick {
             // The synchronized accessors lock on the instance, so concurrent add and remove calls
             // cannot lose a handler.
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { ad += value; }
+            add { _InputPanelClick += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { ad -= value; }
+            remove { _InputPanelClick -= value; }
         }
         protected internal virtual void OnInputPanelClick() {
             // With no handlers attached nothing is raised. The EventArgs carries no data, so
             // handlers must read values from Items.
-            if (ad != null) {
-                ad(this, new EventArgs() );
+            if (_InputPanelClick != null) {
+                _InputPanelClick(this, new EventArgs() );
             }
         }
 
