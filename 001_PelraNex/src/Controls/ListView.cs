@@ -104,15 +104,15 @@ namespace PelraNex.Controls {
 			int count = 0;
 			// Without auto paging, only the first PageSize items render, e.g. PageSize 20 with 7
 			// rows renders 7.
-			int tot = Pagination.PageSize > _DataSource.Count ? _DataSource.Count : Pagination.PageSize;
+			int end = Pagination.PageSize > _DataSource.Count ? _DataSource.Count : Pagination.PageSize;
 			if(AllowPaging && AutoPaging) {
 				Pagination.TotalData = _DataSource.Count;
 				// PageIndex is 1-based: page 3 with PageSize 20 over 45 rows renders indexes 40 to
 				// 44.
 				count = (PageIndex-1)* Pagination.PageSize;
-				tot = count+Pagination.PageSize > _DataSource.Count ? _DataSource.Count : count + Pagination.PageSize;
+				end = count+Pagination.PageSize > _DataSource.Count ? _DataSource.Count : count + Pagination.PageSize;
 			}
-			while(count < tot) {
+			while(count < end) {
 					RenderItem(writer,GetSrcItem(_DataSource[count]));
 					count++;
 			}
