@@ -40,7 +40,7 @@ namespace PelraNex.Controls {
             if (item.Parent != null) {
                 item.Parent.Items.Remove(item);
             }
-            SetItemProperties((InputItem)value);
+            SetItemProperties(item);
             base.OnInsert(index, value);
         }
 

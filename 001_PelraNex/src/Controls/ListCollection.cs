@@ -17,7 +17,7 @@ namespace PelraNex.Controls {
             ListView column = (ListView)value;
             if (column.ParentContainer != null)
                 column.ParentContainer.ListItems.Remove(column);
-            SetItemProperties((ListView)value);
+            SetItemProperties(column);
             base.OnInsert(index, value);
         }
         protected override void SetItemProperties(object item) {
