@@ -136,12 +136,12 @@ namespace PelraNex.Controls
 
             // The state is a two-element array: [0] is the base state and [1] is the items' state.
             // It must match the order used in SaveViewState.
-            object[] _states = savedState as object[];
-            if (_states == null || _states.Length != 2)
+            object[] states = savedState as object[];
+            if (states == null || states.Length != 2)
                 throw new ArgumentException("Invalid ViewState");
 
-            base.LoadViewState(_states[0]);
-            ((IStateManager)this.Items).LoadViewState(_states[1]);
+            base.LoadViewState(states[0]);
+            ((IStateManager)this.Items).LoadViewState(states[1]);
 
         }
 
@@ -151,16 +151,16 @@ namespace PelraNex.Controls
         /// <returns></returns>
         protected override object SaveViewState()
         {
-            object[] _states = new object[2];
-            _states[0] = base.SaveViewState();
+            object[] states = new object[2];
+            states[0] = base.SaveViewState();
             // A menu that never rendered (hidden) may have no items collection yet.
-            _states[1] = _items == null ? null : ((IStateManager)_items).SaveViewState();
+            states[1] = _items == null ? null : ((IStateManager)_items).SaveViewState();
 
             // Returns null when both parts are null, so nothing is written to view state.
-            for (int i = 0; i < _states.Length; i++)
+            for (int i = 0; i < states.Length; i++)
             {
-                if (_states[i] != null)
-                    return _states;
+                if (states[i] != null)
+                    return states;
             }
             return null;
 
