@@ -416,8 +416,8 @@ namespace PelraNex.Controls {
 								 ((IStateManager)HeaderNavigates).SaveViewState(),
 								 ((IStateManager)FooterNavigates).SaveViewState(),
 								 ((IStateManager)UserNavigates).SaveViewState()};
-			foreach (object items in state) {
-				if (items != null)
+			foreach (object slot in state) {
+				if (slot != null)
 					return state;
 			}
 
