@@ -151,7 +151,7 @@ namespace PelraNex.Controls
             }
         }
         #endregion
-        private void RenderBeiginTable(HtmlTextWriter writer)
+        private void RenderBeginTable(HtmlTextWriter writer)
         {
             AddAttributesToRender(writer);
             writer.AddAttribute(HtmlTextWriterAttribute.Width, "100%");
@@ -170,7 +170,7 @@ namespace PelraNex.Controls
         /// </summary>
         protected override void RenderItem(HtmlTextWriter writer, object[] src)
         {
-            RenderBeiginTable(writer);
+            RenderBeginTable(writer);
             writer.RenderBeginTag(HtmlTextWriterTag.Tr);
             // The binding event fires after the first row is opened and before its cell, so a
             // handler can write attributes or markup into that row.
