@@ -98,30 +98,30 @@ namespace DorreTor.Components.Controls.Views
 			}
 
 			ForumGrid.Columns.Clear();
-			HyperLinkField hf1=new HyperLinkField();
-			hf1.DataNavigateUrlFields=new string[]{"ForumId"};
-			hf1.DataNavigateUrlFormatString="~/forum/showforum.aspx?forumid={0}";
-			hf1.DataTextField="Name";
-			hf1.ItemStyle.Width=Unit.Pixel(250);
-			hf1.HeaderText="标题";
-			ForumGrid.Columns.Add(hf1);
-			BoundField bf1=new BoundField();
-			bf1.HeaderText="简介";
-			bf1.DataField="Description";
-			ForumGrid.Columns.Add(bf1);
-			BoundField bf2=new BoundField();
-			bf2.HeaderText="主题";
-			bf2.DataField="TotalTopics";
-			bf2.ItemStyle.HorizontalAlign=System.Web.UI.WebControls.HorizontalAlign.Center;
-			bf2.ItemStyle.Width=Unit.Pixel(100);
+			HyperLinkField nameField=new HyperLinkField();
+			nameField.DataNavigateUrlFields=new string[]{"ForumId"};
+			nameField.DataNavigateUrlFormatString="~/forum/showforum.aspx?forumid={0}";
+			nameField.DataTextField="Name";
+			nameField.ItemStyle.Width=Unit.Pixel(250);
+			nameField.HeaderText="标题";
+			ForumGrid.Columns.Add(nameField);
+			BoundField descriptionField=new BoundField();
+			descriptionField.HeaderText="简介";
+			descriptionField.DataField="Description";
+			ForumGrid.Columns.Add(descriptionField);
+			BoundField topicsField=new BoundField();
+			topicsField.HeaderText="主题";
+			topicsField.DataField="TotalTopics";
+			topicsField.ItemStyle.HorizontalAlign=System.Web.UI.WebControls.HorizontalAlign.Center;
+			topicsField.ItemStyle.Width=Unit.Pixel(100);
 
-			ForumGrid.Columns.Add(bf2);
-			BoundField bf3=new BoundField();
-			bf3.HeaderText="帖子";
-			bf3.DataField="TotalPosts";
-			bf3.ItemStyle.HorizontalAlign=System.Web.UI.WebControls.HorizontalAlign.Center;
-			bf3.ItemStyle.Width=Unit.Pixel(100);
-			ForumGrid.Columns.Add(bf3);
+			ForumGrid.Columns.Add(topicsField);
+			BoundField postsField=new BoundField();
+			postsField.HeaderText="帖子";
+			postsField.DataField="TotalPosts";
+			postsField.ItemStyle.HorizontalAlign=System.Web.UI.WebControls.HorizontalAlign.Center;
+			postsField.ItemStyle.Width=Unit.Pixel(100);
+			ForumGrid.Columns.Add(postsField);
 
 			if(parent==-1)
 				ForumGrid.DataSource=Forums.GetForumGroup(ForumType.Forum,0);
