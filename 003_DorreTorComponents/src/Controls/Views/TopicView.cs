@@ -76,34 +76,34 @@ namespace DorreTor.Components.Controls.Views
             // otherwise add duplicate columns.
             TopicGrid.Columns.Clear();
 
-            HyperLinkField tfield = new HyperLinkField();
-            tfield.DataNavigateUrlFields = new string[] { "PostId" };
-            tfield.DataNavigateUrlFormatString = PelraNex.Globals.UrlBase + "/forum/showpost.aspx?postid={0}";
-            tfield.DataTextField = "Subject";
-            tfield.HeaderText = "主题";
-            TopicGrid.Columns.Add(tfield);
+            HyperLinkField subjectField = new HyperLinkField();
+            subjectField.DataNavigateUrlFields = new string[] { "PostId" };
+            subjectField.DataNavigateUrlFormatString = PelraNex.Globals.UrlBase + "/forum/showpost.aspx?postid={0}";
+            subjectField.DataTextField = "Subject";
+            subjectField.HeaderText = "主题";
+            TopicGrid.Columns.Add(subjectField);
 
-            HyperLinkField afield = new HyperLinkField();
-            afield.DataNavigateUrlFields = new string[] { "UserId" };
-            afield.DataNavigateUrlFormatString = PelraNex.Globals.UrlBase+"/user/showprofile.aspx?userid={0}";
-            afield.DataTextField = "PostAuthor";
-            afield.HeaderText = "作者";
-            afield.ItemStyle.Width = 200;
-            TopicGrid.Columns.Add(afield);
+            HyperLinkField authorField = new HyperLinkField();
+            authorField.DataNavigateUrlFields = new string[] { "UserId" };
+            authorField.DataNavigateUrlFormatString = PelraNex.Globals.UrlBase+"/user/showprofile.aspx?userid={0}";
+            authorField.DataTextField = "PostAuthor";
+            authorField.HeaderText = "作者";
+            authorField.ItemStyle.Width = 200;
+            TopicGrid.Columns.Add(authorField);
 
-            BoundField bfield = new BoundField();
-            bfield.HeaderText="浏览";
-            bfield.DataField = "TotalViews";
-            bfield.ItemStyle.HorizontalAlign = HorizontalAlign.Center;
-            bfield.ItemStyle.Width = 100;
-            TopicGrid.Columns.Add(bfield);	
+            BoundField viewsField = new BoundField();
+            viewsField.HeaderText="浏览";
+            viewsField.DataField = "TotalViews";
+            viewsField.ItemStyle.HorizontalAlign = HorizontalAlign.Center;
+            viewsField.ItemStyle.Width = 100;
+            TopicGrid.Columns.Add(viewsField);	
 
-            BoundField cfield = new BoundField();
-            cfield.HeaderText="回复";
-            cfield.DataField = "TotalPosts";
-            cfield.ItemStyle.HorizontalAlign = HorizontalAlign.Center;
-            cfield.ItemStyle.Width = 100;
-            TopicGrid.Columns.Add(cfield);
+            BoundField repliesField = new BoundField();
+            repliesField.HeaderText="回复";
+            repliesField.DataField = "TotalPosts";
+            repliesField.ItemStyle.HorizontalAlign = HorizontalAlign.Center;
+            repliesField.ItemStyle.Width = 100;
+            TopicGrid.Columns.Add(repliesField);
 
             int totalCount=0;
             // totalCount is filled by reference and feeds the pagination control's total.
