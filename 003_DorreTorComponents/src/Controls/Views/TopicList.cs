@@ -91,11 +91,11 @@ namespace DorreTor.Components.Controls.Views
 				return;
 			Forum forum=Forums.GetForum(ForumId);
 			Header.Text="";
-			string fn="<img align='absmiddle' src='"+Globals.UrlBase+"/[theme]images/folder.gif'>";
+			string headerText="<img align='absmiddle' src='"+Globals.UrlBase+"/[theme]images/folder.gif'>";
 			if(forum.IsGroup)
-				fn+="<img align='absmiddle' src='"+Globals.UrlBase+"/[theme]images/cate.gif'>";
-			fn+="&nbsp;"+forum.Name;
-			Header.Text=fn.Replace("[theme]",PelraNex.Configuration.Settings.Theme);
+				headerText+="<img align='absmiddle' src='"+Globals.UrlBase+"/[theme]images/cate.gif'>";
+			headerText+="&nbsp;"+forum.Name;
+			Header.Text=headerText.Replace("[theme]",PelraNex.Configuration.Settings.Theme);
 			// The unpaged view is a short summary, so it gets a "more" link to the full forum or
 			// group list.
 			if(!AllowPaging)
