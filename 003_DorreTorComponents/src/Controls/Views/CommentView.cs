@@ -20,7 +20,7 @@ namespace DorreTor.Components.Controls.Views
 		int PostId;
 		ContextData context;
 		Post post;
-		PostData hander=null;
+		PostData replyForm=null;
 		System.Web.UI.WebControls.Literal comment;
 		PostText postText;
 		protected override void AttachChildControls()
@@ -33,7 +33,7 @@ namespace DorreTor.Components.Controls.Views
 			// comment form is shown.
 			Permissions.AccessCheck(post.Forum,Permission.View,context.User,post);
 			ForumPermission fp=post.Forum.ResolvePermission(context.User);
-			hander=(PostData)FindControl("RPost");
+			replyForm=(PostData)FindControl("RPost");
 			comment=(System.Web.UI.WebControls.Literal)FindControl("comment");
 			postText=(PostText)FindControl("postText");
 			postText.Title=HttpUtility.HtmlEncode(post.Subject);
@@ -46,7 +46,7 @@ namespace DorreTor.Components.Controls.Views
 			// heading.
 			if(post.IsLocked||!fp.Reply)
 			{
-				hander.Visible=false;
+				replyForm.Visible=false;
 				comment.Visible=false;
 			}
 

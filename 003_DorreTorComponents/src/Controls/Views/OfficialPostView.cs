@@ -17,7 +17,7 @@ namespace DorreTor.Components.Controls.Views
 	public class OfficialPostView : BaseTemplateControl
 	{
 		private PelraNex.ContextData context=ContextData.Current;
-		private PostData hander ;
+		private PostData replyForm ;
 		private Literal comment;
 		private PostText postText;
 		private PelraNex.Security.User user;
@@ -30,7 +30,7 @@ namespace DorreTor.Components.Controls.Views
 			
 				post=Posts.GetPost(postid,true);
 				
-				hander=(PostData) this.FindControl("RPost");
+				replyForm=(PostData) this.FindControl("RPost");
 				comment=(Literal) this.FindControl("comment");
 				postText=(PostText)this.FindControl("postText");
 				comment.Text="<HR width=\"100%\" SIZE=\"1\">";
@@ -57,24 +57,24 @@ namespace DorreTor.Components.Controls.Views
 				postText.FooterNavigates.Add("查看评论>>",PelraNex.Globals.UrlBase+"/showcomment.aspx?postid="+post.PostId.ToString());
 				if (post.IsLocked || !p.Reply)
 				{
-					hander.Visible=false;
+					replyForm.Visible=false;
 					comment.Visible=false;		
 				}
-				hander.Mode=PostMode.ReplyToPost;
+				replyForm.Mode=PostMode.ReplyToPost;
 				Context.Items.Add("pagetitle",HttpUtility.HtmlEncode(post.Subject));
 			ContentContainer con=(ContentContainer)this.Page.FindControl("Container");
-			Content MapPathc=null;
+			Content mapPathRegion=null;
 			foreach(Content cc in con.Items)
 			{
 				if (cc.ID=="MapPathRegion")
 				{
-					MapPathc=cc;
+					mapPathRegion=cc;
 					break;
 				}
 			}
-			if (MapPathc!=null)
+			if (mapPathRegion!=null)
 			{
-				MapPath m=(MapPath)MapPathc.FindControl("mapPath");
+				MapPath m=(MapPath)mapPathRegion.FindControl("mapPath");
 				m.Nodes.Add(HttpUtility.HtmlEncode(post.Subject),"");
 				
 			}
