@@ -30,9 +30,9 @@ namespace DorreTor.Components.Controls.Views
 		protected override void AttachChildControls()
 		{
 			int  forumid=ContextData.Current.GetIntFromQueryString("forumid",-1);
-			Forum foru=Forums.GetForum(forumid);
+			Forum forum=Forums.GetForum(forumid);
 			Foruminfo=this.FindControl("Foruminfo") as Literal;
-			Foruminfo.Text="<b>"+foru.Name+"</B><br>"+foru.Description;
+			Foruminfo.Text="<b>"+forum.Name+"</B><br>"+forum.Description;
 			ModerateData=this.FindControl("ModerateData") as DataGrid;
 			ModerateData.ItemCommand+=new DataGridCommandEventHandler(ModerateData_ItemCommand);
 			Context.Items.Add("pagetitle","审核");
@@ -41,24 +41,24 @@ namespace DorreTor.Components.Controls.Views
 		{
 			base.DataBind ();
 			ModerateData.Columns.Clear();
-			HyperLinkColumn hlclm=new HyperLinkColumn();
-			hlclm.DataNavigateUrlField="postid";
-			hlclm.DataNavigateUrlFormatString=PelraNex.Globals.UrlBase+"/forum/showpost.aspx?postid={0}";
-			hlclm.DataTextField="Subject";
-			hlclm.HeaderText="标题";
-			ModerateData.Columns.Add(hlclm);
-			HyperLinkColumn hlclmn=new HyperLinkColumn();
-			hlclmn.DataNavigateUrlField="userid";
-			hlclmn.DataNavigateUrlFormatString="";
-			hlclmn.DataTextField="PostAuthor";
-			hlclmn.HeaderText="作者";
-			hlclmn.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
-			ModerateData.Columns.Add(hlclmn);
-			BoundColumn clen=new BoundColumn();
-			clen.HeaderText="发表时间";
-			clen.DataField="PostDate";
-			clen.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
-			ModerateData.Columns.Add(clen);
+			HyperLinkColumn subjectColumn=new HyperLinkColumn();
+			subjectColumn.DataNavigateUrlField="postid";
+			subjectColumn.DataNavigateUrlFormatString=PelraNex.Globals.UrlBase+"/forum/showpost.aspx?postid={0}";
+			subjectColumn.DataTextField="Subject";
+			subjectColumn.HeaderText="标题";
+			ModerateData.Columns.Add(subjectColumn);
+			HyperLinkColumn authorColumn=new HyperLinkColumn();
+			authorColumn.DataNavigateUrlField="userid";
+			authorColumn.DataNavigateUrlFormatString="";
+			authorColumn.DataTextField="PostAuthor";
+			authorColumn.HeaderText="作者";
+			authorColumn.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
+			ModerateData.Columns.Add(authorColumn);
+			BoundColumn dateColumn=new BoundColumn();
+			dateColumn.HeaderText="发表时间";
+			dateColumn.DataField="PostDate";
+			dateColumn.ItemStyle.HorizontalAlign=HorizontalAlign.Center;
+			ModerateData.Columns.Add(dateColumn);
 		
 			ButtonColumn Approve=new ButtonColumn();
 			Approve.CommandName="Approve";
