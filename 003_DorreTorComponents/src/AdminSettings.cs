@@ -98,12 +98,12 @@ namespace DorreTor.Components
 			if(r == string.Empty)return false;
 			r = r.Substring(1);
 
-            string[] rls = r.Split(',');
+            string[] toolRoles = r.Split(',');
 
-            string[] ueser = Roles.GetRolesForUser(user.UserName);
-            foreach (string s in ueser)
+            string[] userRoles = Roles.GetRolesForUser(user.UserName);
+            foreach (string s in userRoles)
             {
-                foreach (string p in rls)
+                foreach (string p in toolRoles)
                 {
                     if (s.ToLower() == p.ToLower()) return true;
                 }
