@@ -42,10 +42,10 @@ namespace DorreTor.Components
 			public RoleCollection GetRoleCollection ()
 			{
 				DataTable dt = GetRoles ();
-				RoleCollection roleColl = new RoleCollection ();
+				RoleCollection roles = new RoleCollection ();
 				foreach(DataRow dr in dt.Rows )
-					roleColl.Add(FormatRole(dr));
-				return roleColl;
+					roles.Add(FormatRole(dr));
+				return roles;
 			}
 
 			public DataTable GetRoles ()
@@ -90,9 +90,9 @@ namespace DorreTor.Components
 
 			public bool CanEdit (int roleid ) 
 			{
-				string sqltablepretent = "select count(*) from {0} where roleid = {1}";
-				int usersCount = (int)DataProvider.Execute (string.Format (sqltablepretent , "ms_UsersInRoles",roleid));
-				int permissioncount = (int)DataProvider.Execute (string.Format (sqltablepretent ," ms_Permissions",roleid));
+				string countSql = "select count(*) from {0} where roleid = {1}";
+				int usersCount = (int)DataProvider.Execute (string.Format (countSql , "ms_UsersInRoles",roleid));
+				int permissioncount = (int)DataProvider.Execute (string.Format (countSql ," ms_Permissions",roleid));
 				// A role is editable only while no user and no permission row refers to it.
 				return usersCount == 0 && permissioncount == 0;
 			}
