@@ -34,7 +34,7 @@ namespace DorreTor.Components.Controls.Views
             // Must be set before GetTools so the tools are read from this file.
             AdminSettings.FileLocation = "~/SiteMap.config";
 
-            ToolItemCollection coll = AdminSettings.GetTools();
+            ToolItemCollection tools = AdminSettings.GetTools();
             AdminSettings.FileLocation = "~/admin.config";
 
             // Clears items declared in the template so only the generated menu is shown.
@@ -43,8 +43,8 @@ namespace DorreTor.Components.Controls.Views
             DataTable t = Forums.GetForumGroup(ForumType.News, 2);
             InitMenu(t, menus.Items);
 
-            selectmenu = GetSelect(coll.ToolItems);
-            AddItem(menus, coll.ToolItems);
+            selectmenu = GetSelect(tools.ToolItems);
+            AddItem(menus, tools.ToolItems);
 
             AddForum(menus);
         }
@@ -87,10 +87,10 @@ namespace DorreTor.Components.Controls.Views
                 }
                 if (item.HasSelects)
                 {
-                    string[] tmps = item.Selects.Split(',');
-                    foreach (string tmp in tmps)
+                    string[] names = item.Selects.Split(',');
+                    foreach (string name in names)
                     {
-                        if (tmp.ToLower() == fileName)
+                        if (name.ToLower() == fileName)
                             return item.Name.ToLower();
                     }
                 }
