@@ -31,18 +31,18 @@ namespace DorreTor.Components.Controls.Views
 			Rightbar.Items.Add(CreateMenubarItem("更改密码","~/admin/security/password.aspx?userid="+user.UserId,true));
 	
 			AdminSettings.FileLocation="~/admin.config";
-			bool Hasmaphy=false;
+			bool moderatesOnRight=false;
 			if(AdminSettings.InAdminRoles())
 			{
 				Leftbar.Items.Add(CreateMenubarItem("控制面版","~/admin/default.aspx",true));
 				if (AdminSettings.InAdminRoles("Moderates")) 
 				{
 					Rightbar.Items.Add(CreateMenubarItem("版务管理","~/admin/forums/Moderates.aspx",true));
-					Hasmaphy=true;
+					moderatesOnRight=true;
 				}
 			}
 
-			if(Hasmaphy)
+			if(moderatesOnRight)
 				Leftbar.Items.Add(CreateMenubarItem("注销登录","~/logout.aspx",false));
 			else
 				Rightbar.Items.Add(CreateMenubarItem("注销登录","~/logout.aspx",false));
@@ -50,12 +50,12 @@ namespace DorreTor.Components.Controls.Views
 
 
 		}
-		public static MenubarItem CreateMenubarItem(string text,string url,bool terget)
+		public static MenubarItem CreateMenubarItem(string text,string url,bool newWindow)
 		{
 			MenubarItem item=new MenubarItem();
 			item.Text=text;
 			item.NavigateUrl=url;
-			if (terget)
+			if (newWindow)
 				item.Target="_blank";
 			return item;
 		}
