@@ -15,27 +15,25 @@ namespace DorreTor.Components
 			// The total count is read from the database on every call; only the page of rows is
 			// cached.
 			pcount = CommonDataProvider.GetTopicsCount (forumId);
-			string ckey = "Forum-Topics-{0}-{1}-{2}";
 			// The key includes page size and page number, e.g. forum 5, size 20, page 2 gives
 			// "Forum-Topics-5-20-2".
-			string ck = string.Format (ckey , forumId , psize , pid);
-			DataTable dt = CacheData.Get (ck) as DataTable;
+			string cacheKey = string.Format ("Forum-Topics-{0}-{1}-{2}" , forumId , psize , pid);
+			DataTable dt = CacheData.Get (cacheKey) as DataTable;
 			// A null result from the provider is never cached, so that lookup reaches the database
 			// on each call.
 			if(dt != null)return dt;
 			dt = CommonDataProvider.GetTopics (forumId,psize,pid);
-			CacheData.Insert (ck , dt , CacheData.MinuteFactor , CacheItemPriority.Low);
+			CacheData.Insert (cacheKey , dt , CacheData.MinuteFactor , CacheItemPriority.Low);
 			return dt;
 		}
 		
 		public static DataTable GetTopics (int forumId , int top)
 		{
-			string ckey = "Forum-Topics-Top-{0}-{1}";
-			string ck = string.Format (ckey , forumId , top);
-			DataTable dt = CacheData.Get (ck) as DataTable;
+			string cacheKey = string.Format ("Forum-Topics-Top-{0}-{1}" , forumId , top);
+			DataTable dt = CacheData.Get (cacheKey) as DataTable;
 			if(dt != null)return dt;
 			dt = CommonDataProvider.GetTopics (forumId,top);
-			CacheData.Insert (ck , dt , CacheData.MinuteFactor , CacheItemPriority.Low);
+			CacheData.Insert (cacheKey , dt , CacheData.MinuteFactor , CacheItemPriority.Low);
 			return dt;
 		}
 
