@@ -141,14 +141,14 @@ namespace DorreTor.Components.Controls.Views
 		
 		private void subFormsLink_DataBinding(object sender	, EventArgs e)
 		{
-			HyperLink forumAdmin			= (HyperLink)sender;
-			RepeaterItem ri								= (RepeaterItem)forumAdmin.NamingContainer;
+			HyperLink link			= (HyperLink)sender;
+			RepeaterItem ri								= (RepeaterItem)link.NamingContainer;
 			// Only group boards get a sub-board link; for other boards the link keeps its empty
 			// text and URL.
 			if((bool)DataBinder.Eval(ri.DataItem,"IsGroup"))
 			{
-				forumAdmin.Text								= "查看子版块";
-				forumAdmin.NavigateUrl
+				link.Text								= "查看子版块";
+				link.NavigateUrl
 
 				="~/admin/forums/ManageForums.aspx?parent=" + Convert.ToInt32(DataBinder.Eval(ri.DataItem,"Forumid"));
 			}
@@ -163,10 +163,10 @@ namespace DorreTor.Components.Controls.Views
 		}
 		private void MoveDown_DataBinding(object sender, EventArgs e)
 		{
-			ImageButton moveUp = (ImageButton)sender;
-			RepeaterItem ri		= (RepeaterItem)moveUp.NamingContainer;
-			moveUp.CommandName	= "MoveDown";
-			moveUp.CommandArgument = Convert.ToString(DataBinder.Eval(ri.DataItem,"ForumId"));
+			ImageButton moveDown = (ImageButton)sender;
+			RepeaterItem ri		= (RepeaterItem)moveDown.NamingContainer;
+			moveDown.CommandName	= "MoveDown";
+			moveDown.CommandArgument = Convert.ToString(DataBinder.Eval(ri.DataItem,"ForumId"));
 		}
 		private void ForumDescription_DataBinding(object sender, EventArgs e)
 		{

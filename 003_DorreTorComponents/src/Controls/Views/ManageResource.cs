@@ -118,21 +118,21 @@ namespace DorreTor.Components.Controls.Views
 
         private void LiteralTitle_DataBinding(object sender, EventArgs e)
         {
-            Literal link = (Literal)sender;
-            RepeaterItem ri = (RepeaterItem)link.NamingContainer;
+            Literal literal = (Literal)sender;
+            RepeaterItem ri = (RepeaterItem)literal.NamingContainer;
 
             // Title, code and display style are joined into one line with non-breaking spaces.
-            link.Text = DataBinder.Eval(ri.DataItem, "title").ToString();
-            link.Text += "&nbsp;编码:" + DataBinder.Eval(ri.DataItem, "code").ToString();
-            link.Text += "&nbsp;显示:" + DataBinder.Eval(ri.DataItem, "style").ToString();
+            literal.Text = DataBinder.Eval(ri.DataItem, "title").ToString();
+            literal.Text += "&nbsp;编码:" + DataBinder.Eval(ri.DataItem, "code").ToString();
+            literal.Text += "&nbsp;显示:" + DataBinder.Eval(ri.DataItem, "style").ToString();
         }
 
         private void LiteralText_DataBinding(object sender, EventArgs e)
         {
-            Literal link = (Literal)sender;
-            RepeaterItem ri = (RepeaterItem)link.NamingContainer;
+            Literal literal = (Literal)sender;
+            RepeaterItem ri = (RepeaterItem)literal.NamingContainer;
 
-            link.Text = DataBinder.Eval(ri.DataItem, "data").ToString();
+            literal.Text = DataBinder.Eval(ri.DataItem, "data").ToString();
         }
 
         private void DelLink_DataBinding(object sender, EventArgs e)
