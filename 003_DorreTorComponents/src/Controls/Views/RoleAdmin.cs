@@ -57,8 +57,8 @@ namespace DorreTor.Components.Controls.Views
             TextName.Text = role.RoleName;
             TextDescription.Text = role.Description;
 
-            bool inRole = rp.CanEdit(role.RoleId);
-            if (!inRole)
+            bool canEdit = rp.CanEdit(role.RoleId);
+            if (!canEdit)
             {
                 TextName.ReadOnly = true;
                 TextDescription.ReadOnly = true;
