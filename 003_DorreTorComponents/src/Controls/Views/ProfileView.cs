@@ -43,8 +43,8 @@ namespace DorreTor.Components.Controls.Views
 			QQ.Text=HttpUtility.HtmlEncode(d["qq"]);
 			MSN.Text=HttpUtility.HtmlEncode(d["msn"]);
 			Email.Text=HttpUtility.HtmlEncode(d["email"]);
-			string xxx=d["picurl"];
-			if (!(xxx==null ||xxx==string.Empty)) pic.Text="<img src=\""+HttpUtility.HtmlEncode(xxx)+"\" bord=\"0\"/>";
+			string picUrl=d["picurl"];
+			if (!(picUrl==null ||picUrl==string.Empty)) pic.Text="<img src=\""+HttpUtility.HtmlEncode(picUrl)+"\" bord=\"0\"/>";
 			Context.Items.Add("pagetitle","会员信息");
 		}
 	}
