@@ -16,10 +16,10 @@ namespace DorreTor.Components
 		/// 搜索数据
 		/// </summary>
 		/// <returns></returns>
-		public static DataTable GetSearchData(int sty,string keywords, int mode)
+		public static DataTable GetSearchData(int forumId,string keywords, int mode)
 		{
 			// Passes straight to the provider with no caching, unlike Resources.
-			return CommonDataProvider.Search(sty,keywords, mode);
+			return CommonDataProvider.Search(forumId,keywords, mode);
 		}
 	}
 }

@@ -483,15 +483,15 @@ namespace DorreTor.Components.Providers
 		#endregion
 
 		/// <summary>
-		/// 搜索主题：sty 为版块（含其子版块），-1 为全部；mode 0 为论坛，其它为资讯；keywords 为空则不限
+		/// 搜索主题：forumId 为版块（含其子版块），-1 为全部；mode 0 为论坛，其它为资讯；keywords 为空则不限
 		/// </summary>
-		public static DataTable Search(int sty, string keywords, int mode)
+		public static DataTable Search(int forumId, string keywords, int mode)
 		{
 			return DataProvider.Query("select p.* from posts p join forums f on f.forumid = p.forumid"
 				+ " where p.postlevel = 1 and p.isapproved and ({0} = -1 or p.forumid = {0} or f.parentid = {0})"
 				+ " and (f.forumtype = 0) = ({2} = 0)"
 				+ " and (strpos(lower(p.subject), lower({1})) > 0 or strpos(lower(p.body), lower({1})) > 0)"
-				+ " order by p.postdate desc, p.postid desc", sty, keywords == null ? "" : keywords, mode);
+				+ " order by p.postdate desc, p.postid desc", forumId, keywords == null ? "" : keywords, mode);
 		}
 	}
 }

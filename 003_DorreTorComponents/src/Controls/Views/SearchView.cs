@@ -22,11 +22,11 @@ namespace DorreTor.Components.Controls.Views
         protected override void AttachChildControls()
         {
             // A missing sty or mode gives -1.
-            int style = context.GetIntFromQueryString("sty", -1);
+            int forumId = context.GetIntFromQueryString("sty", -1);
             string keywords = context.QueryString["keywords"];
             int mode = context.GetIntFromQueryString("mode", -1);
 
-            DataTable dt = Searchs.GetSearchData(style, keywords, mode);
+            DataTable dt = Searchs.GetSearchData(forumId, keywords, mode);
 
             searchList = this.FindControl("searchList") as SearchList;
 
