@@ -32,7 +32,7 @@ namespace DorreTor.Components
 
 		public static bool Validate(Forum forum, Permission permission, User user)
 		{
-			return forum.ResolvePermission(user).GetBit((PermissionAccess)(long)permission);
+			return forum.ResolvePermission(user).GetBit((PermissionAccess)permission);
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace DorreTor.Components
 		public static void AccessCheck(Forum forum, Permission permission, User user, Post post)
 		{
 			ForumPermission fp = forum.ResolvePermission(user);
-			bool allowed = fp.GetBit((PermissionAccess)(long)permission);
+			bool allowed = fp.GetBit((PermissionAccess)permission);
 			if (allowed && post != null && post.PostId > 0 && (permission == Permission.Edit || permission == Permission.Delete))
 				allowed = fp.Administer || post.UserId == user.UserId;
 			if (!allowed)
