@@ -1,4 +1,4 @@
-// 引用了而尚无类型的命名空间
+// 引用了而没有类型的命名空间
 namespace Meta.Data.Config { }
 namespace Meta.Data.Member { }
 namespace Meta.Common { }
