@@ -81,9 +81,7 @@ namespace DorreTor.Components
 		{
 			ContextData ctx = ContextData.Current;
 		
-			string cache, cacheKey;
-			cache = "Forum-Posts-{0}";
-			cacheKey = string.Format ( cache, postId );
+			string cacheKey = string.Format ( "Forum-Posts-{0}", postId );
 			
 			DataTable posts = CacheData.Get ( cacheKey ) as DataTable;
 
@@ -101,15 +99,12 @@ namespace DorreTor.Components
 
 		public static DataTable GetAdminPosts(int postId)
 		{
-			DataTable posts = CommonDataProvider.GetPosts ( postId, true );	//传入的第二个值代表是否是Admin
-			return posts;
+			return CommonDataProvider.GetPosts ( postId, true );	//传入的第二个值代表是否是Admin
 		}
 		
 		public static void ClearPosts(int postId)
 		{
-			string cache, cacheKey;
-			cache = "Forum-Posts-{0}";
-			cacheKey = string.Format ( cache, postId );
+			string cacheKey = string.Format ( "Forum-Posts-{0}", postId );
 			
 			CacheData.Remove ( cacheKey );
 		}
