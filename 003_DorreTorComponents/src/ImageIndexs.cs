@@ -15,15 +15,15 @@ namespace DorreTor.Components
 		{
 			string cacheKey = "Index";
 			
-			DataTable links = PelraNex.CacheData.Get ( cacheKey ) as DataTable;
-			if ( links == null ) 
+			DataTable indexs = PelraNex.CacheData.Get ( cacheKey ) as DataTable;
+			if ( indexs == null ) 
 			{
-				links = CommonDataProvider.GetIndexs();
+				indexs = CommonDataProvider.GetIndexs();
 							
-				PelraNex.CacheData.Insert ( cacheKey, links, 6 );
+				PelraNex.CacheData.Insert ( cacheKey, indexs, 6 );
 			}
 			
-			return links;
+			return indexs;
 		}
 
 		public static ImageIndex GetIndex(int postId)
