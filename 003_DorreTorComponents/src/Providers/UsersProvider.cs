@@ -68,7 +68,7 @@ namespace DorreTor.Components.Providers
 			return ((int)DataProvider.Execute( string.Format(s, Quote(nick)) )) > 0;
 		}
 		
-		public static void Updatepassword( int userId, string password )
+		public static void UpdatePassword( int userId, string password )
 		{
 			DataProvider.Execute( string.Format("update ms_Users set password = '{0}' where userid = {1}", Quote(HashPassword(password)), userId) );
 		}

@@ -87,7 +87,7 @@ namespace DorreTor.Components.Controls.Views
 		    }
 		    if (source==Valinewpass && Valiold.IsValid && Valinewpass.IsValid)
 		    {
-		        DorreTor.Components.Providers.UsersProvider.Updatepassword(context.GetIntFromQueryString("userid",-1),txtNew.Text);
+		        DorreTor.Components.Providers.UsersProvider.UpdatePassword(context.GetIntFromQueryString("userid",-1),txtNew.Text);
 		    }
 		    args.IsValid=((CustomValidator)source).IsValid;
 		}
