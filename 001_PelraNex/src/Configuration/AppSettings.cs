@@ -72,16 +72,17 @@ namespace PelraNex.Configuration
             // Drops the cached copy so the next cache lookup reads the new file.
             MCache.Remove("AppSettings");
             // Mono does not restart the application for a save made through the configuration
-            // API, so it is restarted here, once, after the saving page has been written and sent;
-            // the page ends when the old application is out of service (DomainUnload), so the next
-            // request starts the new one, which reads every setting cached from the file anew.
+            // API, so it is restarted here, once, after the saving page has been written and sent.
+            // The unload ends the page when the old application is out of service (DomainUnload),
+            // before it stops this thread, which waits for it here; so the next request starts the
+            // new application, which reads every setting cached from the file anew.
             ((System.Web.UI.Page)HttpContext.Current.Handler).Unload += delegate
             {
-                HttpContext.Current.Response.Flush();
-                System.Threading.ManualResetEvent unloading = new System.Threading.ManualResetEvent(false);
-                System.AppDomain.CurrentDomain.DomainUnload += delegate { unloading.Set(); };
+                HttpResponse response = HttpContext.Current.Response;
+                response.Flush();
+                System.AppDomain.CurrentDomain.DomainUnload += delegate { response.Close(); };
                 HttpRuntime.UnloadAppDomain();
-                unloading.WaitOne(5000);
+                System.Threading.Thread.Sleep(5000);
             };
         }
 
